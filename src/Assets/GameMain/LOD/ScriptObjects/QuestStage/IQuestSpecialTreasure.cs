@@ -1,0 +1,5 @@
+public interface IQuestSpecialTreasure
+{
+    GameDefine.ItemType itemType { get; }
+    int id { get; }
+}

@@ -1,0 +1,8 @@
+public interface ITempTurnStatus
+{
+
+    int turnNo { get; }
+    bool bananaFlg { get; }
+    bool dyingFlg { get; }
+
+}

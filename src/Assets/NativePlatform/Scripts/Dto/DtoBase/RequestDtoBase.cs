@@ -1,0 +1,6 @@
+namespace NativePlatform
+{
+    public abstract class RequestDtoBase
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class GameEffectParticleFinishedStop : GameEffectParticleObject
+{
+	public override void OnFinished()
+	{
+	}
+}

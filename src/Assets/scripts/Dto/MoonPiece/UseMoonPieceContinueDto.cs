@@ -1,0 +1,7 @@
+/// <summary>
+/// Use moon piece continue.
+/// </summary>
+public class UseMoonPieceContinueDto : BaseUseMoonPieceDto
+{
+
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Pay coin buy check.
+/// </summary>
+public class PayCoinBuyCheckDto
+{
+	public bool complete;
+}

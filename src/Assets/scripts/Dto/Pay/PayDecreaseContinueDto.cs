@@ -1,0 +1,7 @@
+/// <summary>
+/// Pay decrease continue.
+/// </summary>
+public class PayDecreaseContinueDto : BasePayDecreaseDto
+{
+
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Pay decrease cost recovery.
+/// </summary>
+public class PayDecreaseCostRecoveryDto : BasePayDecreaseDto
+{
+	/// <summary>
+	/// Gets or sets the cost.
+	/// </summary>
+	public UserCostStatus	cost;
+}

@@ -1,0 +1,5 @@
+public class PayUserDataDto
+{
+	public int purchased;
+	public int grant;
+}

@@ -1,0 +1,24 @@
+using System.Collections.Generic;
+
+public class GameSkillAttackSTRAddAttribute3rd : GameSkillAttackSTRAddAttribute {
+
+	#region === Fuction ===
+
+	protected override void _OnInitialize()
+	{
+		// Skill回数の初期化
+
+		skillAmountList = new List<SkillAmount<float>>();
+		//MinMaxDamageLeverage
+
+        skillAmountList.Add(new SkillAmount<float>(3, 1.3f));
+        skillAmountList.Add(new SkillAmount<float>(3, 1.6f));
+        skillAmountList.Add(new SkillAmount<float>(3, 1.9f));
+
+		MaxCapacity = skillAmountList.Count;
+
+		DisableSkillInit();
+	}
+
+	#endregion
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class AbilityCellObject
+{
+	public System.Collections.Generic.List<HimeWork> himeWorkList;
+	public HimeAbilityInfo abilityInfo;
+}

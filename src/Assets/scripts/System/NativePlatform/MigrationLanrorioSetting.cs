@@ -1,0 +1,112 @@
+namespace NativePlatform
+{
+    /// <summary>
+    /// Ameba引き継ぎリクエスト
+    /// </summary>
+    public class MigrationLanrorioSettingRequest : NativePlatformRequestBase<MigrationLanrorioSettingResponse, MigrationLanrorioSettingResponse.Dto>
+    {
+        private Dto _dto;
+
+        /// <summary>
+        /// コンストラクタ
+        /// </summary>
+        /// <param name="dto">リクエストデータ</param>
+        /// <param name="onSuccess">成功時呼び出すデリゲート</param>
+        /// <param name="onError">失敗時呼び出すデリゲート</param>
+        public MigrationLanrorioSettingRequest(Dto dto, System.Action<MigrationLanrorioSettingResponse.Dto> onSuccess, System.Action<TalsaRa.ErrorDto> onError)
+        {
+            _dto = dto;
+            response = new MigrationLanrorioSettingResponse(onSuccess, onError);
+
+            //リクエストを送信する
+            TalsaRa.MonoBehaviourSingleton<NativePlatformManager>.Instance.Request<MigrationLanrorioSettingRequest, MigrationLanrorioSettingResponse, MigrationLanrorioSettingResponse.Dto>(this);
+        }
+
+        /// <summary>
+        /// method
+        /// </summary>
+        public override string method 
+        {
+            get{return "migration.lanrorio.setting";}
+        }
+
+        /// <summary>
+        /// リクエストパラメーターを作成
+        /// </summary>
+        /// <returns>リクエストパラメーター</returns>
+        public override RequestDtoBase GenerateDataParameter()
+        {
+            Dto dto = _dto;
+
+            dto.log.common.client_ip = TalsaRa.MonoBehaviourSingleton<NativePlatformManager>.Instance.client_ip;
+
+            return dto;
+        }
+
+        //DTO
+
+        /// <summary>
+        /// リクエストデータのDTO
+        /// </summary>
+        public class Dto : RequestDtoBase
+        {
+            public _migration migration = new _migration();
+            public _log log = new _log();
+
+            public class _migration
+            {
+                public string lanrorio;
+            }
+
+            public class _log
+            {
+                public _common common = new _common();
+
+                public class _common
+                {
+                    public string client_ip;
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// Ameba引き継ぎレスポンス
+    /// </summary>
+    public class MigrationLanrorioSettingResponse : NativePlatformResponseBase<MigrationLanrorioSettingResponse.Dto>
+    {
+        /// <summary>
+        /// コンストラクタ
+        /// </summary>
+        /// <param name="onSuccess">成功時呼び出すデリゲート</param>
+        /// <param name="onError">失敗時呼び出すデリゲート</param>
+        public MigrationLanrorioSettingResponse(System.Action<Dto> onSuccess, System.Action<TalsaRa.ErrorDto> onError)
+        {
+            this.onSuccess = onSuccess;
+            this.onError = onError;
+        }
+
+        protected override void OnSuccess()
+        {
+            if(data != null)
+            {
+                TalsaRa.MonoBehaviourSingleton<NativePlatformManager>.Instance.user_token = data.user.token;
+            }
+        }
+
+        //DTO
+
+        /// <summary>
+        /// レスポンスデータのDTO
+        /// </summary>
+        public class Dto : ResponseDtoBase
+        {
+            public _user user = new _user();
+
+            public class _user
+            {
+                public string token;
+            }
+        }
+    }
+}

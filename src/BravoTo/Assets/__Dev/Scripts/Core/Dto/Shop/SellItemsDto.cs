@@ -1,0 +1,5 @@
+public class SellItemsDto
+{
+    // シルバージェム数量
+    public int gameMoney { get; set; }
+}

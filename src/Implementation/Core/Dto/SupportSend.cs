@@ -1,0 +1,6 @@
+using System;
+
+public class SimpleDto
+{
+    public Int32 response { get; set; }
+}

@@ -1,0 +1,5 @@
+public class UserSearchDto
+{
+    // 検索されたユーザー
+    public GuestHimeStatus searchUser { get; set; }
+}

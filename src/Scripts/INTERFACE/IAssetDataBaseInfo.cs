@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+
+public class AssetDataBaseInfo : IAssetDataBaseInfo
+{
+    public AssetDataBaseInfo()
+    {
+    }
+
+    public ulong ver { get; set; }
+    public Dictionary<string, AssetObjectInfo> obj { get; set; }
+    public Dictionary<int, Dictionary<GameDefine.HimeVoiceType, string>> voice { get; set; }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class HomeBackManager : MonoBehaviour
+{
+
+	void Start()
+	{
+	
+	}
+	
+	void Update()
+	{
+	
+	}
+}

@@ -1,0 +1,24 @@
+public class GameAbilityAttributeFirePlus : GameAbilityTurnBase
+{
+	public override void OnInitialize()
+	{
+		this.skillAmountList = new System.Collections.Generic.List<SkillAmount<float>>();
+		this.skillAmountList.Add(new SkillAmount<float>(0, 0.2f));
+		this.MaxCapacity = this.skillAmountList.Count;
+	}
+	protected override void Value(bool isSettings)
+	{
+		if (isSettings)
+		{
+			if (GameCommonReference.NowAttributeType == GameDefine.AttributeType.FIRE)
+			{
+				float attributeAbilityAddRatioFire = UnityEngine.Mathf.Max(this.skillAmountList[this.AmountIndex].Amount, base.Value1);
+				base.DataRatio().AttributeAbilityAddRatioFire = attributeAbilityAddRatioFire;
+			}
+		}
+		else
+		{
+			base.DataRatio().AttributeAbilityAddRatioFire = 0f;
+		}
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// スター召喚ガチャセル
+/// </summary>
+public class GachaSimpleStarCell : CommonCellBase
+{
+	void Start()
+	{
+	}
+}

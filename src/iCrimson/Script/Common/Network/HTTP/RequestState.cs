@@ -1,0 +1,7 @@
+namespace HTTP {
+	public enum RequestState {
+		Waiting = 0,
+		Reading,
+		Done,
+	}
+}

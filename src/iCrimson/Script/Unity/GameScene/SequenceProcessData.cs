@@ -1,0 +1,8 @@
+using UnityEngine;
+
+struct SequenceProcessData
+{
+	public GameBattleObjectBase Obj;
+	public int Order;
+	public float IntervalTime;
+}
