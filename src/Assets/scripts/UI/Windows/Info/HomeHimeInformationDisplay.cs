@@ -3,6 +3,7 @@ using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using Holoville.HOTween;
+using Holoville.HOTween.Plugins;
 
 public class HomeHimeInformationDisplay : DisplayBase
 {

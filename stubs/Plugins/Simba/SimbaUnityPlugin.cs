@@ -1,0 +1,7 @@
+// Stands in for the Simba analytics SDK's SimbaUnityPlugin: nothing to start.
+public static class SimbaUnityPlugin
+{
+	public static void initial()
+	{
+	}
+}
