@@ -69,7 +69,7 @@ public class GamePlayerAttackSequence : MonoBehaviour
 
 		GameInGameDataManager.PlayerColliderOff ();
 		
-		if (GameCommonStatus.SlashMode == GameDefine.SlashFlashMode.Flash)
+		if (GameCommonStatus.SlashMode == GameCommonStatus.GameSlashMode.NORMAL)
 		{
 			float playerZ = GameCommonReference.PlayerTransform.localPosition.z;
 
@@ -113,7 +113,7 @@ public class GamePlayerAttackSequence : MonoBehaviour
 			sequence.Insert(0, s);
 			sequence.Play();
 		}
-		else if (GameCommonStatus.SlashMode != GameDefine.SlashFlashMode.Flash)
+		else if (GameCommonStatus.SlashMode != GameCommonStatus.GameSlashMode.NORMAL)
 		{
 			// slash mode (flash down 動作)
 		    playerAnimController.AnimationStop("fly");
@@ -175,7 +175,7 @@ public class GamePlayerAttackSequence : MonoBehaviour
 		}, GameDefine.BattleObjType.MONSTER);
 		
 		//戦闘結果
-		DataManager.QuestSetRewardNextBattle();
+		DataManager.QuestSetRewardNextBattle(0, GameCommonStatus.BattleResultState);
 
         //巻き戻し明けエフェクトを設定
         ITempQuestStatus tq = GameInGameDataManager.GetTempQuestStatus();
@@ -303,7 +303,7 @@ public class GamePlayerAttackSequence : MonoBehaviour
 				}
 				
 				GameInGameDataManager.PlayerColliderOff();
-				DataManager.QuestSetRewardNextBattle();
+				DataManager.QuestSetRewardNextBattle(0, GameCommonStatus.BattleResultState);
 			}
 		});
 
@@ -480,7 +480,7 @@ public class GamePlayerAttackSequence : MonoBehaviour
 						GameCommonStatus.SetStageClearState(GameCommonStatus.GameStageClearState.CLEAR);
 					}
 					
-					DataManager.QuestSetRewardNextBattle();
+					DataManager.QuestSetRewardNextBattle(0, GameCommonStatus.BattleResultState);
 					GameInGameDataManager.PlayerColliderOff();
 				}
 			});
@@ -543,7 +543,7 @@ public class GamePlayerAttackSequence : MonoBehaviour
 		if(GameCommonStatus.StageClearState == GameCommonStatus.GameStageClearState.GAME_OVER)
 			return;
 			
-		if (GameCommonStatus.SlashMode == GameDefine.SlashFlashMode.Flash)
+		if (GameCommonStatus.SlashMode == GameCommonStatus.GameSlashMode.NORMAL)
 		{
 			Landing("landing_front");
 		}

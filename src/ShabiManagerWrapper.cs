@@ -97,7 +97,7 @@ public class ShabiManagerWrapper
 		{
 			string auid = GetAuid();
 			string puid = GetPuid();
-			long occuredAt = CalcComponent.ChangeUnixTime(DateTime.Now);
+			long occuredAt = (long)CalcComponent.ChangeUnixTime(DateTime.Now);
 			Shabi.ShabiManager.Instance.PushInstall(auid, puid, occuredAt);
 		}
 	}
@@ -108,7 +108,7 @@ public class ShabiManagerWrapper
 		{
 			string auid = GetAuid();
 			string puid = GetPuid();
-			long occuredAt = CalcComponent.ChangeUnixTime(DateTime.Now);
+			long occuredAt = (long)CalcComponent.ChangeUnixTime(DateTime.Now);
 			Shabi.ShabiManager.Instance.PushLogin(auid, puid, occuredAt);
 		}
 	}
@@ -119,7 +119,7 @@ public class ShabiManagerWrapper
 		{
 			string auid = GetAuid();
 			string puid = GetPuid();
-			long occuredAt = CalcComponent.ChangeUnixTime(DateTime.Now);
+			long occuredAt = (long)CalcComponent.ChangeUnixTime(DateTime.Now);
 			Shabi.ShabiManager.Instance.PushPayment(auid, puid, amount, occuredAt);
 		}
 	}
@@ -132,7 +132,7 @@ public class ShabiManagerWrapper
 			string puid = GetPuid();
 			int spendingFrequency = 0;
 			int rewardFrequency = 0;
-			long occuredAt = CalcComponent.ChangeUnixTime(DateTime.Now);
+			long occuredAt = (long)CalcComponent.ChangeUnixTime(DateTime.Now);
 			Shabi.ShabiManager.Instance.PushSpend(auid, puid, amount, spendingFrequency, rewardFrequency, occuredAt);
 		}
 	}

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using DataTable;
-using Histroy;
 using JsonFx.Json;
 using UnityEngine;
 

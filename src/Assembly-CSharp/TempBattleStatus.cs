@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using JsonFx.Json;
+using UnityEngine;
 
 public class TempBattleStatus : ITempBattleStatus
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DTO;
 using UnityEngine;
 
 public class PartyAbilityBaseListDisplay : PartyDisplayBase

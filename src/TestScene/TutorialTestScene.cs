@@ -297,7 +297,7 @@ public class TutorialTestScene : MonoBehaviour
 
 		bool connect_popup = true;
 		var confirmWindow = CommonWindowBase.Create<ConfirmWindow>(base.gameObject);
-		confirmWindow.gameObject.layer = (int)GameDefine.GameLayer.TopMostUI;
+		confirmWindow.gameObject.layer = (int)Layer.TopUI;
 		confirmWindow.MainText = GameDefine.GetLocalString("CONNECT_TRANSITION_TO_LOGIN");
 		confirmWindow.AddButtonData(ConfirmWindow.ButtonData.ButtonType.NEXT, (okWin) =>
 			{

@@ -163,6 +163,8 @@ public class UIInput : MonoBehaviour
 	public static UIInput current;
 
 	public UILabel label;
+	/// <summary>入力できる文字数 (0 は無制限)</summary>
+	public int characterLimit = 0;
 	public List<EventDelegate> onSubmit = new List<EventDelegate>();
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
@@ -182,6 +184,10 @@ public class UIInput : MonoBehaviour
 		{
 			Init();
 			value = value ?? "";
+			if (characterLimit > 0 && value.Length > characterLimit)
+			{
+				value = value.Substring(0, characterLimit);
+			}
 			if (mValue != value)
 			{
 				mValue = value;

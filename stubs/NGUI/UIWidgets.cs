@@ -1,4 +1,4 @@
-// Stands in for NGUI 3's widgets (UIRect, UIWidget, UIBasicSprite, UISprite, UITexture, UILabel and the 2.x UISlicedSprite/UIFilledSprite), written from how src/ calls them.
+// Stands in for NGUI 3's widgets (UIRect, UIWidget, UIBasicSprite, UISprite, UITexture, UILabel, the 2.x UISlicedSprite/UIFilledSprite and the UISpriteMirror add-on), written from how src/ calls them.
 using UnityEngine;
 
 public abstract class UIRect : MonoBehaviour
@@ -91,6 +91,11 @@ public class UISlicedSprite : UISprite
 }
 
 public class UIFilledSprite : UISprite
+{
+}
+
+/// <summary>左右対称に描くスプライト (NGUI の追加ウィジェット)</summary>
+public class UISpriteMirror : UISprite
 {
 }
 

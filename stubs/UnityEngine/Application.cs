@@ -1,4 +1,4 @@
-// Stand-in for Unity 4's UnityEngine (Application, Debug, PlayerPrefs, Screen, SystemInfo, Handheld): written from how src/ calls it.
+// Stand-in for Unity 4's UnityEngine (Application, Debug, PlayerPrefs, Screen, SystemInfo, Handheld, Network.player): written from how src/ calls it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -225,5 +225,28 @@ namespace UnityEngine
 		public static void StopActivityIndicator() { }
 		public static void Vibrate() { }
 		public static bool PlayFullScreenMovie(string path) { Debug.Log("Handheld.PlayFullScreenMovie: " + path); return true; }
+	}
+
+	public struct NetworkPlayer
+	{
+		/// <summary>This machine's first IPv4 address (loopback if it has none).</summary>
+		public string ipAddress
+		{
+			get
+			{
+				try
+				{
+					foreach (var a in System.Net.Dns.GetHostAddresses(System.Net.Dns.GetHostName()))
+						if (a.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork) return a.ToString();
+				}
+				catch (System.Net.Sockets.SocketException) { }
+				return "127.0.0.1";
+			}
+		}
+	}
+
+	public static class Network
+	{
+		public static NetworkPlayer player => new NetworkPlayer();
 	}
 }

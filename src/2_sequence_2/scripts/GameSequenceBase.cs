@@ -1,7 +1,5 @@
 using UnityEngine;
-using DeviceKit;
 using Holoville.HOTween;
-using CountType = GameDefine.CountType;
 
 
 

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using TalsaRa;
 
 public class AssetsCheckPrincessImageCell : TalsaRa.ListRealCellBase
 {

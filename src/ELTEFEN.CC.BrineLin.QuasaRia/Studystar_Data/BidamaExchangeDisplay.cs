@@ -6,9 +6,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using TalsaRa;
-using DeviceKit;
-using DTO;
-using DTO.User;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

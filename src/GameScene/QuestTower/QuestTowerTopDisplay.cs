@@ -434,7 +434,7 @@ public class QuestTowerTopDisplay : QuestDisplayBase
 				case GameDefine.ItemType.HIME:
 					const string NORMAL_VISUAL_IMAGE_NAME = "icon_crystal_";
 					HimeWork work      = new HimeWork( target.item[0].id, HimeWork.IdType.HIME, null );
-					GameDefine.ItemVisualType type =  ( work != null ) ? GameDefine.GetVisualTypeByRarelity( work.Rarelity ) : GameDefine.ItemVisualType.None; 
+					GameDefine.ItemVisualType type =  ( work != null ) ? GameDefine.GetVisualTypeByRarelity( work.Rarelity ) : GameDefine.ItemVisualType.NONE; 
 					if( work != null )
 					{
 						_nextBonusSprite.enabled		= false;

@@ -2,9 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using System.Text;
-using Network;
-using Network.Utils;
-using MagicaDebugData;
 
 //	---------------------------------
 /// <summary>
@@ -138,7 +135,7 @@ public class DebugManager : MonoBehaviour
 
 	}
 
-	public static void DrawDebugMessageBox( string msg, float interval )
+	public static void DrawDebugMessageBox( string msg, float interval = 1f )
 	{
 		if (!Instance.DebugStyle.MessageBox || !Instance.IsDrawDebugInfo) {
 			return;

@@ -121,7 +121,7 @@ public class PartyAbilitySelectListDisplay : PartyDisplayBase {
 				footerHeight, 250f, LastScrollBarRate);
 			
 			_himeObject.CheckUpdateSelectMax(false, 4);
-			if (GetLastSortData() != HomeHimeListObject.SortType.DEFAULT)
+			if (GetLastSortData() != HomeHimeListObject.SortType.NONE)
 			{
 				_himeObject.SetSort(GetLastSortData());
 			}

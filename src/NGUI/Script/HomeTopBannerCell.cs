@@ -533,7 +533,7 @@ public class HomeTopBannerCell : CommonCellBase
 				switch(manageDispType)
 				{
 				case HomeSceneManager.DisplayState.QUEST_RANKING_TOP:
-					manager.SwitchRankingTop(-1f, HomeSceneManager.DisplayState.NONE,effectDelete:false);
+					manager.SwitchRankingTop(-1f, HomeSceneManager.DisplayState.NONE,false);
 					break;
 				case HomeSceneManager.DisplayState.QUEST_TOWER_TOP:
 					manager.SwitchTowerTop(-1f,HomeSceneManager.DisplayState.NONE);

@@ -18,7 +18,7 @@ public class GameBattleObjectEnemyRevive : GameBattleObjectEnemy
 	public override void Generate (GameBattleObjectData data)
 	{
 		target = transform.FindChild(name);
-		target.Follow();
+		InGameUtility.Follow(target);
 		defaultPosition = transform.localPosition;
 		defaultPosition.y = -0.3f;
 
@@ -90,7 +90,7 @@ public class GameBattleObjectEnemyRevive : GameBattleObjectEnemy
 		
 		defaultPosition = transform.localPosition;
 		defaultPosition.y = -0.3f;
-		target.Follow();
+		InGameUtility.Follow(target);
 		TrajectoryTypeCheck();
 		TriggerCheck();
 

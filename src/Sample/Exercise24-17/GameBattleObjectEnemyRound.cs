@@ -14,7 +14,7 @@ public class GameBattleObjectEnemyRound : GameBattleObjectEnemy
 	{
 		if ( isRotation == true )
 		{
-			target.Follow();
+			InGameUtility.Follow(target);
 			AdjustMeter();
 			if ( GetActionPattern() != GameBattleObjectBase.ActionPattern.STOP )
 			{

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
+using GameMessage;
 
 public class PartyAbilityExecuteDisplay : DisplayBase
 {

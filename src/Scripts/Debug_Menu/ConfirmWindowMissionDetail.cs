@@ -226,7 +226,7 @@ public class ConfirmWindowMissionDetail : ConfirmWindow
 		this.displayType = DisplayType.NORMAL;
 	}
 	
-	public void SetUpForOnlyLook (MissionInfoDto missionData, GameDefine.MissionType missionType, bool isCleared, bool isReceived, Action OnClose = null)
+	public void SetUpForOnlyLook (MissionInfoDto missionData, GameDefine.MissionType missionType, bool isCleared, bool isReceived = false, Action OnClose = null)
 	{
 		this._missionData = missionData;
 		this._missionType = missionType;

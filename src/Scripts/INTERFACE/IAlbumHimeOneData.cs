@@ -1,3 +1,5 @@
+using UnityEngine;
+
 public class AlbumHimeOneData : IAlbumHimeOneData
 {
     public AlbumHimeOneData()
@@ -25,4 +27,10 @@ public class AlbumHimeOneData : IAlbumHimeOneData
     public int id { get; set; }
     public GameDefine.HimeAlbumType type { get; set; }
 
+}
+
+public interface IAlbumHimeOneData
+{
+    int id { get; }
+    GameDefine.HimeAlbumType type { get; }
 }

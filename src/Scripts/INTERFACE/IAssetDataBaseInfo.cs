@@ -10,3 +10,10 @@ public class AssetDataBaseInfo : IAssetDataBaseInfo
     public Dictionary<string, AssetObjectInfo> obj { get; set; }
     public Dictionary<int, Dictionary<GameDefine.HimeVoiceType, string>> voice { get; set; }
 }
+
+public interface IAssetDataBaseInfo
+{
+    ulong ver { get; }
+    Dictionary<string, AssetObjectInfo> obj { get; }
+    Dictionary<int, Dictionary<GameDefine.HimeVoiceType, string>> voice { get; }
+}

@@ -24,6 +24,11 @@ public class DataManager : MonoBehaviour
 	/// ボイス読み込み有無用のPlayerPrefsKey
 	/// </summary>
 	private const string VOICE_ENABLE = "CharacterVoiceEnable";
+	/// <summary>時間のミリ秒換算</summary>
+	public const ulong SecondToMillisecond = 1000;
+	public const ulong MinuteToMillisecond = SecondToMillisecond * 60;
+	public const ulong HourToMillisecond = MinuteToMillisecond * 60;
+	public const ulong DayToMillisecond = HourToMillisecond * 24;
 
 	/// <summary>バナーの表示先</summary>
 	public enum Banner
@@ -1988,7 +1993,7 @@ public class DataManager : MonoBehaviour
 
 		// 保存用ステージステータス
 		GameDefine.QuestBaseState stageState
-			= (questResult == GameDefine.QuestResult.GAME_CLEAR) ? GameDefine.QuestBaseState.CLEAR : GameDefine.QuestBaseState.FURLONG;
+			= (questResult == GameDefine.QuestResult.GAME_CLEAR) ? GameDefine.QuestBaseState.CLEAR : GameDefine.QuestBaseState.ENTER;
 
 		// ユーザーのクエストエリアステータス
 		UserQuestAreaStatus userQuestArea = this._userInfo.GetUserQuestAreaByID(areaId);
@@ -3491,7 +3496,7 @@ public class DataManager : MonoBehaviour
 			this._userInfo.baseStatus.point += guestHime.point;
 
 			//最終交流状態によって挨拶履歴を保存できるかを確認
-			if (guestHime.followState == GameDefine.FollowHimeState.NOT_FOLLOW)
+			if (guestHime.followState == GameDefine.FollowHimeState.NONE)
 			{
 				//挨拶履歴を保存しない
 				GuestCacheRemove(guestHime.openId);

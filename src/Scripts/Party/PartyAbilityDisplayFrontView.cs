@@ -99,8 +99,8 @@ public class PartyAbilityDisplayFrontView : MonoBehaviour {
 			string spriteName = null;
 			if( work.AbilityInfoList.Count > i )
 			{
-				HimeAbilityInfo ability = work.AbilityInfoList[i];
-				GameDefine.AbilityType abilityType = GameDefine.AbilityTypeWithString( ability.type );
+				HimeAbilityInfo abilityInfo = work.AbilityInfoList[i];
+				GameDefine.AbilityType abilityType = GameDefine.AbilityTypeWithString( abilityInfo.type );
 				spriteName = GameDefine.GetAbilitySprite( abilityType );
 			}
 			else if( work.AbilitySlotCost > i )

@@ -224,7 +224,7 @@ public class LeagueEventTopDisplay : QuestDisplayBase
   private void SetAreaBonus()
   {
     DailyAreaBonusInfo areaBonusInfo = DataManager.GetQuestAreaBonus(_areaInfo.id);
-    if (areaBonusInfo != null && areaBonusInfo.type != DailyAreaBonusInfo.AreaType.NONE)
+    if (areaBonusInfo != null && areaBonusInfo.type != GameDefine.QuestAreaBonusType.NONE)
     {
       _areaBonusGameObject.SetActive(true);
       _areaBonusTextSprite.spriteName = GameDefine.GetAreaBonusSpriteName(areaBonusInfo.type);

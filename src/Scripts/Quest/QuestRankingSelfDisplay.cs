@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using TalsaRa;
 
 public class QuestRankingSelfDisplay : QuestDisplayBase
 {

@@ -184,7 +184,7 @@ public class MissionDisplay : DisplayBase
             foreach (MissionInfoDto dto in missions_special)
             {
                 GameDefine.MissionHistoryStatusType status = DataManager.GetMissionStatus(dto.id);
-                if (status == GameDefine.MissionHistoryStatusType.INCOMPLETE || status == GameDefine.MissionHistoryStatusType.FINISH)
+                if (status == GameDefine.MissionHistoryStatusType.OPENED || status == GameDefine.MissionHistoryStatusType.CLEARED)
                 {
                     MissionVirtualCell virtualCell = new MissionVirtualCell(dto, GameDefine.MissionType.SPECIAL, index);
                     _virtualCells.Add(virtualCell);
@@ -207,7 +207,7 @@ public class MissionDisplay : DisplayBase
             foreach (MissionInfoDto dto in missions_daily)
             {
                 GameDefine.MissionHistoryStatusType status = DataManager.GetMissionStatus(dto.id);
-                if (status == GameDefine.MissionHistoryStatusType.INCOMPLETE || status == GameDefine.MissionHistoryStatusType.FINISH)
+                if (status == GameDefine.MissionHistoryStatusType.OPENED || status == GameDefine.MissionHistoryStatusType.CLEARED)
                 {
                     MissionVirtualCell virtualCell = new MissionVirtualCell(dto, GameDefine.MissionType.DAILY, index);
                     _virtualCells.Add(virtualCell);
@@ -229,7 +229,7 @@ public class MissionDisplay : DisplayBase
             foreach (MissionInfoDto dto in missions_normal)
             {
                 GameDefine.MissionHistoryStatusType status = DataManager.GetMissionStatus(dto.id);
-                if (status == GameDefine.MissionHistoryStatusType.INCOMPLETE || status == GameDefine.MissionHistoryStatusType.FINISH)
+                if (status == GameDefine.MissionHistoryStatusType.OPENED || status == GameDefine.MissionHistoryStatusType.CLEARED)
                 {
                     MissionVirtualCell virtualCell = new MissionVirtualCell(dto, GameDefine.MissionType.NORMAL, index);
                     _virtualCells.Add(virtualCell);

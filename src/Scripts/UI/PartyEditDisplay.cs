@@ -361,7 +361,7 @@ public class PartyEditDisplay : PartyDisplayBase
 			deck.orgIds [i] = _toDecks [_activeId] [i].OriginalId;
 		}
 		
-		_decks = DataManager.GetUserStatus ().deckList;
+		_decks = DataManager.GetUserStatus ().decks;
 		RpcClient rpc = new RpcClient ();
 
 		Api.SaveDeck saveDecks = new Api.SaveDeck(rpc.convertAllDecksWithActiveCheck(_activeId));
@@ -380,7 +380,7 @@ public class PartyEditDisplay : PartyDisplayBase
 		SystemDataManager.Instance.RefuseSessionError = false;
 
 		//ActiveIdを保存する（画面遷移には含まれていないので、ここで行わないとパーティ選択をした際に行われない）
-		DataManager.GetUserStatus().SetActiveDeckNo(_activeId);	
+		DataManager.GetUserStatus().SetDeck(_activeId, _decks);	
 	}
 
 	private bool CheckChangedDeck( int id )

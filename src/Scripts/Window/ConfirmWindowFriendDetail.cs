@@ -59,7 +59,7 @@ public class ConfirmWindowFriendDetail : ConfirmWindow
 		
 		switch(_guestHime.followState)
 		{
-		case GameDefine.FollowHimeState.GUEST :
+		case GameDefine.FollowHimeState.NONE :
 		default:
 			relationStr = "guest";
 			break;
@@ -136,7 +136,7 @@ public class ConfirmWindowFriendDetail : ConfirmWindow
 			var homeSceneMgr = NGUITools.FindInParents<HomeSceneManager>(gameObject);
 			if(homeSceneMgr != null)
 			{
-				homeSceneMgr.GetPowerInfoGroup().CheckPowerInfoStamp();
+				homeSceneMgr.GetPowerInfoGroup().CheckPowerInfoStamp(PowerInfoGroup.PowerInfoPlace.FRIEND);
 			}
 
 			CreateOkWindow(GameDefine.GetLocalString("forllower_follow_confirm_comp"));

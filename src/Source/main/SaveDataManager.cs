@@ -84,7 +84,7 @@ public class SaveDataManager : UnityEngine.MonoBehaviour
 		}
 	}
 
-	public void Setup(string userId, string gameToken)
+	public void Setup(string userId, string gameToken = null)
 	{
 		_accountSaveWork.Setup();
 		_userSaveWork.Setup();

@@ -37,11 +37,11 @@ public class GameConfirmWindowBossSkill : ConfirmWindow
 				"  SkillType " +  skillData.Value.EnemySkillData.SkillType +
 				"  SkillMesse " +  skillData.Value.EnemySkillData.SkillDescription) );
 
-			if( skillData.Value.EnemySkillData.UseDisplayType != GameDefine.MonsterSkillDisplayType.NON ) //　非表示ではない
+			if( skillData.Value.EnemySkillData.UseDisplayType != GameDefine.MonsterSkillDisplayType.None ) //　非表示ではない
 			{
 				if( skillData.Value.EnemySkillData.UseDisplayType != GameDefine.MonsterSkillDisplayType.NON_DISPLAY ) //　非表示にするフラグがたって入ない
 				{
-					if( skillData.Value.EnemySkillData.SkillType != GameDefine.EnemySkillType.NON )				// スキルタイプが入っている。
+					if( skillData.Value.EnemySkillData.SkillType != GameDefine.EnemySkillType.None )				// スキルタイプが入っている。
 					{
 						if( skillData.Value.EnemySkillData.SkillType != GameDefine.EnemySkillType.AttackNormal )// 通常攻撃ではないい
 						{
@@ -61,7 +61,7 @@ public class GameConfirmWindowBossSkill : ConfirmWindow
 				"  /UseCount " +  skillData.Value.EnemySkillData.UseCount +
 				"  /SkillMesse " +  skillData.Value.EnemySkillData.SkillDescription) );
 
-			if( skillData.Value.EnemySkillData.UseDisplayType != GameDefine.MonsterSkillDisplayType.NON ) //　非表示ではない
+			if( skillData.Value.EnemySkillData.UseDisplayType != GameDefine.MonsterSkillDisplayType.None ) //　非表示ではない
 			{
 				if( skillData.Value.EnemySkillData.UseDisplayType != GameDefine.MonsterSkillDisplayType.NON_DISPLAY ) //　非表示にするフラグがたって入ない
 				{
@@ -115,9 +115,9 @@ public class GameConfirmWindowBossSkill : ConfirmWindow
 		{
 			GameBossSkillFrame child = d.GetComponent< GameBossSkillFrame > ();
 			bossSkillFrameList.Add( child );
-			if( displaySkillList[ wd ].EnemySkillData.UseDisplayType != GameDefine.MonsterSkillDisplayType.NON //　非表示ではない
+			if( displaySkillList[ wd ].EnemySkillData.UseDisplayType != GameDefine.MonsterSkillDisplayType.None //　非表示ではない
 				&& displaySkillList[ wd ].EnemySkillData.UseDisplayType != GameDefine.MonsterSkillDisplayType.NON_DISPLAY //　非表示にするフラグがたって入ない
-				&& displaySkillList[ wd ].EnemySkillData.SkillType != GameDefine.EnemySkillType.NON				// スキルタイプが入っている。
+				&& displaySkillList[ wd ].EnemySkillData.SkillType != GameDefine.EnemySkillType.None				// スキルタイプが入っている。
 				&& displaySkillList[ wd ].EnemySkillData.SkillType != GameDefine.EnemySkillType.AttackNormal )// 通常攻撃ではないい
 			{
 				child.SetTitleText( displaySkillList[ wd ].EnemySkillData.SkillName);

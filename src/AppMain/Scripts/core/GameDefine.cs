@@ -1836,6 +1836,15 @@ public class GameDefine {
 		NULL,
 	};
 
+	// 属性強化特性の段階.
+	public enum HaveAbilityPow
+	{
+		LightPlus1,
+		LightPlus2,
+		LightPlus3,
+		LightPlus4,
+	};
+
 	public static AbilityType AbilityTypeWithString(string type)
 	{
 		try {

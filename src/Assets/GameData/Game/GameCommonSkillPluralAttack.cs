@@ -117,7 +117,7 @@ public class GameSkillPluralAttackAndRecovery : GameSkillPluralAttack
 
 	protected override void _OnResult(){
 		// 最後になったら回復は行わない
-		if(GameCommonStatus.StageClearState!=GameCommonStatus.StageClearStateType.PLAY){
+		if(GameCommonStatus.StageClearState!=GameCommonStatus.GameStageClearState.NONE){
 			return;
 		}
 

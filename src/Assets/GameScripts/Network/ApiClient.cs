@@ -9,7 +9,7 @@ using System.Diagnostics;
 using System.Text;
 using JsonFx.Json;
 using ProtoBuf;
-using AndJsonDeserializer;
+using static AndJsonDeserializer;
 
 public class SgApiErrorInfo
 {

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using DTO;
 using JsonFx.Json;
 using UH;
 using Debug = UnityEngine.Debug;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DTO;
 using JsonFx.Json;
 using UnityEngine;
 using UH;

@@ -1,12 +1,5 @@
 using UnityEngine;
 using TalsaRa;
-using VelroTo;
-using DataBaseBin;
-using DataBaseSerializer;
-using DataBaseTool;
-using DataWEBios;
-using DataFileCache;
-using DataTBLStructID;
 
 public class GameBattleObjectData
 {

@@ -70,9 +70,43 @@ public class QuestManagerData
 		return null;
 	}
 
+	/// <summary>
+	/// マスターとユーザーのクエスト状況から種類ごとのエリア一覧を作り直す
+	/// </summary>
+	public void UpdateData()
+	{
+		List<DailyAreaBonusInfo> bonus = DataManager.GetQuestAreaBonus();
+		_normalQuest = CreateAreaList(DataManager.GetQuestInformations(), bonus, area => area.questType == GameDefine.QuestType.NORMAL, normalOrderComparison);
+		_eventQuest = CreateAreaList(DataManager.GetQuestInformations(), bonus, area => area.questType != GameDefine.QuestType.NORMAL && !area.IsLeague, eventOrderComparison);
+		_leagueQuest = CreateAreaList(DataManager.GetQuestInformations(), bonus, area => area.IsLeague, leagueOrderComparison);
+		_rankingQuest = CreateAreaList(DataManager.GetRankingQuestInformations(), bonus, area => true, rankingOrderComparison);
+		_towerQuest = CreateAreaList(DataManager.GetTowerQuestInformations(), bonus, area => true, towerOrderComparison);
+		_leagueEventQuest = CreateAreaList(DataManager.GetLeagueEventQuestInformations(), bonus, area => true, leagueEventOrderComparison);
+	}
+
+	private static List<AreaData> CreateAreaList(ICollection<QuestAreaInfo> areas, List<DailyAreaBonusInfo> bonus, System.Predicate<QuestAreaInfo> match, System.Comparison<AreaData> comparison)
+	{
+		List<AreaData> list = new List<AreaData>();
+		if (areas == null)
+		{
+			return list;
+		}
+		foreach (QuestAreaInfo area in areas)
+		{
+			if (!match(area))
+			{
+				continue;
+			}
+			UserQuestAreaStatus user = DataManager.GetUserStatus().userQuest.Find(obj => obj.id == area.id);
+			list.Add(new AreaData(user, area, (bonus != null) ? bonus.FindAll(obj => obj.id == area.id) : null));
+		}
+		list.Sort(comparison);
+		return list;
+	}
+
 	public class AreaData
 	{
-		public AreaData(IUserQuestAreaStatus user, IQuestAreaInfo quest, List<DailyAreaBonusInfo> bonus)
+		public AreaData(IUserQuestAreaStatus user, IQuestAreaInfo quest, List<DailyAreaBonusInfo> bonus = null)
 		{
 			this.User = user;
 			this.Quest = quest;

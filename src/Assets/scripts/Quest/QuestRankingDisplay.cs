@@ -79,7 +79,7 @@ public class QuestRankingDisplay : QuestDisplayBase {
         StartCoroutine(this.UpdateRanking(true));
         
         var selfDto = DataManager.GetRankingSelfData();
-        var rightVal = (selfDto != null && selfDto.ranking != null) ? HomeHeaderButton.RightType.GOTO_RANKING_SELF : HomeHeaderButton.RightType.GOTO_RANKING_SELF_DIS;
+        var rightVal = (selfDto != null && selfDto.ranking != null) ? HomeHeaderButton.RightType.RANKING_SELF : HomeHeaderButton.RightType.RANKING_SELF_DISABLE;
         this._manager.GetHeaderComponent().SetTitleBar(GameDefine.GetLocalString("quest_ranking_title"), HomeHeaderButton.LeftType.BACK,() =>{ _manager.SwitchRankingTop(1.0f , HomeSceneManager.DisplayState.QUEST_AREA , false); } , rightVal , () => {
             var rankQuest = DataManager.GetActiveRankingQuest();
             int rankingId = (rankQuest != null && rankQuest.ranking != null) ? rankQuest.ranking.rankingId : 0;

@@ -321,6 +321,68 @@ public partial class CommonTextSpeak : MonoBehaviour
 		Destroy(gameObject);
 	}
 	
+	/// <summary>
+	/// 通常会話: <next>で区切ったページを順に出し、タップで次へ。最後のページの後に閉じる
+	/// </summary>
+	private IEnumerator NormalCoroutine()
+	{
+		SpeakTextData data = _speakText.GetNext();
+		while (data != null)
+		{
+			SetSpeakData(data);
+			foreach (KeyValuePair<int, SpeakTextData.HimeData> pair in data.himeDataList)
+			{
+				PrincessFullController full;
+				_fullController.TryGetValue(pair.Key, out full);
+				UpdatePrincess(full, pair, data.activeKey);
+			}
+			if (!string.IsNullOrEmpty(data.seName))
+			{
+				StartCoroutine(delayedSE(data.waitTime, data.seGroup, data.seName));
+			}
+			if (data.voiceType != GameDefine.HimeVoiceType.NONE)
+			{
+				StartCoroutine(delayedVoice(data.waitTime, data.voiceHimeId, data.voiceType, data.voiceName));
+			}
+			
+			if (data.open)
+			{
+				if (_windowObject.transform.localScale.x < 1f)
+				{
+					yield return StartCoroutine(GetOpenWindowTweener().WaitForCompletion());
+				}
+				_speakTweener = GetTextAnimationTweener();
+				yield return StartCoroutine(_speakTweener.WaitForCompletion());
+			}
+			else
+			{
+				yield return StartCoroutine(GetCloseWindowTweener().WaitForCompletion());
+			}
+			
+			_nextSprite.enabled = true;
+			_wait = true;
+			while (_wait && !isSkip)
+			{
+				yield return 0;
+			}
+			_wait = true;
+			_nextSprite.enabled = false;
+			
+			if (stepEndAction != null)
+			{
+				stepEndAction();
+			}
+			data = _speakText.GetNext();
+		}
+		
+		yield return StartCoroutine(GetCloseWindowTweener().WaitForCompletion());
+		if (endAction != null)
+		{
+			endAction();
+		}
+		Destroy(gameObject);
+	}
+	
 	private void UpdatePrincess(
 		PrincessFullController full, 
 		KeyValuePair<int, SpeakTextData.HimeData> pair, 

@@ -227,6 +227,18 @@ public class ResourceManager : MonoBehaviour
 		}
 		return _whiteTexture;
 	}
+
+	/// <summary>アセットがないときに使うアプリ内のマップ</summary>
+	public static GameObject defaultMapPrefab { get; private set; }
+
+	/// <summary>
+	/// アプリ内のマップ(map_1000)を読み込む
+	/// </summary>
+	public static void LoadDefaultMap( LoadedEventCallback loadedEvent )
+	{
+		defaultMapPrefab = (GameObject) Resources.Load( GameCommonReference.PrefabRootPath + GameCommonReference.BackgroundPath + FILE_MAP + 1000 );
+		loadedEvent( defaultMapPrefab != null );
+	}
 #endregion Define
 
 #region property
@@ -464,7 +476,7 @@ public class ResourceManager : MonoBehaviour
 	/// <param name="assetName">バンドル名</param>
 	/// <param name="target">close時に呼ばれるDataの解放を任せたかったので.</param>
 	/// <param name="loadedEvent">ロード完了時に呼ばれる.</param>
-	public static void LoadAssetBundle( string assetName, MonoBehaviour target, LoadedEventCallback loadedEvent )
+	public static void LoadAssetBundle( string assetName, MonoBehaviour target = null, LoadedEventCallback loadedEvent = null )
 	{
 		if ( isShuttingDown )
 		{

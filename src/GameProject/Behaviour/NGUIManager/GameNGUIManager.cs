@@ -1144,7 +1144,7 @@ public class GameNGUIManager : MonoBehaviour
 
 	public static void SetAttribute(GameDefine.AttributeType type)
 	{
-		if(type == GameDefine.AttributeType.None)
+		if(type == GameDefine.AttributeType.NONE)
 		{
 			type = GameDefine.AttributeType.NORMAL;
 			Debug.LogWarning("AttributeType is None!");

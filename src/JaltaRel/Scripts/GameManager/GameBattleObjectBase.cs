@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Modules.SkillEnemyEffect;
 using UnityEngine;
 using TalsaRa;
 
@@ -511,7 +510,7 @@ public class GameBattleObjectBase : MonoBehaviour
         if (!IsHidden) {
             AttackAbility();
         }
-        if (GameCommonStatus.SlashMode == GameCommonStatus.GameSlashMode.SLASH) {
+        if (GameCommonStatus.SlashMode == GameCommonStatus.GameSlashMode.NORMAL) {
             GameCommonAnimation.PlayerAnimation("attack", true);
         }
         --damageCount;
@@ -1137,7 +1136,7 @@ public class GameBattleObjectBase : MonoBehaviour
         }
         string attStr = GameInGameDataManager.GetInGameChecker().GetAttributeColorConvertString(princessAttribute);
         string rarStr = GameInGameDataManager.GetInGameChecker().GetRarelityConvertString(princessRarelity);
-        if( GameCommonStatus.SlashMode != GameCommonStatus.GameSlashMode.SLASH )
+        if( GameCommonStatus.SlashMode != GameCommonStatus.GameSlashMode.NORMAL )
         {
             attStr = GameInGameDataManager.GetInGameChecker().GetAttributeColorConvertString(GameCommonReference.TapAttributeType);
             rarStr = GameInGameDataManager.GetInGameChecker().GetRarelityConvertString(GetInGamePlayerData().GetTapHimeRarelity());

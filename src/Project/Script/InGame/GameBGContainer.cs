@@ -534,7 +534,7 @@ public class GameBGContainer : MonoBehaviour
 		}
 	}
 
-	public void SetBGColor(GameDefine.EncountEffectLevel effectLevel, float duration) {
+	public void SetBGColor(GameDefine.EncountEffectLevel effectLevel, float duration = 0f) {
 		if (_define == null) {
 			return;
 		}

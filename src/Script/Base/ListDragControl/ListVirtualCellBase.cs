@@ -1,5 +1,7 @@
 using UnityEngine;
 
+namespace TalsaRa
+{
 public class ListVirtualCellBase
 {
     public static int CellCompare(ListVirtualCellBase left, ListVirtualCellBase right)
@@ -12,4 +14,5 @@ public class ListVirtualCellBase
 	{
 		return Index - rightCell.Index;
 	}
+}
 }

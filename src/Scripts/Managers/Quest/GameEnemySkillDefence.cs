@@ -36,7 +36,7 @@ public class GameEnemySkillDefence : GameEnemySkillBase
 	override protected void Exe()
 	{
 		GameCommonReference.QuestUnitManager.CameraContainer.SetEaseType(Holoville.HOTween.EaseType.EaseOutCubic);
-		GameCommonReference.QuestUnitManager.CameraContainer.CameraMove (GameCameraContainer.CameraMode.BOSS_DAMAGE, CAMARA_DURATION, 0f, delegate() {
+		GameCommonReference.QuestUnitManager.CameraContainer.CameraMove (GameCameraContainer.CameraMode.BOSS_DAMAGE, CAMERA_DURATION, 0f, delegate() {
 			_target.GuardPlay ();
 				
 		});

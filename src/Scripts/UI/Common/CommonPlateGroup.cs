@@ -39,7 +39,7 @@ public class CommonPlateGroup : TalsaRa.MonoBehaviourExtend {
 		UpdateParam( paramValue );
 	}
 
-	public void Initialize( GameObject parent, string plateName, int paramValue )
+	public void Initialize( GameObject parent, string plateName, int paramValue = 0 )
 	{
 		Initialize( parent, plateName, CommonPlate.DEFAULT_PLATE_WIDTH, paramValue );
 	}

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using GameMessage;
 
 /// <summary>
 /// 姫情報表示データ.

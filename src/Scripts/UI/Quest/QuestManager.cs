@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
-using SiliconStudio.CRIMiddleware;
 using UnityEngine;
-using Ucr = UchihimeConstant.Ranking;
 
 public class QuestManager : MonoBehaviour
 {

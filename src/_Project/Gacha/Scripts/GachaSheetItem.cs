@@ -264,7 +264,7 @@ public class GachaSheetItem : MonoBehaviour
 					if (gotItem)
 					{
 						if (dailySheetInfo.jackpotFlag &&
-							_data.gachaSheetConditionType != GameDefine.GachaSheetConditionType.NONE)
+							_data.gachaSheetConditionType != GameDefine.DailyGachaSheetConditionType.STOP)
 						{
 							sheetIconItems[sheetItemIndex].getIcon.enabled = false;
 							sheetIconItems[sheetItemIndex].texture.enabled = false;
@@ -590,7 +590,7 @@ public class GachaSheetItem : MonoBehaviour
 						Debug.LogError("<color=red>GachaSheetChange Fail! id:" + this._data.id + "</color>");
 
 						var errorWindow = CommonWindowBase.Create<ConfirmWindow>(manager.gameObject);
-						errorWindow.gameObject.layer = (int)GameDefine.RenderSetting.CUTIN;
+						errorWindow.gameObject.layer = (int)Layer.TopUI;
 
 						var errorText = "API_ERROR_CODE_" + errorInfo.responseInfo.code;
 						errorWindow.MainText = GameDefine.GetLocalString(errorText);

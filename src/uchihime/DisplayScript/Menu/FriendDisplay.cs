@@ -1,9 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using DTO;
 using UnityEngine;
-using Uchihime;
+using TalsaRa;
 
 public class FriendDisplay : DisplayBase
 {
@@ -396,12 +395,12 @@ public class FriendDisplay : DisplayBase
                 break;
             }
             //フォロワーの最新更新日を取得
-            if (himeList != null && himeList.GetList(DTO.GameDefine.FollowHimeState.FOLLOWER) != null)
+            if (himeList != null && himeList.GetList(GameDefine.FollowHimeState.FOLLOWER) != null)
             {
                 DataManager.SetLatestFollower(himeList);
                 if (state == GameDefine.FollowHimeState.FOLLOWER)
                 {
-                    List<GuestHimeStatus> followerList = himeList.GetList(DTO.GameDefine.FollowHimeState.FOLLOWER);
+                    List<GuestHimeStatus> followerList = himeList.GetList(GameDefine.FollowHimeState.FOLLOWER);
                     DataManager.GetLocalUserData().SetLastReadFollowerIdList(followerList);
                     DataManager.SetUnreadAndNewFollowerCt(0);//本読み込みが終わったらとりあえず未読数は0に
                 }
@@ -425,7 +424,7 @@ public class FriendDisplay : DisplayBase
                     limitTime = list[n].limitFollowTime;
                     
 
-                    if (state == DTO.GameDefine.FollowHimeState.FOLLOW_MUTUAL ||
+                    if (state == GameDefine.FollowHimeState.FOLLOW_MUTUAL ||
                         currentTime < limitTime)
                     {
                         // 期限切れ以外のデータはセルに
@@ -750,7 +749,7 @@ public class FriendDisplay : DisplayBase
                      GuestHimeStatus celly = (GuestHimeStatus)y.Status;
 
                      // 属性
-                     DTO.GameDefine.Attribute atrX, atrY;
+                     GameDefine.AttributeType atrX, atrY;
                      HimeWork workX = new HimeWork(cellx.status);
                      HimeWork workY = new HimeWork(celly.status);
 

@@ -1,9 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using DTO;
 using UnityEngine;
-using Uchihime;
 using TalsaRa;
 
 public class FriendFollowerDisplay : DisplayBase

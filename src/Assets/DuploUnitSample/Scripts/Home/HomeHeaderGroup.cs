@@ -104,8 +104,8 @@ public class HomeHeaderGroup : MonoBehaviour
 	 * @param	rightAction		: 右ボタンを押した時のデリゲート
 	 */
 	public void SetTitleBar(string title
-	                        , HomeHeaderButton.LeftType leftType, System.Action leftAction
-	                        , HomeHeaderButton.RightType rightType, System.Action rightAction)
+	                        , HomeHeaderButton.LeftType leftType = HomeHeaderButton.LeftType.NONE, System.Action leftAction = null
+	                        , HomeHeaderButton.RightType rightType = HomeHeaderButton.RightType.NONE, System.Action rightAction = null)
 	{
 		this.UpdateMissionBtn ();
 		_button.leftType	= leftType;

@@ -140,7 +140,7 @@ public class GameSkillAllAttackThunder : GameSkillAllAttack
         Sequence seq = new Sequence(new SequenceParms().OnComplete(() =>
         {
             float time = 0.1f;
-            GameCommonAnimation.PlayerAngle(new Vector3(360.0f, 0.0f, 0.0f), time);
+            GameCommonAnimation.PlayerAngle(new Vector3(360.0f, 0.0f, 0.0f), time, 0f);
             GameCommonAnimation.PlayerAngle(Vector3.zero, 0.0f, time);
         }));
 

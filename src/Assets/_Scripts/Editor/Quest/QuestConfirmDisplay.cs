@@ -166,7 +166,7 @@ public class QuestConfirmDisplay : QuestDisplayBase
 	/// </summary>
 	void SetUpCrownInfo()
 	{
-		IUserStageStatus stageStatus = questManager.StageStatus.User;
+		IUserQuestStageStatus stageStatus = questManager.StageStatus.User;
 		bool isSRank = GameDefine.QuestStageHighRankTypeWithString(stageStatus.highRank) == GameDefine.QuestStageHighRankType.S;
 		int score = stageStatus.highScore;
 

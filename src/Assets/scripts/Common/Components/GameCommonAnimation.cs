@@ -497,7 +497,7 @@ public class GameCommonAnimation : MonoBehaviourExtendSingleton<GameCommonAnimat
         if (Input.GetKeyDown(KeyCode.C))
         {
             GetEffectPool("FxCoins",GameCommonReference.FxRewardPath).PlayEffect(new Vector3(ranX, 0.0f, ranY));
-            GetEffectPool(GameDefine.ItemVisualType.C1.ToString(), GameCommonReference.FxRewardPath).PlayEffect(new Vector3(ranX, 2.0f, ranY), 1.5f, 1.0f, 0.0f, (int)GameDefine.GotItemAssetsType.Hole);
+            GetEffectPool(GameDefine.ItemVisualType.C1.ToString(), GameCommonReference.FxRewardPath).PlayEffect(new Vector3(ranX, 2.0f, ranY), 1.5f, 1.0f, 0.0f, 1);
         }
     }
     #endregion

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using AndJsonDeserializer;
+using static AndJsonDeserializer;
 
 /// <summary>
 /// ミッション情報用DTO.

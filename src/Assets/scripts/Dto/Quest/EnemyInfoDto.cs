@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using AndJsonDeserializer;
+using static AndJsonDeserializer;
 
 /// <summary>
 /// 展開敵情報DTO.

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using AndJsonDeserializer;
+using static AndJsonDeserializer;
 
 /// <summary>
 /// Guest enemy penalty master fixed length.<br/>

@@ -1,7 +1,7 @@
 /// <summary>
 /// リーグライバルDTO.
 /// </summary>
-public class LeagueRivalDto
+public class LeagueRivalDto : ILeagueRivalDto
 {
 	public LeagueRivalDto ()
 	{

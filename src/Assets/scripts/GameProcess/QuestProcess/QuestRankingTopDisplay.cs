@@ -716,7 +716,7 @@ public class QuestRankingTopDisplay : QuestDisplayBase {
 
 			if ((openStatus == GameDefine.QuestOpenState.OPEN_BEFORE) 
 			    || (openStatus == GameDefine.QuestOpenState.CLOSE_AFTER)
-			    || (openStatus == GameDefine.QuestOpenState.NOT_FOUND)) {
+			    || (openStatus == GameDefine.QuestOpenState.CLOSE_BEFORE)) {
 				_rankingBtnLabel.text = GameDefine.GetLocalString("ranking_top_ranking");
 				_rankingBtnSprite.collider.enabled = false;
 				_rankingBtnSprite.color = Color.gray;

@@ -63,11 +63,11 @@ namespace NativePlatform
         public override RequestDtoBase GenerateDataParameter()
         {
             Dto dto = new Dto();
-            dto.device.model.name = NativePlatform.NativePlatformManager.GetModelName();
+            dto.device.model.name = NativePlatformManager.GetModelName();
             TalsaRa.MonoBehaviourSingleton<NativePlatformManager>.Instance.model_name = dto.device.model.name;
-            dto.device.os.name = NativePlatform.NativePlatformManager.GetOsName();
+            dto.device.os.name = NativePlatformManager.GetOsName();
             TalsaRa.MonoBehaviourSingleton<NativePlatformManager>.Instance.os_name = dto.device.os.name;
-            dto.device.os.version = NativePlatform.NativePlatformManager.GetOsVersion();
+            dto.device.os.version = NativePlatformManager.GetOsVersion();
             TalsaRa.MonoBehaviourSingleton<NativePlatformManager>.Instance.os_version = dto.device.os.version;
 
             dto.log.common.client_ip = TalsaRa.MonoBehaviourSingleton<NativePlatformManager>.Instance.client_ip;
@@ -132,8 +132,8 @@ namespace NativePlatform
         {
             if(data != null)
             {
-                TalsaRa.MonoBehaviourSingleton<NativePlatform.NativePlatformManager>.Instance.device_id = data.device.id;
-                TalsaRa.MonoBehaviourSingleton<NativePlatform.NativePlatformManager>.Instance.device_token = data.device.token;
+                TalsaRa.MonoBehaviourSingleton<NativePlatformManager>.Instance.device_id = data.device.id;
+                TalsaRa.MonoBehaviourSingleton<NativePlatformManager>.Instance.device_token = data.device.token;
             }
         }
 

@@ -35,7 +35,7 @@ public class ProcessDisplay : MonoBehaviour
 
 		switch (loadingType)
 		{
-		case LoadingType.Non:
+		case LoadingType.None:
 			loading_background.enabled = false;
 			break;
 		case LoadingType.Load_Scene_Battle:

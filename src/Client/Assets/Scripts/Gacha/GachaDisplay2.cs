@@ -308,7 +308,7 @@ public class GachaDisplay2 : DisplayBase {
 
 		if ( TutorialManager.IsTutorialEnd ) {
 			// はじめてのガチャ残り回数取得
-			DataManager.Instance.GetGachaDrawCount(_gacha_realmoney_beginner_id, out beginnerGachaTimes, out beginnerLimitTimes);
+			DataManager.Instance.GetGachaDrawCount(_gacha_realmoney_beginner_id, ref beginnerGachaTimes, ref beginnerLimitTimes);
 
 			_starPlateCommmonObject.SetActive(true);
 			_starPlateTutorialObject.SetActive(false);
@@ -710,7 +710,7 @@ public class GachaDisplay2 : DisplayBase {
 		_orignalStarGachaInfo.SetGachaInfo( 1, starGacha1Val );
 		
 		// はじめてのガチャ回数更新(はじめてのガチャ残り回数)
-		DataManager.Instance.GetGachaDrawCount(_gacha_realmoney_beginner_id, out beginnerGachaTimes, out beginnerLimitTimes);
+		DataManager.Instance.GetGachaDrawCount(_gacha_realmoney_beginner_id, ref beginnerGachaTimes, ref beginnerLimitTimes);
 		_beginnerGachaLeftTimesLabel.text = "" + (beginnerLimitTimes - beginnerGachaTimes);
 		
 		// (仕様変更)星ガチャ

@@ -1177,7 +1177,7 @@ public class GameBattleObjectController : MonoBehaviour
     {
         GameDefine.AttributeType attributeType=GameCommonReference.NowAttributeType;
 
-        if (GameCommonStatus.SlashModeType.Attack!=GameCommonStatus.SlashMode)
+        if (GameCommonStatus.GameSlashMode.NORMAL!=GameCommonStatus.SlashMode)
         {
             attributeType = GameCommonReference.CurrentSkillAttributeType;
         }

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Holoville.HOTween;
 using System.Collections;
-using GameDataEnum;
 using System.Collections.Generic;
 
 public class GamePlayerAnimationController : MonoBehaviour

@@ -199,7 +199,7 @@ public class SortWindowObject : MonoBehaviour
 		if (this._type == SortWindowObject.WindowType.QUEST)
 		{
 			this._qfd.SetSort(QuestFriendDisplay.SortType.STR);
-			LocalUserData localUserData = DataManager.GetLocalUserData();
+			LocalUserData localUserData = (LocalUserData)DataManager.GetLocalUserData();
 			localUserData.SetFriendSortState(QuestFriendDisplay.SortType.STR);
 			DataManager.SaveLocalData();
 		}
@@ -228,7 +228,7 @@ public class SortWindowObject : MonoBehaviour
 		if (this._type == SortWindowObject.WindowType.QUEST)
 		{
 			this._qfd.SetSort(QuestFriendDisplay.SortType.HP);
-			LocalUserData localUserData = DataManager.GetLocalUserData();
+			LocalUserData localUserData = (LocalUserData)DataManager.GetLocalUserData();
 			localUserData.SetFriendSortState(QuestFriendDisplay.SortType.HP);
 			DataManager.SaveLocalData();
 		}
@@ -258,7 +258,7 @@ public class SortWindowObject : MonoBehaviour
 		if (this._type == SortWindowObject.WindowType.QUEST)
 		{
 			this._qfd.SetSort(QuestFriendDisplay.SortType.LV);
-			LocalUserData localUserData = DataManager.GetLocalUserData();
+			LocalUserData localUserData = (LocalUserData)DataManager.GetLocalUserData();
 			localUserData.SetFriendSortState(QuestFriendDisplay.SortType.LV);
 			DataManager.SaveLocalData();
 		}
@@ -329,7 +329,7 @@ public class SortWindowObject : MonoBehaviour
 		if (this._type == SortWindowObject.WindowType.QUEST)
 		{
 			this._qfd.SetSort(QuestFriendDisplay.SortType.ATTR);
-			LocalUserData localUserData = DataManager.GetLocalUserData();
+			LocalUserData localUserData = (LocalUserData)DataManager.GetLocalUserData();
 			localUserData.SetFriendSortState(QuestFriendDisplay.SortType.ATTR);
 			DataManager.SaveLocalData();
 		}
@@ -359,7 +359,7 @@ public class SortWindowObject : MonoBehaviour
 		if (this._type == SortWindowObject.WindowType.QUEST)
 		{
 			this._qfd.SetSort(QuestFriendDisplay.SortType.FRIEND);
-			LocalUserData localUserData = DataManager.GetLocalUserData();
+			LocalUserData localUserData = (LocalUserData)DataManager.GetLocalUserData();
 			localUserData.SetFriendSortState(QuestFriendDisplay.SortType.FRIEND);
 			DataManager.SaveLocalData();
 		}
@@ -380,7 +380,7 @@ public class SortWindowObject : MonoBehaviour
 		if (this._type == SortWindowObject.WindowType.QUEST)
 		{
 			this._qfd.SetSort(QuestFriendDisplay.SortType.USERLV);
-			LocalUserData localUserData = DataManager.GetLocalUserData();
+			LocalUserData localUserData = (LocalUserData)DataManager.GetLocalUserData();
 			localUserData.SetFriendSortState(QuestFriendDisplay.SortType.USERLV);
 			DataManager.SaveLocalData();
 		}
@@ -405,7 +405,7 @@ public class SortWindowObject : MonoBehaviour
 		if (this._type == SortWindowObject.WindowType.QUEST)
 		{
 			this._qfd.SetSort(QuestFriendDisplay.SortType.PLAYTIME);
-			LocalUserData localUserData = DataManager.GetLocalUserData();
+			LocalUserData localUserData = (LocalUserData)DataManager.GetLocalUserData();
 			localUserData.SetFriendSortState(QuestFriendDisplay.SortType.PLAYTIME);
 			DataManager.SaveLocalData();
 		}
@@ -490,49 +490,49 @@ public class SortWindowObject : MonoBehaviour
 		{
 		case SortWindow.Place.PARTY:
 		{
-			LocalUserData localUserData = DataManager.GetLocalUserData();
+			LocalUserData localUserData = (LocalUserData)DataManager.GetLocalUserData();
 			localUserData.SetPartySortState(type);
 			break;
 		}
 		case SortWindow.Place.ENHANCE:
 		{
-			LocalUserData localUserData2 = DataManager.GetLocalUserData();
+			LocalUserData localUserData2 = (LocalUserData)DataManager.GetLocalUserData();
 			localUserData2.SetEnhanceSortState(type);
 			break;
 		}
 		case SortWindow.Place.ENHANCE_SELECT:
 		{
-			LocalUserData localUserData3 = DataManager.GetLocalUserData();
+			LocalUserData localUserData3 = (LocalUserData)DataManager.GetLocalUserData();
 			localUserData3.SetEnhanceSelectSortState(type);
 			break;
 		}
 		case SortWindow.Place.EVOLUTION:
 		{
-			LocalUserData localUserData4 = DataManager.GetLocalUserData();
+			LocalUserData localUserData4 = (LocalUserData)DataManager.GetLocalUserData();
 			localUserData4.SetEvolutionSortState(type);
 			break;
 		}
 		case SortWindow.Place.ABILITY:
 		{
-			LocalUserData localUserData5 = DataManager.GetLocalUserData();
+			LocalUserData localUserData5 = (LocalUserData)DataManager.GetLocalUserData();
 			localUserData5.SetAbilitySortState(type);
 			break;
 		}
 		case SortWindow.Place.ABILITY_SELECT:
 		{
-			LocalUserData localUserData6 = DataManager.GetLocalUserData();
+			LocalUserData localUserData6 = (LocalUserData)DataManager.GetLocalUserData();
 			localUserData6.SetAbilitySelectSortState(type);
 			break;
 		}
 		case SortWindow.Place.ROOM:
 		{
-			LocalUserData localUserData7 = DataManager.GetLocalUserData();
+			LocalUserData localUserData7 = (LocalUserData)DataManager.GetLocalUserData();
 			localUserData7.SetRoomSortState(type);
 			break;
 		}
 		case SortWindow.Place.SELL:
 		{
-			LocalUserData localUserData8 = DataManager.GetLocalUserData();
+			LocalUserData localUserData8 = (LocalUserData)DataManager.GetLocalUserData();
 			localUserData8.SetSellSortState(type);
 			break;
 		}

@@ -6,7 +6,6 @@ using TalsaRa;
 // System.Collectionsの後にInteger64を再定義している.
 using Int64 = System.Int64;
 
-using Protocol;
 using Holoville.HOTween;
 
 public class PartyPrincessRealCell : ListRealCellBase {

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using TalsaRa;
 using System;
-using Protocol;
 
 // System.Collectionsの後にInteger64を再定義している.
 using Int64 = System.Int64;

@@ -1,6 +1,4 @@
 using UnityEngine;
-using MathUtil;
-using XmlExecute;
 
 using System.Collections.Generic;
 

@@ -480,7 +480,7 @@ public class GachaExecuteDisplay : DisplayBase
                     {
                         hasGotJackpot = true;
                     }
-                    if (square.jackpotFlag && _gachaInfo.gachaSheetConditionType != GameDefine.GachaSheetConditionType.NONE)
+                    if (square.jackpotFlag && _gachaInfo.gachaSheetConditionType != GameDefine.DailyGachaSheetConditionType.STOP)
                     {
                         // 次のシートへ移行
                         sheetIconItems[i].getIcon.enabled = false;
@@ -928,7 +928,7 @@ public class GachaExecuteDisplay : DisplayBase
                             delegate ()
                             {
                                 HimeInformationData himeData = new HimeInformationData(_dataList[index].himeWork, HomeSceneManager.DisplayState.GACHA_EXECUTE, false);
-                                himeData.shareDisplay = (_gachaInfo.priceType == GameDefine.ItemType.POINT) ? GameDefine.ShareDisplay.PKGACHA_RESULT : GameDefine.ShareDisplay.RESGACHA_RESULT;
+                                himeData.shareDisplay = (_gachaInfo.priceType == GameDefine.ItemType.POINT) ? GameDefine.ShareDisplay.POINT_GACHA_EXECUTE : GameDefine.ShareDisplay.MONEY_GACHA_EXECUTE;
                                 himeData.firstAnimationWaitTime = 1.0f;
 
                                 _manager.SwitchHimeInformationGet(himeData);
@@ -1030,7 +1030,7 @@ public class GachaExecuteDisplay : DisplayBase
                 delegate ()
                 {
                     HimeInformationData himeData = new HimeInformationData(_dataList[0].himeWork, HomeSceneManager.DisplayState.GACHA_TOP, false);
-                    himeData.shareDisplay = (_gachaInfo.priceType == GameDefine.ItemType.POINT) ? GameDefine.ShareDisplay.PKGACHA_RESULT : GameDefine.ShareDisplay.RESGACHA_RESULT;
+                    himeData.shareDisplay = (_gachaInfo.priceType == GameDefine.ItemType.POINT) ? GameDefine.ShareDisplay.POINT_GACHA_EXECUTE : GameDefine.ShareDisplay.MONEY_GACHA_EXECUTE;
                     himeData.firstAnimationWaitTime = 0.8f;
 
                     if (showBackButton)
@@ -1156,7 +1156,7 @@ public class GachaExecuteDisplay : DisplayBase
             SoundManager.PlaySE("Common", "tap");
 
             HimeInformationData himeData = new HimeInformationData(icon.Work, HomeSceneManager.DisplayState.GACHA_EXECUTE, false);
-            himeData.shareDisplay = (_gachaInfo.priceType == GameDefine.ItemType.POINT) ? GameDefine.ShareDisplay.PKGACHA_RESULT : GameDefine.ShareDisplay.RESGACHA_RESULT;
+            himeData.shareDisplay = (_gachaInfo.priceType == GameDefine.ItemType.POINT) ? GameDefine.ShareDisplay.POINT_GACHA_EXECUTE : GameDefine.ShareDisplay.MONEY_GACHA_EXECUTE;
             _manager.SwitchHimeInformation(himeData);
         }
     }

@@ -2,7 +2,6 @@ using System.Collections;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using XUnity.Common.Constant;
 using TalsaRa;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
@@ -488,7 +487,7 @@ public class ResultDisplay : DisplayBase
 		Debug.Log ("RankingUnlockChk  : " + (rankingUnlock));
 		if ( rankingUnlock )
 		{
-			SoundManager.PlaySE ("Home", "levelup_hime", false, "");
+			SoundManager.PlaySE ("Home", "levelup_hime", false);
 			ConfirmWindowTitle confirmWindow = CommonWindowBase.Create<ConfirmWindowTitle>(GameUtility.GetTopUIRootObject());
 			confirmWindow.SetLayer(15);
 			confirmWindow.Title = GameDefine.GetLocalString("quest_ranking_unlock_title");
@@ -810,13 +809,13 @@ public class ResultDisplay : DisplayBase
 
 	void OnConfirmButton()
 	{
-		SoundManager.PlaySE ("Common", "tap", false, "");
+		SoundManager.PlaySE ("Common", "tap", false);
 		_waitConfirm = false;
 	}
 
 	void OnGotoExchange()
 	{
-		SoundManager.PlaySE ("Common", "tap", false, "");
+		SoundManager.PlaySE ("Common", "tap", false);
 		var display = _manager.GetDisplay(HomeSceneManager.DisplayState.SHOP_EXCHANGE_BIDAMA);
 		if (display != null)
 		{
@@ -850,7 +849,7 @@ public class ResultDisplay : DisplayBase
 			yield return 0;
 
 			// ラブアップの子機に吹き出しを表示
-			var speak = CommonTextSpeak.OpenTalk(_getGroup.gameObject, Localize.Get("tutorial_loveup"), CommonTextSpeak.SkipBtnLocation.LeftUp_Near, se: "main");
+			var speak = CommonTextSpeak.OpenTalk(_getGroup.gameObject, Localize.Get("tutorial_loveup"), CommonTextSpeak.SkipBtnLocation.LeftUp_Near, voiceName: "main");
 			speak.transform.localPosition = new Vector3(0.0f, -200.0f, -75.0f);
 			speak.endAction = () => {};
 			

@@ -79,7 +79,7 @@ public class RoomHime : MonoBehaviour
 			Debug.Log("Show hime : 1. Low Image >>>> 2. Animation >>>>  3. High Res Image >>>>  4. Show Speak Text.");
 		}
 
-		_full = PrincessFullController.Create(w, _himeUIPanel, 
+		_full = PrincessFullController.Create(w, _himeUIPanel.gameObject, 
 			() => {
 				_full.color = new Color(1, 1, 1, 0);
 				_full.localPosition = defaultShowPos;

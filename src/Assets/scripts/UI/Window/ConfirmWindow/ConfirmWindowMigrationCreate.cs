@@ -1,5 +1,4 @@
 using UnityEngine;
-using TalsaRa.Communication;
 
 public class ConfirmWindowMigrationCreate : ConfirmWindow
 {

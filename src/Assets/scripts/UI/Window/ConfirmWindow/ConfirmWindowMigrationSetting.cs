@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using TalsaRa.Communication;
 
 public class ConfirmWindowMigrationSetting : ConfirmWindow
 {

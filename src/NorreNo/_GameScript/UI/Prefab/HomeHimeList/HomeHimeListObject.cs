@@ -482,7 +482,7 @@ public class HomeHimeListObject : MonoBehaviour
 				if(selectIndex == null)
 				{
 					type |= PartyPrincessCell.CellType.GRAY;
-					type &= ~PartyPrincessCell.CellType.SELECTABLE;
+					type &= ~PartyPrincessCell.CellType.SELECT;
 				}
 				else
 				{
@@ -500,7 +500,7 @@ public class HomeHimeListObject : MonoBehaviour
 				var selectIndex = this.Selected.Find((HimeWork o) =>  (o.HimeId == obj.Work.HimeId) && (o.OriginalId == obj.Work.OriginalId));
 				if(selectIndex == null)
 				{
-					type &= ~PartyPrincessCell.CellType.SELECTABLE;
+					type &= ~PartyPrincessCell.CellType.SELECT;
 				}
 				else
 				{

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using Battle;
 
 /// <summary>
 /// プリンセスボイスマネージャー クラス
@@ -374,7 +373,7 @@ public class PrincessVoiceManager : MonoBehaviourSingleton<PrincessVoiceManager>
 	/// </summary>
 	/// <param name="himeId">Hime identifier.</param>
 	/// <param name="voiceType">Voice type.</param>
-	public static void LoadVoice(int himeId, GameDefine.HimeVoiceType voiceType, Action onEnd)
+	public static void LoadVoice(int himeId, GameDefine.HimeVoiceType voiceType, Action onEnd = null)
 	{
 		List<GameDefine.HimeVoiceType> type = new List<GameDefine.HimeVoiceType>();
 		type.Add(voiceType);

@@ -116,7 +116,7 @@ public class PartySellDisplay : PartyDisplayBase
 				HimeWork current = enumerator.Current;
 				if (current != null)
 				{
-					if (current.Rarelity >= 3)
+					if ((int)current.Rarelity >= 3)
 					{
 						flag = true;
 					}

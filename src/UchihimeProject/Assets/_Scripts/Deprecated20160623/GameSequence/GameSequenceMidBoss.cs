@@ -1,6 +1,5 @@
 using UnityEngine;
 using Holoville.HOTween;
-using Sg.Data.DTO;
 
 public struct LeagueMessage
 {

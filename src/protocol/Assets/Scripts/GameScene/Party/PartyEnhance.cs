@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
 using UnityEngine;
+using GameMessage;
 
 /// <summary>
 /// 機能拡張の共通表示ロジック

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UWUtil.PartyCell;
 
 public class PartyEnhanceSelectListDisplay : PartyDisplayBase
 {

@@ -3,9 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-using DTO.App;
-using Mivovex.Model;
-using Mivovex.Model.Anonymous;
 
 /// <summary>
 /// SNS App ListView

@@ -130,7 +130,7 @@ public class PartyEncyclopediaDisplay : PartyDisplayBase
             _himeList = new List<HimeWork>();
             Debug.LogWarning(DataManager.GetGameData().himeAlbum.Count.ToString());
 
-            List<HimeInfo> tempList = DataManager.GetMasterData().hime;
+            List<UH.HimeInfo> tempList = DataManager.GetMasterData().hime;
             for (int i = 0; i < tempList.Count; i++)
             {
                 HimeWork hime = null;
@@ -162,7 +162,7 @@ public class PartyEncyclopediaDisplay : PartyDisplayBase
                             {
                                 type = PartyPrincessCell.CellType.GRAY;
                             }
-                            else if (hm.type == GameDefine.HimeAlbumType.NEW)
+                            else if (hm.type == GameDefine.HimeAlbumType.NONE)
                             {
                                 type = PartyPrincessCell.CellType.BLANK;
                             }

@@ -87,7 +87,7 @@ public class PartyEnhanceBaseListDisplay : PartyDisplayBase
 
     private HomeHimeListObject.SortType GetLastSortData()
     {
-        LocalUserData userData = DataManager.GetLocalUserData();
+        LocalUserData userData = (LocalUserData)DataManager.GetLocalUserData();
         return userData.GetEnhanceSortState();
     }
 

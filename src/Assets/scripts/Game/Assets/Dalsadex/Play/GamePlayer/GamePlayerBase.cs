@@ -506,10 +506,10 @@ public class GamePlayerBase : TalsaRa.MonoBehaviourExtend
 		
 		float dropBombInterval = 0.4f;
 		_isDropBombEnable = false;
-		Delay.Execute( () => 
+		Delayed.Execute( () => 
 		{
 			_isDropBombEnable = true;
-		}, dropBombInterval, this );
+		}, dropBombInterval );
 		
 		
 		GameBattleObjectContainer o_container = GameCommonReference.BattleObjectContainer;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Holoville.HOTween;
 using UnityEngine;
 
-using Rennotia.Common.DataStore;
 
 /// <summary>
 /// パーティ表示: 進化画面
@@ -77,9 +76,9 @@ public class PartyEvolutionDisplay : PartyDisplayBase {
 
         // ヘッダー設定
         homeManager.GetHeaderComponent().SetTitleBar(
-                        text: Localize.Get("party_evolution_title"),
-                        showLeftButton: HomeHeaderButton.LeftType.BACK,
-                        buttonAction: () => {
+                        Localize.Get("party_evolution_title"),
+                        HomeHeaderButton.LeftType.BACK,
+                        () => {
                             partyManager.GetHomeSceneManager().SwitchDisplay(
                                     HomeSceneManager.DisplayState.PARTY_EVOLUTION_BASE);
                         });
@@ -336,7 +335,7 @@ public class PartyEvolutionDisplay : PartyDisplayBase {
                     this._isEvolution = false;
                     var one = DataManager.GetUserStatus().achievement.hime.Find(
                         (AlbumHimeOneData obj) => { return obj.id == materialInfo.himeId; });
-                    if (one != null && one.type != AchievementUnlockType.LOCKED) {
+                    if (one != null && one.type != GameDefine.HimeAlbumType.NONE) {
                         // 所有しているけど足りない
                         if (this._materialIcon.Count > needCount) {
                             // 使いまわせる

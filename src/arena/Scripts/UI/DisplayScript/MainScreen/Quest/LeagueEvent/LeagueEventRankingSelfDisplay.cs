@@ -320,7 +320,7 @@ public class LeagueEventRankingSelfDisplay : QuestDisplayBase
 		float edgeEnd = this._listDragArea.CellHeight * (float)((this._listDragArea.GetCellList().Count + this._listDragArea.MaxPerLine - 1) / this._listDragArea.MaxPerLine) + (footerSize - UIRootScreenAdjust.ScreenHalfSize.y);
 		this._listDragArea.DragObject.edgeStart = edgeStart;
 		this._listDragArea.DragObject.edgeEnd = edgeEnd;
-		this._listDragArea.DragObject.Initialize(selfScrollPos, null);
+		this._listDragArea.DragObject.Initialize(selfScrollPos);
 		this._listDragArea.DragObject.SetDragObjectPosition(selfScrollPos);
 		this._listDragArea.DragObject.ForceUpdateRealCell();
 		this._setting = false;
@@ -351,7 +351,7 @@ public class LeagueEventRankingSelfDisplay : QuestDisplayBase
 	private void OnIconLongPress(PrincessIconController icon)
 	{
 		SoundManager.PlaySE("Common", "tap", false);
-		this._manager.SwitchHimeInformation(icon.Work, HomeHimeInformationDisplay.ViewType.FRIEND, null);
+		this._manager.SwitchHimeInformation(icon.Work, HomeHimeInformationDisplay.ViewType.FRIEND);
 	}
 
 	private void OnMinUpdate()

@@ -108,7 +108,7 @@ public class GameSkillAttackCounter : GameSkillAttackBase {
         objList = this.GetBattleObjectController().GetPlayerAttackEnemys();
         if (objList != null && objList.Count > 0) {
             GameCommonStatus.SetPlayerCounterAttackFlag(true);
-            Delay.Execute(() => {AllAttack();} , (float)0.1 ,this );
+            Delayed.Execute(() => {AllAttack();} , (float)0.1 );
         }
 
 

@@ -34,7 +34,7 @@ public class GameSkillData
         {
 
             IHimeSkillInfo skillInfo = GameInGameDataManager.GetPrincessSkill(tempHimeStatus.serialNo);
-            if (skillInfo == null || skillInfo.name == null || skillInfo.GetHimeSkillType() == GameDefine.HimeSkillType.NONE)
+            if (skillInfo == null || skillInfo.name == null || skillInfo.GetHimeSkillType() == GameDefine.HimeSkillType.None)
             {
                 return string.Empty;
             }
@@ -53,7 +53,7 @@ public class GameSkillData
         {
 
             IHimeSkillInfo skillInfo = GameInGameDataManager.GetPrincessSkill(tempHimeStatus.serialNo);
-            if (skillInfo == null || skillInfo.mesg == null || skillInfo.GetHimeSkillType() == GameDefine.HimeSkillType.NONE)
+            if (skillInfo == null || skillInfo.mesg == null || skillInfo.GetHimeSkillType() == GameDefine.HimeSkillType.None)
             {
                 return Localize.Get("hime_skill_nothing");
             }

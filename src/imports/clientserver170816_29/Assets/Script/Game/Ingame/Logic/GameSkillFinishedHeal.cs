@@ -93,7 +93,7 @@ public class GameSkillFinishedHeal : GameSkillAttackBase {
 	/// </summary>
 	protected override void _OnResult() {
         Debug.LogWarning("GameSkillFinishedHeal");
-        if (GameCommonStatus.StageClearState != GameCommonStatus.GameSequenceState.NONE) {
+        if (GameCommonStatus.StageClearState != GameCommonStatus.GameStageClearState.NONE) {
             return;
         }
         

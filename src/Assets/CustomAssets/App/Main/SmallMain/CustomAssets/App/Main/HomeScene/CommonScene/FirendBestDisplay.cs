@@ -1,8 +1,6 @@
-using CustomResponse;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using UchihimeHime;
 using UnityEngine;
 
 public class FriendBestDisplay : DisplayBase

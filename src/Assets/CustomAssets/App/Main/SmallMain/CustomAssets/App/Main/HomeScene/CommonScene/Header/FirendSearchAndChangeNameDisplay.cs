@@ -1,6 +1,3 @@
-using DTO;
-using WELRARIO.SmallMainAdapter.Cache;
-using WELRARIO.SmallMainAdapter.Cache.Friend;
 using System;
 using UnityEngine;
 

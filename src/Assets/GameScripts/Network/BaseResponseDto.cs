@@ -1,0 +1,6 @@
+/// <summary>
+/// API応答DTOの基底
+/// </summary>
+public class BaseResponseDto
+{
+}

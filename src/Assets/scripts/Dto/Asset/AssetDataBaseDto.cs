@@ -1,0 +1,8 @@
+/// <summary>
+/// 端末に保存するアセットデータベース
+/// </summary>
+public class AssetDataBaseDto
+{
+	/// <summary>アセットデータベース</summary>
+	public AssetDataBaseInfo dbInfo { get; set; }
+}

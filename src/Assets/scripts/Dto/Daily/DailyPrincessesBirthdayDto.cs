@@ -1,0 +1,6 @@
+/// <summary>
+/// 誕生日の姫
+/// </summary>
+public class DailyPrincessesBirthdayDto
+{
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// 姫情報更新の結果
+/// </summary>
+public class HimeUpdateDto
+{
+	/// <summary>更新後の姫</summary>
+	public UserHimeStatus hime;
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// 姫リーダースキル情報のインターフェース
+/// </summary>
+public interface IHimeLeaderSkillInfo
+{
+	string name { get; }
+	string mesg { get; }
+}

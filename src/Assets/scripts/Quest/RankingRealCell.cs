@@ -1,0 +1,6 @@
+/// <summary>
+/// ランキングイベントのセル (表示は連盟対抗戦のランキングセルと同じ)
+/// </summary>
+public class RankingRealCell : LeagueEventRankingRealCell
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// スキル耐性（敵のPrefabに付ける）の基底
+/// </summary>
+public class SkillResistBase : MonoBehaviour
+{
+}

@@ -1,0 +1,9 @@
+namespace TalsaRa
+{
+	/// <summary>
+	/// レスポンスデータの基底
+	/// </summary>
+	public abstract class ResponseDtoBase
+	{
+	}
+}
