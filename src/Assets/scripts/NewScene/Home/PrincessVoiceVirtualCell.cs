@@ -10,14 +10,9 @@ public class PrincessVoiceVirtualCell : ListVirtualCellBase
 		Work = work;
 		VoiceType = voiceType;
 		UnlockStatus = unlockStatus;
-		LoveIndex = loveIndex;
 	}
 
 	public HimeWork Work { get; private set; }
 	public GameDefine.HimeVoiceType VoiceType { get; private set; }
 	public GameDefine.VoiceUnlockStatus UnlockStatus { get; private set; }
-	/// <summary>
-	/// 何番目の親密度ボイスか
-	/// </summary>
-	public int LoveIndex { get; private set; }
 }

@@ -18,7 +18,6 @@ public class LeagueEventRankingVirtualCell : ListVirtualCellBase
 		Ranking = rank;
 		Point = point;
 		Level = lv;
-		FollowState = followState;
 		IsPlayer = isPlayer;
 	}
 
@@ -27,7 +26,6 @@ public class LeagueEventRankingVirtualCell : ListVirtualCellBase
 	public int Ranking { get; private set; }
 	public int Point { get; private set; }
 	public int Level { get; private set; }
-	public GameDefine.FollowHimeState FollowState { get; private set; }
 	public bool IsPlayer { get; private set; }
 
 	/// <summary>
