@@ -1,26 +1,69 @@
 using System;
 using System.IO;
 using UnityEngine;
+using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Each test starts from an empty engine with its own save folder and the Android plug-ins' Java side.</summary>
+	/// <summary>
+	/// Each test starts from an empty engine with a fresh save folder; the server stand-in runs once for all tests.
+	/// The game is driven as the Player drives it: scene table, frames and the Player's commands.
+	/// </summary>
 	public abstract class GameTestBase : IDisposable
 	{
+		protected static readonly GameServer.GameServer Server;
+		readonly string _dataFolder = Path.Combine(Path.GetTempPath(), "uchihime-test-" + Guid.NewGuid().ToString("N"));
+
 		static GameTestBase()
 		{
-			Environment.SetEnvironmentVariable("UCHIHIME_DATA", Path.Combine(Path.GetTempPath(), "uchihime-tests-" + Environment.ProcessId));
+			Server = GameServer.GameServer.Start();
+			Environment.SetEnvironmentVariable("UCHIHIME_SERVER", Server.Url);
 			AndroidPlugins.JavaPlugins.RegisterAll();
+			EngineHost.SceneLoader = Player.SceneTable.Load;
 		}
 
 		protected GameTestBase()
 		{
+			Environment.SetEnvironmentVariable("UCHIHIME_DATA", _dataFolder);
 			EngineHost.Reset();
 		}
 
 		public virtual void Dispose()
 		{
 			EngineHost.Reset();
+			Server.Maintenance = false;
+			AndroidPlugins.PluginPurchaseJava.Paid = false;
+			try { Directory.Delete(_dataFolder, true); } catch (IOException) { }
+		}
+
+		/// <summary>Loads a scene as the Player does (the boot scene by default).</summary>
+		protected static void Start(string scene = "CommonScene")
+		{
+			Application.LoadLevel(scene);
+			EngineHost.Frame();
+		}
+
+		/// <summary>Player commands (tap, send, input, wait, frames ...); a command naming an object fails the test if it is not on screen.</summary>
+		protected static void Do(params string[] commands)
+		{
+			foreach (string command in commands)
+			{
+				string[] words = command.Split(' ');
+				if (words[0] == "tap" || words[0] == "send" || words[0] == "input")
+					Assert.True(Player.Program.Find(words[1]) != null, "not on screen: " + words[1]);
+				Player.Program.Execute(command);
+			}
+		}
+
+		/// <summary>Runs frames until done holds; fails the test after maxSeconds of game time.</summary>
+		protected static void Until(Func<bool> done, float maxSeconds = 60f, string what = null)
+		{
+			Assert.True(EngineHost.RunUntil(done, maxSeconds), "timed out waiting for " + (what ?? "the game"));
+		}
+
+		protected static void UntilScene(string scene, float maxSeconds = 60f)
+		{
+			Until(() => Application.loadedLevelName == scene && !GameManager.IsChangeScene(), maxSeconds, "scene " + scene);
 		}
 	}
 }
