@@ -13,5 +13,12 @@ namespace Game.Tests
 			UntilScene("Title");
 			Assert.NotNull(Object.FindObjectOfType<TitleScene>());
 		}
+
+		[Fact]
+		public void A_player_past_the_tutorial_comes_back_to_the_home_screen()
+		{
+			StartAtHome();
+			Assert.NotNull(Object.FindObjectOfType<HomeSceneManager>());
+		}
 	}
 }

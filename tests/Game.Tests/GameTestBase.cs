@@ -61,6 +61,28 @@ namespace Game.Tests
 			Assert.True(EngineHost.RunUntil(done, maxSeconds), "timed out waiting for " + (what ?? "the game"));
 		}
 
+		/// <summary>A new player: boot, title, user policy agreed, new game registered; the game goes to the tutorial.</summary>
+		protected static void StartAsNewUser()
+		{
+			Start();
+			UntilScene("Title");
+			Do("wait 2", "send TitleScene OnTouchStart", "wait 3", "tap ConfirmWindowButton(Clone)", "wait 1", "tap ConfirmWindowButton(Clone)[1]", "wait 1", "tap NewGameButton");
+			UntilScene("Tutorial");
+		}
+
+		/// <summary>A registered player whose tutorial is over, started again from the boot scene to the home screen.</summary>
+		protected static void StartAtHome()
+		{
+			StartAsNewUser();
+			EngineHost.Reset();
+			TutorialManager.SetTutorialState(GameDefine.TutorialState.TUTORIAL_COMP);
+			TutorialManager.AddTutorialFlag(GameDefine.TutorialStateFlag.TUTORIAL_COMP);
+			Start();
+			UntilScene("Title");
+			Do("wait 2", "send TitleScene OnTouchStart");
+			UntilScene("MainMenu", 120f);
+		}
+
 		protected static void UntilScene(string scene, float maxSeconds = 60f)
 		{
 			Until(() => Application.loadedLevelName == scene && !GameManager.IsChangeScene(), maxSeconds, "scene " + scene);

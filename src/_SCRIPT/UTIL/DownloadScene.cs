@@ -64,7 +64,7 @@ public class DownloadScene : MonoBehaviour
 				
 				float st = Time.time;
 				bool showTips = false;
-				while(!ado.Done || !showTips || ScreenManager.GetTipsWaitTime() > 0.0f){
+				while(!ado.Done || ScreenManager.GetTipsWaitTime() > 0.0f){
 					yield return 0;
 					if(_isUpdate) {
 						_status.SetCount(_count, _allCount);
