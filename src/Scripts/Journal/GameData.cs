@@ -83,9 +83,12 @@ public class GameData
 		return Find(_roomObjInfos, id);
 	}
 
+	/// <summary>
+	/// エリア (通常・ランキング・タワー・リーグイベントのどれか。ID は重ならない)
+	/// </summary>
 	public QuestAreaInfo GetQuestInformation(int id)
 	{
-		return Find(_questInfos, id);
+		return Find(_questInfos, id) ?? Find(_rankingQuestInfos, id) ?? Find(_towerQuestInfos, id) ?? Find(_leagueEventQuestInfos, id);
 	}
 
 	public ICollection<QuestAreaInfo> GetQuestInformations()
