@@ -86,9 +86,15 @@ namespace GameServer
 		object QuestStart(User u, JObject p)
 		{
 			int areaId = (int)p["areaId"], stageId = (int)p["stageId"];
+			JObject leagueRank = LeagueRank(areaId);
+			if (leagueRank != null && stageId == 0)
+			{
+				// リーグ戦はステージを選ばない (stageId 0): ユーザーの段位のエリアの先頭ステージで戦う
+				areaId = (int)DataSet.Find(_data.Master["league"]["leagueRank"], "leagueRankId", (int)u.Status["league"]["leagueRankId"])["areaId"];
+				stageId = (int)_data.Master["questStage"].Where(s => (int)s["areaId"] == areaId).OrderBy(s => (int)s["order"]).First()["id"];
+			}
 			JObject stage = QuestStage(stageId, areaId) ?? throw new ApiError("no stage " + stageId);
 			JObject layout = (JObject)_data.Game["layouts"][(string)_data.Game["stages"][areaId + "/" + stageId] ?? ""] ?? throw new ApiError("no layout for stage " + areaId + "/" + stageId);
-			JObject leagueRank = LeagueRank(areaId);
 			var answer = new JObject();
 			if (leagueRank != null)
 			{

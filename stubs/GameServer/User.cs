@@ -126,7 +126,7 @@ namespace GameServer
 				["league"] = new JObject
 				{
 					["leagueRankId"] = 1, ["lastLeagueRankId"] = 1, ["necessaryLeaguePoint"] = 100, ["lastNecessaryLeaguePoint"] = 100, ["totalLeaguePoint"] = 0,
-					["leagueCost"] = new JObject { ["cost"] = 5, ["maxCost"] = 5, ["costTime"] = Now, ["recoveryTime"] = 1800000 },
+					["leagueCost"] = new JObject { ["cost"] = 3, ["maxCost"] = 3, ["costTime"] = Now, ["recoveryTime"] = 1800000 },
 				},
 			};
 			_users.Add(u);
