@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Concurrent;
 using System.Diagnostics;
+using System.Linq;
 using System.Threading;
 
 namespace UnityEngine
@@ -128,8 +129,9 @@ namespace UnityEngine
 		/// <summary>Destroys every object at once and resets the engine's state (time, scene, PlayerPrefs cache, input ...).</summary>
 		public static void Reset()
 		{
-			foreach (GameObject go in Engine.Objects.ToArray())
-				if (!go._destroyed && go.transform._parent == null) Engine.DestroyNow(go);
+			// what an OnDestroy makes while everything goes (a singleton asked for again) goes too
+			for (GameObject[] roots; (roots = Engine.Objects.Where(go => !go._destroyed && go.transform._parent == null).ToArray()).Length > 0; )
+				foreach (GameObject go in roots) Engine.DestroyNow(go);
 			Engine.Objects.Clear();
 			Engine.Behaviours.Clear();
 			Engine.DestroyQueue.Clear();
