@@ -28,10 +28,53 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void A_player_past_the_tutorial_comes_back_to_the_home_screen()
+		public void A_player_past_the_tutorial_downloads_the_changed_data_once_on_the_way_home()
 		{
-			StartAtHome();
-			Assert.NotNull(Object.FindObjectOfType<HomeSceneManager>());
+			StartAsNewUser();
+			EngineHost.Reset();
+			TutorialManager.SetTutorialState(GameDefine.TutorialState.TUTORIAL_COMP);
+			Start();
+			UntilScene("Title");
+			Do("wait 2", "send TitleScene OnTouchStart");
+			UntilScene("Download");
+			// 件数の進み具合とダウンロード中のTipsを出す
+			Until(() => Player.Program.Find("TipsWindow(Clone)") != null && Label("_nowCountLabel") == Label("_targetCountLabel"));
+			Assert.NotEqual("0", Label("_targetCountLabel"));
+			UntilScene("MainMenu");
+			Assert.False(AssetDataBaseManager.UpdateNeedAssetNameList());
+			Assert.False(ImageResourceManager.Instance.NeedImageDownload());
+
+			// 次の起動ではダウンロードせずにホームへ
+			EngineHost.Reset();
+			Start();
+			UntilScene("Title");
+			Do("wait 2", "send TitleScene OnTouchStart");
+			Until(() => Application.loadedLevelName != "Title" && Application.loadedLevelName != "BasePreparation");
+			Assert.Equal("MainMenu", Application.loadedLevelName);
+		}
+
+		[Fact]
+		public void The_title_opens_the_recommended_games_page_for_a_registered_player()
+		{
+			Start();
+			UntilScene("Title");
+			Do("wait 2", "tap _recommendGameBtn", "wait 1");
+			Assert.Null(Object.FindObjectOfType<WebViewWindow>());
+
+			EngineHost.Reset();
+			StartAsNewUser();
+			EngineHost.Reset();
+			Start();
+			UntilScene("Title");
+			Do("wait 2", "tap _recommendGameBtn", "wait 1");
+			Assert.Contains("auid=" + AccountManager.GetUserId(), Object.FindObjectOfType<WebViewWindow>().url);
+			Do("send WebViewWindow(Clone) OnCloseButton", "wait 1");
+			Assert.Null(Object.FindObjectOfType<WebViewWindow>());
+		}
+
+		static string Label(string path)
+		{
+			return Player.Program.Find(path)?.GetComponent<UILabel>().text;
 		}
 
 		[Fact]
@@ -53,6 +96,34 @@ namespace Game.Tests
 			Do("send MaintenanceWindow(Clone) OnTitleButton");
 			UntilScene("Title");
 			Assert.Equal(0UL, AccountManager.GetUserId());
+		}
+
+		[Fact]
+		public void A_quest_cut_off_by_a_restart_is_resumed_or_given_up_from_the_boot_scene()
+		{
+			StartAtHome();
+			bool started = false;
+			UchihimeGameService.Instance.QuestStart(11, 1, () => started = true, e => { });
+			Until(() => started);
+
+			// 落ちたアプリを起動し直すと再開を確認され、はいでバトルへ(読み込みを待ってから表示)
+			EngineHost.Reset();
+			Start();
+			Until(() => Object.FindObjectOfType<ConfirmWindow>() != null);
+			Do("wait 1", "tap ConfirmWindowButton(Clone)[1]");
+			UntilScene("Game");
+			Assert.True(GameBattleObjectContainer.IsLoaded);
+			Do("wait 1");
+			Assert.NotNull(Object.FindObjectOfType<GameSequenceNormal>());
+			Assert.Equal(11, DataManager.GetQuestAreaId());
+
+			// もう一度起動し直して再開をやめるとタイトルへ行き、次の起動では聞かれない
+			EngineHost.Reset();
+			Start();
+			Until(() => Object.FindObjectOfType<ConfirmWindow>() != null);
+			Do("wait 1", "tap ConfirmWindowButton(Clone)[0]", "wait 1", "tap ConfirmWindowButton(Clone)[1]");
+			UntilScene("Title");
+			Assert.Null(SaveDataManager.Instance.ContinueLoad());
 		}
 	}
 }
