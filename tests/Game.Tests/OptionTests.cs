@@ -1,4 +1,7 @@
+using System;
+using System.IO;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using Xunit;
 
 namespace Game.Tests
@@ -28,6 +31,51 @@ namespace Game.Tests
 			Assert.Equal(0.5f, SoundManager.Instance.GLOBAL_SE_VOLUME);
 			Assert.Equal("option_OffButton", Player.Program.Find("sprite_changeLoadVoiceEnable").GetComponent<UISprite>().spriteName);
 			Assert.Equal("option_OffButton", Player.Program.Find("sprite_changeLoadFullSizeHimeImage").GetComponent<UISprite>().spriteName);
+		}
+
+		[Fact]
+		public void Data_reset_forgets_the_account_and_the_next_start_registers_a_new_player()
+		{
+			StartAsNewUser();
+			ulong oldUser = AccountManager.GetUserId();
+			EngineHost.Reset();
+			Start();
+			UntilScene("Title");
+			Do("wait 2", "send TitleScene OnOptionButton", "wait 1");
+			// やめると何も消さず、もう一度選べる
+			Do("send OptionWindow(Clone) OnResetButton", "wait 1", "tap ConfirmWindowButton(Clone)[0]", "wait 1");
+			Assert.Equal(oldUser, AccountManager.GetUserId());
+			Do("send OptionWindow(Clone) OnResetButton", "wait 1", "tap ConfirmWindowButton(Clone)[1]", "wait 1", "tap ConfirmWindowButton(Clone)");
+			UntilScene("Title");
+			Assert.Equal(0UL, AccountManager.GetUserId());
+
+			Do("wait 2", "send TitleScene OnTouchStart", "wait 3", "tap NewGameButton");
+			UntilScene("Tutorial");
+			Assert.NotEqual(oldUser, AccountManager.GetUserId());
+		}
+
+		[Fact]
+		public void A_migration_code_made_in_the_options_moves_the_player_to_another_device()
+		{
+			StartAsNewUser();
+			ulong player = AccountManager.GetUserId();
+			EngineHost.Reset();
+			Start();
+			UntilScene("Title");
+			Do("wait 2", "send TitleScene OnOptionButton", "wait 1", "send OptionWindow(Clone) OnMigrationButton", "wait 1", "tap CreateButton", "wait 1");
+			string code = Player.Program.Find("Passcord").GetComponent<UILabel>().text;
+
+			// 別の端末: 新規登録の代わりに引き継ぎコードを入れる
+			Environment.SetEnvironmentVariable("UCHIHIME_DATA", Path.Combine(Application.persistentDataPath, "other-device"));
+			EngineHost.Reset();
+			Start();
+			UntilScene("Title");
+			Do("wait 2", "send TitleScene OnTouchStart", "wait 3", "tap ConfirmWindowButton(Clone)", "wait 1", "tap ConfirmWindowButton(Clone)[1]", "wait 1",
+				"tap MigrationButton", "wait 1", "tap SettingButton", "wait 1", "input Input " + code, "tap ConfirmWindowButton(Clone)[1]", "wait 1", "tap ConfirmWindowButton(Clone)[2]");
+			UntilScene("Title");
+			Do("wait 2", "send TitleScene OnTouchStart");
+			Until(() => Application.loadedLevelName == "Tutorial");
+			Assert.Equal(player, AccountManager.GetUserId());
 		}
 	}
 }

@@ -30,10 +30,11 @@ public class AccountDataDto
 	public string registGameToken { get; set; }
 
 	/// <summary>
-	/// Parrot の認証情報を更新
+	/// Parrot の認証情報を更新 (引き継いだ端末ではここでユーザーIDを知る)
 	/// </summary>
 	public void UpdateParrot(ParrotConnectDto dto)
 	{
+		userId = dto.userId;
 		parrotUserId = dto.userId;
 		parrotGameToken = dto.gameAuthId;
 		parrotExpire = dto.expire;
