@@ -77,5 +77,36 @@ namespace Game.Tests
 			Until(() => Application.loadedLevelName == "Tutorial");
 			Assert.Equal(player, AccountManager.GetUserId());
 		}
+
+		[Fact]
+		public void Support_mail_user_policy_and_reload_from_the_options()
+		{
+			StartAsNewUser();
+			EngineHost.Reset();
+			Start();
+			UntilScene("Title");
+			Do("wait 2", "send TitleScene OnOptionButton", "wait 1");
+			// この端末ではメールを送れないと知らせ、閉じればもう一度選べる
+			Do("send OptionWindow(Clone) OnOperatorButton", "wait 1", "tap ConfirmWindowButton(Clone)[1]", "wait 1");
+			Assert.Equal(Localize.Get("SUPPORT_MAIL_CAN_NOT_SEND_MAIL_MSG"), Player.Program.Find("ConfirmWindowMain(Clone)/Text").GetComponent<UILabel>().text);
+			Do("tap ConfirmWindowButton(Clone)", "wait 1", "send OptionWindow(Clone) OnOperatorButton", "wait 1");
+			Assert.NotNull(Object.FindObjectOfType<ConfirmWindowMailer>());
+			Do("tap ConfirmWindowButton(Clone)[0]", "wait 1");
+
+			Do("send OptionWindow(Clone) OnUserPolicyButton", "wait 1");
+			Assert.Equal(GameDefine.USER_POLICY_PARROT_URL, Object.FindObjectOfType<WebViewWindow>().url);
+			Do("send WebViewWindow(Clone) OnCloseButton", "wait 1");
+
+			// 再読み込み: ユーザーを読み直してマスターを消し、次の起動で取り直す
+			Do("send OptionWindow(Clone) OnReloadButton", "wait 1", "tap ConfirmWindowButton(Clone)[1]", "wait 2");
+			Assert.Null(SaveDataManager.Instance.MasterLoad().questArea);
+			Assert.Null(DataManager.GetMasterData());
+			EngineHost.Reset();
+			Start();
+			UntilScene("Title");
+			Do("wait 2", "send TitleScene OnTouchStart");
+			UntilScene("Tutorial");
+			Assert.NotNull(SaveDataManager.Instance.MasterLoad().questArea);
+		}
 	}
 }
