@@ -3,22 +3,127 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Job 1 (boot) and job 3 (preparation): from the boot scene to the first play.</summary>
+	/// <summary>Jobs 1-5: boot, title, preparation, download and tutorial, from the boot scene as a player starts the game.</summary>
 	public class BootTests : GameTestBase
 	{
 		[Fact]
-		public void Boot_goes_to_the_title_when_there_is_no_save()
+		public void A_new_player_agrees_to_the_policy_registers_and_starts_the_tutorial()
 		{
 			Start();
 			UntilScene("Title");
-			Assert.NotNull(Object.FindObjectOfType<TitleScene>());
+			Do("wait 2", "send TitleScene OnTouchStart", "wait 3", "tap ConfirmWindowButton(Clone)", "wait 1");
+			// 同意しないと規約変更の案内に戻る
+			Do("tap ConfirmWindowButton(Clone)[0]", "wait 1");
+			Assert.NotNull(Object.FindObjectOfType<ConfirmWindow>());
+			Do("tap ConfirmWindowButton(Clone)", "wait 1", "tap ConfirmWindowButton(Clone)[1]", "wait 1");
+			Assert.True(DataManager.GetLocalUserData().DidAgreeUserPolicy);
+			Assert.False(NativePlatformManager.Instance.IsNeedDeviceRegister());
+
+			Do("tap NewGameButton");
+			UntilScene("Tutorial");
+			Assert.NotEqual(0UL, AccountManager.GetUserId());
+			Assert.Equal(5000, DataManager.GetGameMoney());
+			Assert.Equal(6, DataManager.GetMasterData().questArea.Count);
+			Assert.Equal(GameDefine.TutorialState.TUTORIAL_OP, TutorialManager.GetTutorialState());
 		}
 
 		[Fact]
-		public void A_player_past_the_tutorial_comes_back_to_the_home_screen()
+		public void A_player_past_the_tutorial_downloads_the_changed_data_once_on_the_way_home()
+		{
+			StartAsNewUser();
+			EngineHost.Reset();
+			TutorialManager.SetTutorialState(GameDefine.TutorialState.TUTORIAL_COMP);
+			Start();
+			UntilScene("Title");
+			Do("wait 2", "send TitleScene OnTouchStart");
+			UntilScene("Download");
+			// 件数の進み具合とダウンロード中のTipsを出す
+			Until(() => Player.Program.Find("TipsWindow(Clone)") != null && Label("_nowCountLabel") == Label("_targetCountLabel"));
+			Assert.NotEqual("0", Label("_targetCountLabel"));
+			UntilScene("MainMenu");
+			Assert.False(AssetDataBaseManager.UpdateNeedAssetNameList());
+			Assert.False(ImageResourceManager.Instance.NeedImageDownload());
+
+			// 次の起動ではダウンロードせずにホームへ
+			EngineHost.Reset();
+			Start();
+			UntilScene("Title");
+			Do("wait 2", "send TitleScene OnTouchStart");
+			Until(() => Application.loadedLevelName != "Title" && Application.loadedLevelName != "BasePreparation");
+			Assert.Equal("MainMenu", Application.loadedLevelName);
+		}
+
+		[Fact]
+		public void The_title_opens_the_recommended_games_page_for_a_registered_player()
+		{
+			Start();
+			UntilScene("Title");
+			Do("wait 2", "tap _recommendGameBtn", "wait 1");
+			Assert.Null(Object.FindObjectOfType<WebViewWindow>());
+
+			EngineHost.Reset();
+			StartAsNewUser();
+			EngineHost.Reset();
+			Start();
+			UntilScene("Title");
+			Do("wait 2", "tap _recommendGameBtn", "wait 1");
+			Assert.Contains("auid=" + AccountManager.GetUserId(), Object.FindObjectOfType<WebViewWindow>().url);
+			Do("send WebViewWindow(Clone) OnCloseButton", "wait 1");
+			Assert.Null(Object.FindObjectOfType<WebViewWindow>());
+		}
+
+		static string Label(string path)
+		{
+			return Player.Program.Find(path)?.GetComponent<UILabel>().text;
+		}
+
+		[Fact]
+		public void Maintenance_shows_its_window_retries_and_goes_back_to_the_title()
+		{
+			Server.Maintenance = true;
+			Start();
+			UntilScene("Title");
+			Do("wait 2", "send TitleScene OnTouchStart", "wait 3", "tap ConfirmWindowButton(Clone)", "wait 1", "tap ConfirmWindowButton(Clone)[1]", "wait 1", "tap NewGameButton", "wait 3");
+			// 開く演出(HOTween)が終わって等倍で表示される
+			MaintenanceWindow window = Object.FindObjectOfType<MaintenanceWindow>();
+			Assert.Equal(Vector3.one, window.transform.localScale);
+
+			// 再接続してもメンテナンス中ならもう一度出る
+			Do("send MaintenanceWindow(Clone) OnConnectButton", "wait 3");
+			Assert.True(window == null);
+			Assert.NotNull(Object.FindObjectOfType<MaintenanceWindow>());
+
+			Do("send MaintenanceWindow(Clone) OnTitleButton");
+			UntilScene("Title");
+			Assert.Equal(0UL, AccountManager.GetUserId());
+		}
+
+		[Fact]
+		public void A_quest_cut_off_by_a_restart_is_resumed_or_given_up_from_the_boot_scene()
 		{
 			StartAtHome();
-			Assert.NotNull(Object.FindObjectOfType<HomeSceneManager>());
+			bool started = false;
+			UchihimeGameService.Instance.QuestStart(11, 1, () => started = true, e => { });
+			Until(() => started);
+
+			// 落ちたアプリを起動し直すと再開を確認され、はいでバトルへ(読み込みを待ってから表示)
+			EngineHost.Reset();
+			Start();
+			Until(() => Object.FindObjectOfType<ConfirmWindow>() != null);
+			Do("wait 1", "tap ConfirmWindowButton(Clone)[1]");
+			UntilScene("Game");
+			Assert.True(GameBattleObjectContainer.IsLoaded);
+			Do("wait 1");
+			Assert.NotNull(Object.FindObjectOfType<GameSequenceNormal>());
+			Assert.Equal(11, DataManager.GetQuestAreaId());
+
+			// もう一度起動し直して再開をやめるとタイトルへ行き、次の起動では聞かれない
+			EngineHost.Reset();
+			Start();
+			Until(() => Object.FindObjectOfType<ConfirmWindow>() != null);
+			Do("wait 1", "tap ConfirmWindowButton(Clone)[0]", "wait 1", "tap ConfirmWindowButton(Clone)[1]");
+			UntilScene("Title");
+			Assert.Null(SaveDataManager.Instance.ContinueLoad());
 		}
 	}
 }
