@@ -92,6 +92,7 @@ public class TempQuestStatus : ITempQuestStatus
 	{
 		this.stage = stage;
 		this.guestHime = guestHime;
+		sequenceState = GameCommonStatus.GameSequenceState.INITIALIZE;
 		reward = new TempQuestReward();
 		log = new TempQuestLog();
 		maneManeNumList = new List<int>();

@@ -37,6 +37,7 @@ namespace Player
 
 			AndroidPlugins.JavaPlugins.RegisterAll();
 			EngineHost.SceneLoader = SceneTable.Load;
+			EngineHost.PrefabFiller = SceneTable.FillPrefab;
 			Application.LoadLevel(scene);
 			EngineHost.Frame();
 

@@ -19,6 +19,9 @@ namespace UnityEngine
 		/// <summary>Builds the named scene's root objects; false if the scene is unknown.</summary>
 		public static Func<string, bool> SceneLoader { get; set; }
 
+		/// <summary>Puts into a new blank prefab (Resources path, prefab) the children and components the host knows it holds.</summary>
+		public static Action<string, GameObject> PrefabFiller { get; set; }
+
 		/// <summary>Set by Application.Quit.</summary>
 		public static bool QuitRequested { get; internal set; }
 

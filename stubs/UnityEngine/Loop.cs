@@ -104,9 +104,17 @@ namespace UnityEngine
 			return s_typesByName[name] = t;
 		}
 
-		/// <summary>The type AddComponent makes for a base type that can't be added itself.</summary>
-		internal static Type Concrete(Type type) =>
-			type == typeof(Collider) ? typeof(BoxCollider) : type == typeof(Renderer) ? typeof(MeshRenderer) : type;
+		/// <summary>The type AddComponent makes for a base type that can't be added itself: an abstract component of the game or a plug-in gives its first concrete subclass (by name).</summary>
+		internal static Type Concrete(Type type)
+		{
+			if (type == typeof(Collider)) return typeof(BoxCollider);
+			if (type == typeof(Renderer)) return typeof(MeshRenderer);
+			if (!type.IsAbstract || type.Assembly == typeof(Component).Assembly || !typeof(Component).IsAssignableFrom(type)) return type;
+			if (!s_concrete.TryGetValue(type, out Type c))
+				s_concrete[type] = c = type.Assembly.GetTypes().Where(t => !t.IsAbstract && type.IsAssignableFrom(t)).OrderBy(t => t.FullName).FirstOrDefault() ?? type;
+			return c;
+		}
+		static readonly Dictionary<Type, Type> s_concrete = new Dictionary<Type, Type>();
 
 		internal static bool CanAdd(Type type)
 		{

@@ -65,7 +65,11 @@ namespace UnityEngine
 				type = folder.Contains("image") || folder.Contains("texture") ? typeof(Texture2D) : typeof(GameObject);
 				return Load(path, type);
 			}
-			return Assets.Blank(name, type);
+			if (type != typeof(GameObject) && type != typeof(Object) && !typeof(Component).IsAssignableFrom(type)) return Assets.Blank(name, type);
+			// a prefab: the host fills the blank before the component asked for is handed out
+			var prefab = (GameObject)Assets.Blank(name, typeof(GameObject));
+			EngineHost.PrefabFiller?.Invoke(path, prefab);
+			return type == typeof(GameObject) || type == typeof(Object) ? prefab : prefab.GetComponent(type);
 		}
 
 		public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));

@@ -20,6 +20,7 @@ namespace Game.Tests
 			Environment.SetEnvironmentVariable("UCHIHIME_SERVER", Server.Url);
 			AndroidPlugins.JavaPlugins.RegisterAll();
 			EngineHost.SceneLoader = Player.SceneTable.Load;
+			EngineHost.PrefabFiller = Player.SceneTable.FillPrefab;
 		}
 
 		protected GameTestBase()

@@ -85,9 +85,13 @@ public class HimeWork
 		SetStatus(new HimeStatus(status));
 	}
 
+	/// <summary>
+	/// ゲストの姫(元のIDはゲストのopenIdで、空き枠と区別する)
+	/// </summary>
 	public HimeWork(IGuestHimeStatus guest)
 	{
 		SetStatus(new HimeStatus(guest.status));
+		_originalId = (int)guest.openId;
 	}
 
 	public HimeWork(HimeWork copyClass)
