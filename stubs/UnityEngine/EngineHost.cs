@@ -140,6 +140,7 @@ namespace UnityEngine
 			PlayerPrefs.ResetCache();
 			Input.Reset();
 			Resources.ClearCache();
+			Placeholders.ClearPrefabs();
 			Random.seed = 0;
 			QuitRequested = false;
 		}

@@ -8,12 +8,23 @@ namespace UnityEngine
 {
 	/// <summary>
 	/// Blank placeholders for serialized fields: a null GameObject/Component field gets a blank child named after it,
-	/// arrays and lists become empty, strings "" and [Serializable] classes a new instance, as Unity's serializer leaves them.
+	/// arrays and lists become empty, strings "" and [Serializable] classes a new instance (filled the same way), as Unity's serializer leaves them.
+	/// A field named as a prefab ("...Prefab...") refers to a prefab asset instead: one blank placeholder asset per field, not in the scene.
 	/// </summary>
 	internal static class Placeholders
 	{
 		const int MaxDepth = 3;
 		static readonly Dictionary<Type, FieldInfo[]> s_fields = new Dictionary<Type, FieldInfo[]>();
+		static readonly Dictionary<FieldInfo, Object> s_prefabs = new Dictionary<FieldInfo, Object>();
+		internal static void ClearPrefabs() => s_prefabs.Clear();
+
+		static Object Prefab(FieldInfo f)
+		{
+			if (s_prefabs.TryGetValue(f, out Object p)) return p;
+			s_prefabs[f] = null; // a prefab that holds itself stays null inside
+			var go = new GameObject(f.Name, null, true) { _placeholder = true };
+			return s_prefabs[f] = f.FieldType == typeof(GameObject) ? go : go.AddComponentInternal(f.FieldType, 0);
+		}
 
 		static FieldInfo[] SerializedFields(Type type)
 		{
@@ -25,25 +36,33 @@ namespace UnityEngine
 			return s_fields[type] = list.ToArray();
 		}
 
-		internal static void Fill(Component c, int depth)
+		internal static void Fill(Component c, int depth) => Fill(c, c, depth);
+
+		/// <summary>Fills the fields of o: the component c itself or a [Serializable] class it holds (its blanks go under c).</summary>
+		static void Fill(object o, Component c, int depth)
 		{
-			foreach (FieldInfo f in SerializedFields(c.GetType()))
+			foreach (FieldInfo f in SerializedFields(o.GetType()))
 			{
-				if (f.GetValue(c) != null) continue;
+				if (f.GetValue(o) != null) continue;
 				Type ft = f.FieldType;
-				if (ft == typeof(string)) f.SetValue(c, "");
-				else if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
-				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
+				if (ft == typeof(string)) f.SetValue(o, "");
+				else if (ft.IsArray) f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
+				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(ft));
+				else if (f.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 && (ft == typeof(GameObject) || Engine.CanAdd(ft))) f.SetValue(o, Prefab(f));
 				else if (depth >= MaxDepth) continue;
-				else if (ft == typeof(GameObject)) f.SetValue(c, new GameObject(f.Name, c.transform, false));
+				else if (ft == typeof(GameObject)) f.SetValue(o, new GameObject(f.Name, c.transform, false));
 				else if (Engine.CanAdd(ft) && !ft.IsAssignableFrom(c.GetType()) || ft == typeof(Transform))
 				{
 					var child = new GameObject(f.Name, c.transform, false);
-					f.SetValue(c, child.AddComponentInternal(ft, depth + 1));
+					f.SetValue(o, child.AddComponentInternal(ft, depth + 1));
 				}
 				else if (ft.IsClass && !ft.IsAbstract && ft.IsSerializable && ft.Assembly != typeof(object).Assembly
 					&& !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
-					f.SetValue(c, Activator.CreateInstance(ft));
+				{
+					object inner = Activator.CreateInstance(ft);
+					Fill(inner, c, depth + 1);
+					f.SetValue(o, inner);
+				}
 			}
 		}
 	}
