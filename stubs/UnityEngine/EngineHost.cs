@@ -19,6 +19,9 @@ namespace UnityEngine
 		/// <summary>Builds the named scene's root objects; false if the scene is unknown.</summary>
 		public static Func<string, bool> SceneLoader { get; set; }
 
+		/// <summary>How many elements prefabs wire into an array field ("Type.field"): such a field gets that many blanks. Set by the host.</summary>
+		public static readonly System.Collections.Generic.Dictionary<string, int> PrefabArrays = new System.Collections.Generic.Dictionary<string, int>();
+
 		/// <summary>Set by Application.Quit.</summary>
 		public static bool QuitRequested { get; internal set; }
 

@@ -9,6 +9,7 @@ namespace UnityEngine
 	/// <summary>
 	/// Blank placeholders for serialized fields: a null GameObject/Component field gets a blank child named after it,
 	/// arrays and lists become empty, strings "" and [Serializable] classes a new instance (filled the same way), as Unity's serializer leaves them.
+	/// An array gets the blanks the host says the prefab wires in (EngineHost.PrefabArrays).
 	/// A field named as a prefab ("...Prefab...") refers to a prefab asset instead: one blank placeholder asset per field, not in the scene.
 	/// </summary>
 	internal static class Placeholders
@@ -38,6 +39,21 @@ namespace UnityEngine
 
 		internal static void Fill(Component c, int depth) => Fill(c, c, depth);
 
+		/// <summary>An array field: empty, or as many blank children as the host says the prefab wires in (EngineHost.PrefabArrays).</summary>
+		static Array Elements(FieldInfo f, Component c, int depth)
+		{
+			Type et = f.FieldType.GetElementType();
+			EngineHost.PrefabArrays.TryGetValue(f.DeclaringType.Name + "." + f.Name, out int n);
+			if (depth >= MaxDepth || !(et == typeof(GameObject) || Engine.CanAdd(et))) n = 0;
+			Array a = Array.CreateInstance(et, n);
+			for (int i = 0; i < n; i++)
+			{
+				var child = new GameObject(f.Name + i, c.transform, false);
+				a.SetValue(et == typeof(GameObject) ? child : (object)child.AddComponentInternal(et, depth + 1), i);
+			}
+			return a;
+		}
+
 		/// <summary>Fills the fields of o: the component c itself or a [Serializable] class it holds (its blanks go under c).</summary>
 		static void Fill(object o, Component c, int depth)
 		{
@@ -46,7 +62,7 @@ namespace UnityEngine
 				if (f.GetValue(o) != null) continue;
 				Type ft = f.FieldType;
 				if (ft == typeof(string)) f.SetValue(o, "");
-				else if (ft.IsArray) f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
+				else if (ft.IsArray) f.SetValue(o, Elements(f, c, depth));
 				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(ft));
 				else if (f.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 && (ft == typeof(GameObject) || Engine.CanAdd(ft))) f.SetValue(o, Prefab(f));
 				else if (depth >= MaxDepth) continue;
