@@ -219,7 +219,8 @@ namespace UnityEngine
 					any = true;
 					ParameterInfo[] ps = m.GetParameters();
 					object[] args = ps.Length == 0 ? null : new[] { hasArg ? arg : (ps[0].ParameterType.IsValueType ? Activator.CreateInstance(ps[0].ParameterType) : null) };
-					Invoke(m, c, args);
+					// a message to a coroutine method starts it, as Unity does
+					if (Invoke(m, c, args) is System.Collections.IEnumerator routine) ((MonoBehaviour)c).StartCoroutine(routine);
 				}
 			}
 			if (!any && options == SendMessageOptions.RequireReceiver)

@@ -45,6 +45,11 @@ public class DisplayChanger : MonoBehaviour
 
 	private IEnumerator Change(DisplayChangeLogicBase logic, Action onEnd)
 	{
+		// 生成したばかりの切り替え先は Start を終えてから
+		while (!logic.ToDisplay.IsStarted)
+		{
+			yield return 0;
+		}
 		yield return StartCoroutine(logic.ChangeCoroutine(this));
 		if (onEnd != null)
 		{
