@@ -14,7 +14,7 @@ namespace UnityEngine
 	/// </summary>
 	internal static class Placeholders
 	{
-		const int MaxDepth = 3;
+		const int MaxDepth = 4;
 		static readonly Dictionary<Type, FieldInfo[]> s_fields = new Dictionary<Type, FieldInfo[]>();
 		static readonly Dictionary<FieldInfo, Object> s_prefabs = new Dictionary<FieldInfo, Object>();
 		internal static void ClearPrefabs() => s_prefabs.Clear();
@@ -44,7 +44,7 @@ namespace UnityEngine
 		{
 			Type et = f.FieldType.GetElementType();
 			EngineHost.PrefabArrays.TryGetValue(f.DeclaringType.Name + "." + f.Name, out int n);
-			if (depth >= MaxDepth || !(et == typeof(GameObject) || Engine.CanAdd(et))) n = 0;
+			if (depth >= MaxDepth || !(et == typeof(GameObject) || et == typeof(Transform) || Engine.CanAdd(et))) n = 0;
 			Array a = Array.CreateInstance(et, n);
 			for (int i = 0; i < n; i++)
 			{
