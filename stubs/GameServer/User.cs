@@ -9,6 +9,7 @@ namespace GameServer
 	/// <summary>One user: the UserStatus the game loads, plus what only the server keeps.</summary>
 	sealed class User
 	{
+		/// <summary>The user id, also the openId the game shows as an 8-digit ID (xxxx-xxxx).</summary>
 		public ulong Id;
 		/// <summary>The game token (header X-uh.amebaspgame.com); the API key is MD5(token_id_BASE_CRYPT_KEY).</summary>
 		public string Token;
@@ -88,7 +89,7 @@ namespace GameServer
 		public User Create(string parrotToken)
 		{
 			JObject start = (JObject)_data.Game["start"];
-			var u = new User { Id = (ulong)(_users.Count + 1), Token = Guid.NewGuid().ToString("N"), ParrotToken = parrotToken };
+			var u = new User { Id = (ulong)(10000001 + _users.Count), Token = Guid.NewGuid().ToString("N"), ParrotToken = parrotToken };
 			u.Status = new JObject
 			{
 				["name"] = "",
