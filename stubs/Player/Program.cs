@@ -11,7 +11,7 @@ namespace Player
 {
 	public static class Program
 	{
-		const string Usage = "commands: frames N | wait SECONDS | tap PATH | send PATH METHOD [ARG] | input PATH TEXT | tree [PATH] | scene | quit";
+		const string Usage = "commands: frames N | wait SECONDS | tap PATH | send PATH METHOD [ARG] | input PATH TEXT | tree [PATH] | scene [NAME] | quit";
 
 		/// <summary>Player [SCENE] [--script FILE]: SCENE defaults to the boot scene CommonScene; commands come from FILE, else stdin.</summary>
 		static int Main(string[] args)
@@ -111,6 +111,11 @@ namespace Player
 					break;
 				case "scene" when w.Count == 1:
 					Console.WriteLine(Application.loadedLevelName);
+					break;
+				case "scene" when w.Count == 2:
+					// what the debug menu (DebugSelect) or the editor does to open a scene over the running managers
+					Application.LoadLevel(w[1]);
+					EngineHost.Frame();
 					break;
 				case "quit" when w.Count == 1:
 					return false;

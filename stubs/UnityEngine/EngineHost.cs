@@ -125,8 +125,10 @@ namespace UnityEngine
 		/// <summary>Destroys every object at once and resets the engine's state (time, scene, PlayerPrefs cache, input ...).</summary>
 		public static void Reset()
 		{
-			foreach (GameObject go in Engine.Objects.ToArray())
-				if (!go._destroyed && go.transform._parent == null) Engine.DestroyNow(go);
+			// an OnDestroy may make a new object (a singleton asked for again): it goes too
+			for (int pass = 0; pass < 3; pass++)
+				foreach (GameObject go in Engine.Objects.ToArray())
+					if (!go._destroyed && go.transform._parent == null) Engine.DestroyNow(go);
 			Engine.Objects.Clear();
 			Engine.Behaviours.Clear();
 			Engine.DestroyQueue.Clear();

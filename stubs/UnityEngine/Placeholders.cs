@@ -25,6 +25,10 @@ namespace UnityEngine
 			return s_fields[type] = list.ToArray();
 		}
 
+		/// <summary>The child of that name the scene already holds (the object the field is wired to), else a new blank one.</summary>
+		static GameObject Child(Component c, string name) =>
+			c.transform._children.Select(t => t.gameObject).FirstOrDefault(go => go.name == name) ?? new GameObject(name, c.transform, false);
+
 		internal static void Fill(Component c, int depth)
 		{
 			foreach (FieldInfo f in SerializedFields(c.GetType()))
@@ -35,11 +39,11 @@ namespace UnityEngine
 				else if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
 				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
 				else if (depth >= MaxDepth) continue;
-				else if (ft == typeof(GameObject)) f.SetValue(c, new GameObject(f.Name, c.transform, false));
+				else if (ft == typeof(GameObject)) f.SetValue(c, Child(c, f.Name));
 				else if (Engine.CanAdd(ft) && !ft.IsAssignableFrom(c.GetType()) || ft == typeof(Transform))
 				{
-					var child = new GameObject(f.Name, c.transform, false);
-					f.SetValue(c, child.AddComponentInternal(ft, depth + 1));
+					GameObject child = Child(c, f.Name);
+					f.SetValue(c, child.FindComponent(ft) ?? child.AddComponentInternal(ft, depth + 1));
 				}
 				else if (ft.IsClass && !ft.IsAbstract && ft.IsSerializable && ft.Assembly != typeof(object).Assembly
 					&& !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
