@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Sandbox;
 using UnityEngine;
 using Xunit;
 
@@ -133,7 +132,7 @@ namespace Game.Tests
 			Assert.False(room.transform.Find("_pointRoom").gameObject.activeSelf);
 
 			Do("send GachaTestManager GachaStart", "wait 2");
-			Assert.Equal(new Color(1f, 0.5f, 1f, 1f), room.GetComponent<GachaRoom>().transform.Find("_lightSprite").GetComponent<UISprite>().color);
+			Assert.Equal(new Color(1f, 0.5f, 1f, 1f), room.transform.Find("_lightSprite").GetComponent<UISprite>().color);
 
 			// another room replaces it
 			Do("send GachaTestManager Point", "frames 2");
