@@ -14,11 +14,13 @@ namespace Game.Tests
 			Do("wait 2", "send TitleScene OnTouchStart", "wait 3", "tap ConfirmWindowButton(Clone)", "wait 1");
 			// 同意しないと規約変更の案内に戻る
 			Do("tap ConfirmWindowButton(Clone)[0]", "wait 1");
-			Assert.NotNull(Object.FindObjectOfType<ConfirmWindow>());
+			Assert.IsType<ConfirmWindow>(Object.FindObjectOfType<CommonWindowBase>());
 			Do("tap ConfirmWindowButton(Clone)", "wait 1", "tap ConfirmWindowButton(Clone)[1]", "wait 1");
 			Assert.True(DataManager.GetLocalUserData().DidAgreeUserPolicy);
 			Assert.False(NativePlatformManager.Instance.IsNeedDeviceRegister());
 
+			// Ameba の引き継ぎはサインインできずに登録の選択へ戻る
+			Do("tap LanrorioButton", "wait 1", "tap ConfirmWindowButton(Clone)[1]", "wait 3", "tap ConfirmWindowButton(Clone)", "wait 1");
 			Do("tap NewGameButton");
 			UntilScene("Tutorial");
 			Assert.NotEqual(0UL, AccountManager.GetUserId());
