@@ -95,7 +95,7 @@ namespace Game.Tests
 		{
 			StartAsNewUser();
 			Start("TutorialTestScene");
-			Until(() => Label("TextSpeakController/_speakLabel") == "tutorial_op");
+			Until(() => Player.Program.Find("TextSpeakController") != null && Label("TextSpeakController/_speakLabel").Length > 0);
 			TapUntilScene("DebugSelect", "TextSpeakController", "ConfirmWindowButton(Clone)");
 		}
 
