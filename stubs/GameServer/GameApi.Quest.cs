@@ -34,6 +34,7 @@ namespace GameServer
 						throw new ApiError("フォロー数が上限です");
 					}
 					u.Follows.Add(other.Id);
+					u.FollowTimes[other.Id] = Users.Now;
 				}
 				return NextGuest(u, other);
 			};
@@ -75,7 +76,7 @@ namespace GameServer
 		JObject NextGuest(User u, User other)
 		{
 			JObject g = _users.Guest(u, other);
-			return new JObject { ["point"] = g["point"], ["followState"] = g["followState"], ["aliveTime"] = 0, ["startFollowTime"] = 0, ["limitFollowTime"] = 0, ["stampGetFlg"] = false };
+			return new JObject { ["point"] = g["point"], ["followState"] = g["followState"], ["aliveTime"] = 0, ["startFollowTime"] = g["startFollowTime"], ["limitFollowTime"] = g["limitFollowTime"], ["stampGetFlg"] = false };
 		}
 
 		#region quest

@@ -100,7 +100,7 @@ namespace GameServer
 			var daily = (JObject)_data.Daily.DeepClone();
 			DateTime jst = DateTime.UtcNow.AddHours(9);
 			ulong today = ulong.Parse(jst.ToString("yyyyMMdd"));
-			daily["time"] = Users.Now;
+			daily["time"] = u.LastLogin = Users.Now;
 			daily["inviteFriend"] = Invite(u);
 			foreach (JObject gacha in daily["gacha"])
 			{

@@ -20,6 +20,8 @@ namespace GameServer
 		public readonly List<JObject> Posts = new List<JObject>();
 		/// <summary>openIds this user follows.</summary>
 		public readonly List<ulong> Follows = new List<ulong>();
+		/// <summary>When each of those follows began (UNIX ms).</summary>
+		public readonly Dictionary<ulong, ulong> FollowTimes = new Dictionary<ulong, ulong>();
 		/// <summary>The quest started and not ended yet (questKey, areaId, stageId, guest).</summary>
 		public JObject Quest;
 		/// <summary>Points per ranking ("r" + rankingId), league event ("l" + id) and tower ("t"/"ti" + towerId); the serial codes used.</summary>
@@ -31,6 +33,8 @@ namespace GameServer
 		public readonly HashSet<string> Serials = new HashSet<string>();
 		public int InviteCount;
 		public int TotalLogin;
+		/// <summary>The last sign-up or daily check (UNIX ms): the others see it as the last play.</summary>
+		public ulong LastLogin = Users.Now;
 		/// <summary>Draws per gacha id (DailyGachaInfo.drawCount).</summary>
 		public readonly Dictionary<int, int> GachaDraws = new Dictionary<int, int>();
 		public int NextOrgId = 1;
@@ -334,11 +338,15 @@ namespace GameServer
 		}
 		#endregion
 
+		const ulong FollowDays = 30;
+
 		/// <summary>Other players as the game shows them (GuestHimeStatus): the leader of their active deck.</summary>
 		public JObject Guest(User me, User other)
 		{
 			JObject leader = Hime(other, (int)other.Status["decks"][(int)other.Status["activeDeckId"]]["orgIds"][0]) ?? (JObject)other.HimeList.First;
 			bool follow = me.Follows.Contains(other.Id), follower = other.Follows.Contains(me.Id);
+			// a one-way follow lasts FollowDays from its start; a mutual one has no end
+			ulong start = follow ? me.FollowTimes[other.Id] : follower ? other.FollowTimes[me.Id] : 0;
 			return new JObject
 			{
 				["openId"] = other.Id,
@@ -349,12 +357,12 @@ namespace GameServer
 				["point"] = follow && follower ? 20 : follow || follower ? 10 : 5,
 				["followState"] = follow && follower ? "FOLLOW_MUTUAL" : follow ? "FOLLOW" : follower ? "FOLLOWER" : "NONE",
 				["status"] = leader["status"].DeepClone(),
-				["lastLoginDate"] = Now,
+				["lastLoginDate"] = other.LastLogin,
 				["aliveTime"] = 0,
 				["expireSeconds"] = 0,
 				["crownCount"] = 0,
-				["startFollowTime"] = 0,
-				["limitFollowTime"] = 0,
+				["startFollowTime"] = start,
+				["limitFollowTime"] = start == 0 ? 0 : start + FollowDays * 86400000UL,
 				["leagueRankId"] = other.Status["league"]["leagueRankId"],
 			};
 		}
