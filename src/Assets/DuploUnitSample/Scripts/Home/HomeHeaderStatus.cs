@@ -43,7 +43,10 @@ public class HomeHeaderStatus : MonoBehaviour
 		get { return new TitleText(_titleLabel); }
 	}
 
-	void Start()
+	/// <summary>
+	/// 所持金やスタミナの変化をそのつど表示する
+	/// </summary>
+	void Update()
 	{
 		UpdateStatus();
 	}
