@@ -89,8 +89,8 @@ namespace GameServer
 		{
 			if (path == "status/" || path == "status")
 			{
-				// ReleaseCheckDto: no forced update, no SDK turned on
-				return Answer.Json(new { camp = false, agp = false, mag = false, simba = false, carsdk = false, fox = false });
+				// ReleaseCheckDto: no forced update, no SDK turned on; the campaign as the server is set
+				return Answer.Json(new { camp = _server.Campaign, agp = false, mag = false, simba = false, carsdk = false, fox = false });
 			}
 			if (path == "mainte.json")
 			{

@@ -31,6 +31,9 @@ namespace GameServer
 		/// <summary>While true, mainte.json announces a maintenance now and every game API call answers 503.</summary>
 		public bool Maintenance { get; set; }
 
+		/// <summary>While true, the release check turns the campaign on (daily notice window, friend invites).</summary>
+		public bool Campaign { get; set; }
+
 		GameServer(int port)
 		{
 			var data = new DataSet(Path.Combine(AppContext.BaseDirectory, "GameServerData"));

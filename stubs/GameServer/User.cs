@@ -92,7 +92,8 @@ namespace GameServer
 		public User Create(string parrotToken)
 		{
 			JObject start = (JObject)_data.Game["start"];
-			var u = new User { Id = (ulong)(_users.Count + 1), Token = Guid.NewGuid().ToString("N"), ParrotToken = parrotToken };
+			// the game shows and takes player ids (openId) as 8 digits
+			var u = new User { Id = (ulong)(10000001 + _users.Count), Token = Guid.NewGuid().ToString("N"), ParrotToken = parrotToken };
 			u.Status = new JObject
 			{
 				["name"] = "",
