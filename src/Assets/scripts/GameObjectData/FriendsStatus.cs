@@ -261,6 +261,8 @@ public class GuestHimeStatus : IGuestHimeStatus
         followState = nextGuest.followState;
         aliveTime = nextGuest.aliveTime;
         expireSeconds = nextGuest.aliveTime == 0 ? 0 : nowRealTime == 0 ? expireSeconds : nowRealTime + nextGuest.aliveTime;
+        startFollowTime = nextGuest.startFollowTime;
+        limitFollowTime = nextGuest.limitFollowTime;
     }
 
     /// <summary>
