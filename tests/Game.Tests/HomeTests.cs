@@ -1,0 +1,145 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>Jobs 6 (home), 7 (menu), 16 (friends), 20 (missions), 21 (present box and serial code) from the home screen.</summary>
+	public class HomeTests : GameTestBase
+	{
+		static HomeSceneManager Home => Object.FindObjectOfType<HomeSceneManager>();
+		static string Label(string path) => Player.Program.Find(path).GetComponent<UILabel>().text;
+
+		static void UntilDisplay(HomeSceneManager.DisplayState state)
+		{
+			Until(() => Home.currentState == state, 10f, "display " + state);
+			Do("wait 1");
+		}
+
+		/// <summary>A returning player on my page: the daily check's login bonus seen and confirmed.</summary>
+		static void StartAtMyPage()
+		{
+			StartAtHome();
+			Until(() => Player.Program.Find("ConfirmWindowIconTop(Clone)") != null, 10f, "today's login bonus");
+			Do("tap ConfirmWindowButton(Clone)", "wait 1", "send LoginBonusDisplay(Clone) OnConfirmButton");
+			UntilDisplay(HomeSceneManager.DisplayState.MYPAGE_TOP);
+		}
+
+		[Fact]
+		public void The_daily_check_gives_the_login_bonus_then_my_page_and_the_footer_tabs_switch_screens()
+		{
+			StartAtHome();
+			Until(() => Player.Program.Find("ConfirmWindowIconTop(Clone)") != null, 10f, "today's login bonus");
+			Assert.Equal("1", Label("LoginBonusDisplay(Clone)/_loginCountLabel"));
+			Assert.False(DataManager.IsDailyCheck());
+			Do("tap ConfirmWindowButton(Clone)", "wait 1", "send LoginBonusDisplay(Clone) OnConfirmButton");
+			UntilDisplay(HomeSceneManager.DisplayState.MYPAGE_TOP);
+
+			// the first day's gift (1000 game money) is in the header, the deck's princess in the room
+			Assert.Equal(6000, DataManager.GetUserBaseStatus().gameMoney);
+			Assert.Equal("6,000", Label("HomeHeaderGroup/_status/_gameMoneyLabel"));
+			Assert.Equal("mypage_top_title", Label("HomeHeaderGroup/_status/_titleLabel"));
+			Assert.NotNull(Player.Program.Find("MyPageTopDisplay/_roomHimeGroup/_roomHime/PrincessFull(Clone)"));
+
+			Do("tap HomeFooterGroup/_footerTab/Quest/Base");
+			UntilDisplay(HomeSceneManager.DisplayState.QUEST_AREA);
+			Do("tap HomeFooterGroup/_footerTab/Home/Base");
+			UntilDisplay(HomeSceneManager.DisplayState.MYPAGE_TOP);
+		}
+
+		[Fact]
+		public void The_menu_shows_the_moon_fragments_renames_the_player_and_goes_back_to_the_title()
+		{
+			StartAtMyPage();
+			Do("tap _rightTopBtn");
+			UntilDisplay(HomeSceneManager.DisplayState.MENU_TOP);
+
+			Do("tap MenuDisplay/CommonMenuButton(Clone)[5]", "wait 1");
+			Assert.Equal(DataManager.GetMoonPiece().ToString(), Label("MoonFragmentInfoWindow(Clone)/_label_userHoldCount"));
+			Do("send MoonFragmentInfoWindow(Clone) OnClose", "wait 1");
+
+			Do("tap MenuDisplay/CommonMenuButton(Clone)[1]");
+			UntilDisplay(HomeSceneManager.DisplayState.MENU_FRIEND_SEARCH_AND_CHANGENAME);
+			Do("input FirendSearchAndChangeNameDisplay/input_Name ひめぎみ", "tap FirendSearchAndChangeNameDisplay/_buttonPrefab(Clone)[0]", "wait 1");
+			Assert.Equal("ひめぎみ", DataManager.GetUserStatus().name);
+			Do("tap FirendSearchAndChangeNameDisplay/CommonWindowBase(Clone)/Main/ConfirmWindowButton(Clone)", "send HomeHeaderGroup/_button OnLeftButton");
+			UntilDisplay(HomeSceneManager.DisplayState.MENU_TOP);
+
+			Do("tap MenuDisplay/CommonMenuButton(Clone)[7]");
+			UntilScene("Title");
+		}
+
+		[Fact]
+		public void A_player_found_by_id_and_followed_is_in_the_follow_list()
+		{
+			StartAtMyPage();
+			Do("tap _friendBtn");
+			UntilDisplay(HomeSceneManager.DisplayState.MENU_FRIEND_TOP);
+			Do("tap FriendTopDisplay/CommonMenuButton(Clone)[0]");
+			UntilDisplay(HomeSceneManager.DisplayState.MENU_FRIEND_SEARCH_AND_CHANGENAME);
+			Do("input FirendSearchAndChangeNameDisplay/input_FriendOpenID 10000001", "tap FirendSearchAndChangeNameDisplay/_buttonPrefab(Clone)[1]");
+			UntilDisplay(HomeSceneManager.DisplayState.MENU_FRIEND_SEARCH_RESULT);
+			string name = Label("FriendSearchResultDisplay/cellParent/_followCellPrefab(Clone)/_userNameLabel");
+
+			Do("tap FriendSearchResultDisplay/cellParent/_followCellPrefab(Clone)", "wait 1", "send HomeSceneManager/CommonWindowBase(Clone) OnFollow", "wait 1",
+				"tap HomeSceneManager/CommonWindowBase(Clone)/CommonWindowBase(Clone)/Main/ConfirmWindowButton(Clone)", "wait 1",
+				"send HomeSceneManager/CommonWindowBase(Clone) OnClose", "wait 1", "send HomeHeaderGroup/_button OnLeftButton");
+			UntilDisplay(HomeSceneManager.DisplayState.MENU_FRIEND_SEARCH_AND_CHANGENAME);
+			Do("send HomeHeaderGroup/_button OnLeftButton");
+			UntilDisplay(HomeSceneManager.DisplayState.MENU_FRIEND_TOP);
+			Do("tap FriendTopDisplay/FriendMenuButton(Clone)[1]");
+			UntilDisplay(HomeSceneManager.DisplayState.MENU_FRIEND_FOLLOW);
+			Until(() => Player.Program.Find("FriendDisplay/CommonListDragArea(Clone)/_dragObject/cellPrefab(Clone)") != null, 5f, "the follow list");
+			Assert.Equal(name, Label("FriendDisplay/CommonListDragArea(Clone)/_dragObject/cellPrefab(Clone)/_userNameLabel"));
+		}
+
+		[Fact]
+		public void The_mission_list_is_the_server_s_open_missions_in_order_and_a_cleared_one_gives_its_reward()
+		{
+			StartAtMyPage();
+			Do("tap missionBtn");
+			UntilDisplay(HomeSceneManager.DisplayState.MENU_MISSIONS);
+			// special, daily, then normal missions by display order; the one waiting for another (preId) is not shown
+			string[] titles = Enumerable.Range(0, 6).Select(i => Label("MissionRealCell" + i + "/msgLabel")).ToArray();
+			Assert.Equal(new[] { "ログインボーナス", "今日のクエスト", "クエストを1回クリア", "姫のレベルを上げる", "レベル3になる", "はじめてのログイン" }, titles);
+			Assert.Equal("1 / 6", Label("MissionDisplay/missionClearedInfo"));
+
+			Do("tap MissionRealCell5", "wait 1");
+			Assert.Equal("はじめてのログイン", Label("ConfirmWindowMissionDetail(Clone)/Title"));
+			Do("send HomeSceneManager/CommonWindowBase(Clone) OnReceive", "wait 1");
+			Assert.Equal(GameDefine.MissionHistoryStatusType.RECEIVED, DataManager.GetMissionStatus(5));
+			Do("tap HomeSceneManager/CommonWindowBase(Clone)/Main/ConfirmWindowButton(Clone)", "wait 1");
+			Assert.Equal("0 / 5", Label("MissionDisplay/missionClearedInfo"));
+
+			// a mission not cleared yet leads to its screen
+			Do("tap MissionRealCell2", "wait 1", "send HomeSceneManager/CommonWindowBase(Clone) OnChanllenge");
+			UntilDisplay(HomeSceneManager.DisplayState.QUEST_AREA);
+		}
+
+		[Fact]
+		public void A_serial_code_puts_its_gift_in_the_present_box_and_receiving_a_present_pays_it()
+		{
+			StartAtMyPage();
+			Do("tap _rightTopBtn");
+			UntilDisplay(HomeSceneManager.DisplayState.MENU_TOP);
+			Do("tap MenuDisplay/CommonMenuButton(Clone)[3]");
+			UntilDisplay(HomeSceneManager.DisplayState.CAMPAIGN);
+			Do("input SerialCodeInput/input_SerialCode UCHIHIME2024", "tap SerialCodeInput/_buttonPrefab(Clone)", "wait 1",
+				"tap SerialCodeInput/CommonWindowBase(Clone)/Main/ConfirmWindowButton(Clone)[1]");
+			UntilDisplay(HomeSceneManager.DisplayState.MENU_POST);
+
+			// the presents from the server, oldest first
+			Until(() => Player.Program.Find("POST_ID_3_Index_2") != null, 5f, "the present list");
+			Assert.Equal("ようこそ！", Label("POST_ID_1_Index_0/_titleLabel"));
+			Assert.Equal("はじめの姫", Label("POST_ID_2_Index_1/_titleLabel"));
+			Assert.Equal("シリアルコード特典", Label("POST_ID_3_Index_2/_titleLabel"));
+
+			int money = DataManager.GetUserBaseStatus().gameMoney;
+			Do("tap POST_ID_1_Index_0", "wait 1", "tap PostDisplay(Clone)/CommonWindowBase(Clone)/Main/ConfirmWindowButton(Clone)", "wait 1",
+				"tap PostDisplay(Clone)/CommonWindowBase(Clone)/Main/ConfirmWindowButton(Clone)", "wait 1");
+			Assert.Equal(money + 1000, DataManager.GetUserBaseStatus().gameMoney);
+			Assert.Null(Player.Program.Find("POST_ID_1_Index_0"));
+			Assert.NotNull(Player.Program.Find("POST_ID_2_Index_1"));
+		}
+	}
+}
