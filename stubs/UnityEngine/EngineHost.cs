@@ -21,6 +21,8 @@ namespace UnityEngine
 
 		/// <summary>How many elements prefabs wire into an array field ("Type.field"): such a field gets that many blanks. Set by the host.</summary>
 		public static readonly System.Collections.Generic.Dictionary<string, int> PrefabArrays = new System.Collections.Generic.Dictionary<string, int>();
+		/// <summary>Puts into a new blank prefab (Resources path, prefab) the children and components the host knows it holds.</summary>
+		public static Action<string, GameObject> PrefabFiller { get; set; }
 
 		/// <summary>Set by Application.Quit.</summary>
 		public static bool QuitRequested { get; internal set; }
@@ -128,8 +130,10 @@ namespace UnityEngine
 		/// <summary>Destroys every object at once and resets the engine's state (time, scene, PlayerPrefs cache, input ...).</summary>
 		public static void Reset()
 		{
-			foreach (GameObject go in Engine.Objects.ToArray())
-				if (!go._destroyed && go.transform._parent == null) Engine.DestroyNow(go);
+			// an OnDestroy may make a new object (a singleton asked for again): it goes too
+			for (int pass = 0; pass < 3; pass++)
+				foreach (GameObject go in Engine.Objects.ToArray())
+					if (!go._destroyed && go.transform._parent == null) Engine.DestroyNow(go);
 			Engine.Objects.Clear();
 			Engine.Behaviours.Clear();
 			Engine.DestroyQueue.Clear();

@@ -14,7 +14,7 @@ namespace UnityEngine
 	/// </summary>
 	internal static class Placeholders
 	{
-		const int MaxDepth = 3;
+		const int MaxDepth = 4;
 		static readonly Dictionary<Type, FieldInfo[]> s_fields = new Dictionary<Type, FieldInfo[]>();
 		static readonly Dictionary<FieldInfo, Object> s_prefabs = new Dictionary<FieldInfo, Object>();
 		internal static void ClearPrefabs() => s_prefabs.Clear();
@@ -37,6 +37,10 @@ namespace UnityEngine
 			return s_fields[type] = list.ToArray();
 		}
 
+		/// <summary>The child of that name the scene already holds (the object the field is wired to), else a new blank one.</summary>
+		static GameObject Child(Component c, string name) =>
+			c.transform._children.Select(t => t.gameObject).FirstOrDefault(go => go.name == name) ?? new GameObject(name, c.transform, false);
+
 		internal static void Fill(Component c, int depth) => Fill(c, c, depth);
 
 		/// <summary>An array field: empty, or as many blank children as the host says the prefab wires in (EngineHost.PrefabArrays).</summary>
@@ -44,7 +48,7 @@ namespace UnityEngine
 		{
 			Type et = f.FieldType.GetElementType();
 			EngineHost.PrefabArrays.TryGetValue(f.DeclaringType.Name + "." + f.Name, out int n);
-			if (depth >= MaxDepth || !(et == typeof(GameObject) || Engine.CanAdd(et))) n = 0;
+			if (depth >= MaxDepth || !(et == typeof(GameObject) || et == typeof(Transform) || Engine.CanAdd(et))) n = 0;
 			Array a = Array.CreateInstance(et, n);
 			for (int i = 0; i < n; i++)
 			{
@@ -66,11 +70,11 @@ namespace UnityEngine
 				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(ft));
 				else if (f.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 && (ft == typeof(GameObject) || Engine.CanAdd(ft))) f.SetValue(o, Prefab(f));
 				else if (depth >= MaxDepth) continue;
-				else if (ft == typeof(GameObject)) f.SetValue(o, new GameObject(f.Name, c.transform, false));
+				else if (ft == typeof(GameObject)) f.SetValue(o, Child(c, f.Name));
 				else if (Engine.CanAdd(ft) && !ft.IsAssignableFrom(c.GetType()) || ft == typeof(Transform))
 				{
-					var child = new GameObject(f.Name, c.transform, false);
-					f.SetValue(o, child.AddComponentInternal(ft, depth + 1));
+					GameObject child = Child(c, f.Name);
+					f.SetValue(o, child.FindComponent(ft) ?? child.AddComponentInternal(ft, depth + 1));
 				}
 				else if (ft.IsClass && !ft.IsAbstract && ft.IsSerializable && ft.Assembly != typeof(object).Assembly
 					&& !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
