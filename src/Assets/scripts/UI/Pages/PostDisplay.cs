@@ -118,7 +118,6 @@ public class PostDisplay : DisplayBase
 
 	public override void OnEnableStart()
 	{
-		_manager = NGUITools.FindInParents<HomeSceneManager>(gameObject);
 		_manager.GetHeaderComponent().SetTitleBar(Localize.Get("mypage_post_title"), HomeHeaderButton.LeftType.BACK,
 			() => {
 				_manager.SwitchDisplay(HomeSceneManager.DisplayState.MYPAGE_TOP);
