@@ -4,9 +4,15 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Jobs 6 (home), 7 (menu), 16 (friends), 20 (missions), 21 (present box and serial code) from the home screen.</summary>
+	/// <summary>Jobs 6 (home), 7 (menu), 16 (friends), 20 (missions), 21 (present box and serial code), 24 (SNS) from the home screen.</summary>
 	public class HomeTests : GameTestBase
 	{
+		public override void Dispose()
+		{
+			Server.Campaign = false;
+			base.Dispose();
+		}
+
 		static HomeSceneManager Home => Object.FindObjectOfType<HomeSceneManager>();
 		static string Label(string path) => Player.Program.Find(path).GetComponent<UILabel>().text;
 
@@ -140,6 +146,24 @@ namespace Game.Tests
 			Assert.Equal(money + 1000, DataManager.GetUserBaseStatus().gameMoney);
 			Assert.Null(Player.Program.Find("POST_ID_1_Index_0"));
 			Assert.NotNull(Player.Program.Find("POST_ID_2_Index_1"));
+		}
+
+		[Fact]
+		public void With_the_campaign_on_the_daily_notice_shows_a_friend_s_id_invites_and_the_sns_list_carries_my_id()
+		{
+			Server.Campaign = true;
+			StartAtMyPage();
+			Assert.Equal("web_view_title_daily_notice", Label("WebViewWindow(Clone)/_titleLabel"));
+			Do("send WebViewWindow(Clone) OnCloseButton", "wait 1", "tap _rightTopBtn");
+			UntilDisplay(HomeSceneManager.DisplayState.MENU_TOP);
+			Do("tap MenuDisplay/CommonMenuButton(Clone)[0]");
+			UntilDisplay(HomeSceneManager.DisplayState.FRIEND_INVITE);
+
+			Do("tap FriendInviteDisplay/_inviteIDInputButton", "input FriendInviteDisplay/input_FriendOpenID 10000001", "send FriendInviteDisplay OnFriendInvite", "wait 1");
+			Assert.Equal(1, DataManager.GetUserInviteFriendDto().inviteCount);
+			Do("tap HomeSceneManager/CommonWindowBase(Clone)/Main/ConfirmWindowButton(Clone)", "send FriendInviteDisplay OnShowAndroidSNSAppList", "wait 1");
+			string id = DataManager.GetOpenId().ToString();
+			Assert.Equal(id.Substring(0, 4) + "-" + id.Substring(4), Object.FindObjectOfType<ConfirmWindowSNSAppList>().SelfFriendID);
 		}
 	}
 }
