@@ -51,6 +51,13 @@ namespace Game.Tests
 			UntilDisplay(HomeSceneManager.DisplayState.QUEST_AREA);
 			Do("tap HomeFooterGroup/_footerTab/Home/Base");
 			UntilDisplay(HomeSceneManager.DisplayState.MYPAGE_TOP);
+
+			// once the missions are known, a cleared one waiting for its reward puts a badge on the header's mission button
+			Do("tap missionBtn");
+			UntilDisplay(HomeSceneManager.DisplayState.MENU_MISSIONS);
+			Do("send HomeHeaderGroup/_button OnLeftButton");
+			UntilDisplay(HomeSceneManager.DisplayState.MYPAGE_TOP);
+			Assert.Equal("!", Label("HomeHeaderGroup/missionBtn/CommonBadge(Clone)/_label"));
 		}
 
 		[Fact]
@@ -116,6 +123,11 @@ namespace Game.Tests
 			Assert.Equal(GameDefine.MissionHistoryStatusType.RECEIVED, DataManager.GetMissionStatus(5));
 			Do("tap HomeSceneManager/CommonWindowBase(Clone)/Main/ConfirmWindowButton(Clone)", "wait 1");
 			Assert.Equal("0 / 5", Label("MissionDisplay/missionClearedInfo"));
+			Do("send HomeHeaderGroup/_button OnLeftButton");
+			UntilDisplay(HomeSceneManager.DisplayState.MYPAGE_TOP);
+			Assert.Null(Player.Program.Find("HomeHeaderGroup/missionBtn/CommonBadge(Clone)"));
+			Do("tap missionBtn");
+			UntilDisplay(HomeSceneManager.DisplayState.MENU_MISSIONS);
 
 			// a mission not cleared yet leads to its screen
 			Do("tap MissionRealCell2", "wait 1", "send HomeSceneManager/CommonWindowBase(Clone) OnChanllenge");
