@@ -85,6 +85,15 @@ namespace GameServer
 			};
 		}
 
+		/// <summary>A master ability as a princess holds it (HimeAbilityInfo).</summary>
+		static JObject Learnt(JToken ability)
+		{
+			var learnt = (JObject)ability.DeepClone();
+			learnt["childSkillId"] = 0;
+			learnt["abilityMoney"] = 0;
+			return learnt;
+		}
+
 		static JObject MyHime(User u, int orgId) => Users.Hime(u, orgId) ?? throw new ApiError("no princess " + orgId);
 
 		/// <summary>The materials: the user's, not the base, not a favourite.</summary>
@@ -148,10 +157,7 @@ namespace GameServer
 				answer["success"] = "COST_OVER";
 				return answer;
 			}
-			var learn = (JObject)ability.DeepClone();
-			learn["childSkillId"] = 0;
-			learn["abilityMoney"] = 0;
-			learnt.Add(learn);
+			learnt.Add(Learnt(ability));
 			hime["status"]["abilities"] = new JArray(learnt);
 			Users.RemoveHime(u, mtrl.Select(m => (int)m["orgId"]));
 			answer["hime"] = hime;

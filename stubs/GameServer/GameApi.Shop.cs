@@ -186,7 +186,8 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Draws count x oneStepDrawNum princesses from game.json gachaPool (each as likely); past maxHimeCt they go to the present box.
+		/// Draws count x oneStepDrawNum princesses from game.json gachaPool (each as likely), each with the first of her master's abilities
+		/// (to pass on in ability strengthening); past maxHimeCt they go to the present box.
 		/// A sheet gacha opens the sheet's next square per draw; a jackpot square adds a princess.
 		/// </summary>
 		JObject Gacha(User u, int id, int count)
@@ -201,7 +202,9 @@ namespace GameServer
 				int himeId = pool[_users.Random.Next(pool.Length)];
 				if (u.HimeList.Count < (int)u.Base["maxHimeCt"])
 				{
-					((JArray)answer["hime"]).Add(_users.AddHime(u, himeId, 1));
+					JObject hime = _users.AddHime(u, himeId, 1);
+					hime["status"]["abilities"] = new JArray(_data.HimeInfo(himeId)["ability"].Take(1).Select(Learnt));
+					((JArray)answer["hime"]).Add(hime);
 				}
 				else
 				{
