@@ -29,7 +29,7 @@ namespace GameServer
 				return new JObject { ["response"] = 1 };
 			};
 
-			// HimeLevelUpDto: the materials' exp goes to the base (their lvupMoney is paid in game money); one HimeLevelUpStatus per level gained
+			// HimeLevelUpDto: the materials' exp goes to the base (their lvupMoney is paid in game money, the rest answered); one HimeLevelUpStatus per level gained
 			_api["hime/levelup"] = (u, p) =>
 			{
 				JObject hime = MyHime(u, (int)p["baseOrgId"]);
@@ -45,9 +45,9 @@ namespace GameServer
 					levelup.Add(new JObject { ["level"] = level, ["hp"] = (int)info["hp"] + (int)info["hp"] * (level - 1) / 10, ["str"] = (int)info["str"] + (int)info["str"] * (level - 1) / 10 });
 				}
 				Mission(u, "PRINCESS_LEVELUP", levelup.Count);
-				return new JObject { ["hime"] = hime, ["levelupStatus"] = levelup, ["ratio"] = 1f };
+				return new JObject { ["hime"] = hime, ["levelupStatus"] = levelup, ["ratio"] = 1f, ["gameMoney"] = u.Base["gameMoney"] };
 			};
-			// HimeUpdateDto: the base becomes the evolution target (level 1, love kept) when the materials cover the target's list; costs the base's evoMoney
+			// HimeUpdateDto: the base becomes the evolution target (level 1, love kept) when the materials cover the target's list; costs the base's evoMoney (the rest answered)
 			_api["hime/evolution"] = (u, p) =>
 			{
 				JObject hime = MyHime(u, (int)p["baseOrgId"]);
@@ -66,7 +66,7 @@ namespace GameServer
 				Users.RemoveHime(u, mtrl.Select(m => (int)m["orgId"]));
 				Users.Album(u, target);
 				Mission(u, "PRINCESS_EVOLUTION_" + _data.HimeInfo(target)["rare"], 1);
-				return new JObject { ["hime"] = hime };
+				return new JObject { ["hime"] = hime, ["gameMoney"] = u.Base["gameMoney"] };
 			};
 			_api["hime/abilityStrength"] = AbilityStrength;
 			// HimeSaleDto: the princesses go, their sell price comes as game money (the total is answered)

@@ -12,4 +12,6 @@ public class HimeLevelUpDto
 	public List<HimeLevelUpStatus> levelupStatus;
 	/// <summary>経験値の倍率</summary>
 	public float ratio;
+	/// <summary>強化費用を払った後の所持金</summary>
+	public int gameMoney;
 }

@@ -5,4 +5,6 @@ public class HimeUpdateDto
 {
 	/// <summary>更新後の姫</summary>
 	public UserHimeStatus hime;
+	/// <summary>費用を払った後の所持金</summary>
+	public int gameMoney;
 }

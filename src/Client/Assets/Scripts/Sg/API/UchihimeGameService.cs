@@ -476,6 +476,7 @@ public class UchihimeGameService : MonoBehaviour
 		{
 			DataManager.RemoveHime(mtrlOrgHimeIdList);
 			DataManager.ChangeHime(new List<UserHimeStatus>() { dto.hime });
+			DataManager.SetGameMoney(dto.gameMoney);
 			DataManager.SaveUserStatus();
 			responseSuccess(dto);
 		}, responseError);
@@ -487,6 +488,7 @@ public class UchihimeGameService : MonoBehaviour
 		{
 			DataManager.RemoveHime(mtrlOrgIds);
 			DataManager.ChangeHime(new List<UserHimeStatus>() { dto.hime }, true);
+			DataManager.SetGameMoney(dto.gameMoney);
 			DataManager.SaveUserStatus();
 			onSuccess();
 		}, onFail);
