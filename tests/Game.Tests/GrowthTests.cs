@@ -1,0 +1,177 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using State = HomeSceneManager.DisplayState;
+
+namespace Game.Tests
+{
+	/// <summary>Jobs 11 (gacha), 12 (shop), 14 (party) and 15 (princess growth), from the home screen as a user drives them.</summary>
+	public class GrowthTests : GameTestBase
+	{
+		static HomeSceneManager Home => Object.FindObjectOfType<HomeSceneManager>();
+
+		/// <summary>A returning player on my page, the day's login bonus taken.</summary>
+		static void AtMyPage()
+		{
+			StartAtHome();
+			Until(() => Player.Program.Find("ConfirmWindowButton(Clone)") != null, 30f, "the login bonus");
+			Do("tap ConfirmWindowButton(Clone)", "wait 1", "send LoginBonusDisplay(Clone) OnConfirmButton");
+			UntilState(State.MYPAGE_TOP);
+		}
+
+		static void UntilState(State state)
+		{
+			Until(() => Home.currentState == state && Object.FindObjectOfType<DisplayChanger>() == null, 30f, "display " + state);
+		}
+
+		/// <summary>The point gacha ten times: ten princesses join, the points are spent, the result shows them and goes back to the gacha top.</summary>
+		static void DrawPointGacha10()
+		{
+			Do("send _footerTab OnGacha");
+			UntilState(State.GACHA_TOP);
+			Do("send GachaDisplay2 OnGameMoneyGacha10Button", "wait 1", "tap ConfirmWindowButton(Clone)[1]");
+			UntilState(State.GACHA_EXECUTE);
+			var result = Object.FindObjectOfType<GachaExecuteDisplay>();
+			Do("send " + result.name + " OnAllButton");
+			Until(() => result.GetComponentsInChildren<PrincessIconController>().Length == 10, 30f, "the ten princesses");
+			Do("send " + result.name + " OnReturnGachaTop");
+			UntilState(State.GACHA_TOP);
+		}
+
+		static void UntilShown(string path)
+		{
+			Until(() => Player.Program.Find(path) != null, 10f, path);
+		}
+
+		static string Label(string path) => Player.Program.Find(path).GetComponent<UILabel>().text;
+
+		[Fact]
+		public void A_point_gacha_adds_the_princesses_drawn_and_spends_the_points()
+		{
+			AtMyPage();
+			int princesses = DataManager.GetUserStatus().himeList.Count;
+
+			DrawPointGacha10();
+
+			Assert.Equal(princesses + 10, DataManager.GetUserStatus().himeList.Count);
+			Assert.Equal(0, DataManager.GetPoint());
+			Assert.Equal("0", Label("GachaDisplay2/_pointGachaPoint"));
+		}
+
+		[Fact]
+		public void Buying_stones_is_cancelled_unpaid_and_adds_them_once_when_paid()
+		{
+			AtMyPage();
+			Do("send _footerTab OnShop");
+			UntilState(State.SHOP_TOP);
+			Do("tap ShopDisplay/_drag/CommonMenuButton(Clone)");
+			UntilShown("ShopListWindowCommonCellArea(Clone)/0");
+
+			Do("tap ShopListWindowCommonCellArea(Clone)/0", "wait 3");
+			Assert.Equal(0, DataManager.GetRealMoney());
+			Assert.NotNull(Object.FindObjectOfType<ShopListWindow>());
+			Assert.Null(Player.Program.Find("TopUIRoot(Clone)/CommonWindowBase(Clone)"));
+
+			AndroidPlugins.PluginPurchaseJava.Paid = true;
+			Do("tap ShopListWindowCommonCellArea(Clone)/0");
+			UntilShown("TopUIRoot(Clone)/CommonWindowBase(Clone)/Main/ConfirmWindowMain(Clone)/Text");
+			Assert.Equal("shop_buy_success", Label("TopUIRoot(Clone)/CommonWindowBase(Clone)/Main/ConfirmWindowMain(Clone)/Text"));
+			Assert.Equal(100, DataManager.GetRealMoney());
+
+			// the shop's list again recovers unfinished purchases: the one applied is not added twice
+			Do("tap TopUIRoot(Clone)/CommonWindowBase(Clone)/Main/ConfirmWindowButton(Clone)", "wait 1", "tap ShopDisplay/_drag/CommonMenuButton(Clone)");
+			UntilShown("ShopListWindowCommonCellArea(Clone)/0");
+			Assert.Equal(100, DataManager.GetRealMoney());
+		}
+
+		[Fact]
+		public void The_princess_box_is_extended_for_a_moon_piece()
+		{
+			AtMyPage();
+			Do("send _footerTab OnShop");
+			UntilState(State.SHOP_TOP);
+
+			Do("tap ShopDisplay/_drag/CommonMenuButton(Clone)[3]", "wait 1", "tap ConfirmWindowButton(Clone)[1]");
+			UntilShown("ConfirmWindowShopExtendComplete(Clone)/Target");
+			Do("wait 1");
+
+			Assert.Equal(55, DataManager.GetUserBaseStatus().maxHimeCt);
+			Assert.Equal(0, DataManager.GetMoonPiece());
+			Assert.Equal("55", Label("ConfirmWindowShopExtendComplete(Clone)/Target"));
+		}
+
+		[Fact]
+		public void The_auto_deck_is_saved_as_the_active_deck()
+		{
+			AtMyPage();
+			DrawPointGacha10();
+			Do("send _footerTab OnParty");
+			UntilState(State.PARTY_TOP);
+			Do("tap PartyTopDisplay/CommonMenuButton(Clone)");
+			UntilState(State.PARTY_EDIT);
+
+			Do("send PartyEditDisplay OnAutoButton", "wait 1", "send PartyEditDisplay/CommonWindowBase(Clone) OnTotal", "wait 1");
+			Do("send PartyEditDisplay OnBackButton");
+			UntilState(State.PARTY_TOP);
+
+			// four princesses, the strongest (the HR one) first
+			int[] deck = DataManager.GetUserStatus().GetActiveDeck().orgIds;
+			Assert.DoesNotContain(0, deck);
+			Assert.Equal(5, DataManager.GetUserStatus().GetHimeStatus(deck[0]).status.id);
+		}
+
+		[Fact]
+		public void A_level_up_adds_the_materials_exp_to_the_base_and_uses_them_up()
+		{
+			AtMyPage();
+			DrawPointGacha10();
+			Do("send _footerTab OnParty");
+			UntilState(State.PARTY_TOP);
+			Do("send PartyManager OnEnhanceButton");
+			UntilState(State.PARTY_ENHANCE_BASE);
+			Do("tap _dragObject/0");
+			UntilState(State.PARTY_ENHANCE);
+			HimeWork baseHime = Object.FindObjectOfType<PartyEnhanceDisplay>().GetBaseHime();
+			Do("send PartyEnhanceDisplay OnMultiSelectButton");
+			UntilState(State.PARTY_ENHANCE_SELECT);
+			Do("tap _dragObject/0", "tap _dragObject/1", "send PartyEnhanceSelectListDisplay OnConfirmButton");
+			UntilState(State.PARTY_ENHANCE);
+			int[] materials = Object.FindObjectOfType<PartyEnhanceDisplay>().GetSelectedHime().Where(h => h != null).Select(h => h.OriginalId).ToArray();
+			int money = DataManager.GetGameMoney();
+
+			Do("send PartyEnhanceDisplay OnConfirmButton");
+			UntilState(State.HIME_INFO);
+
+			IUserHimeStatus leveled = DataManager.GetUserStatus().GetHimeStatus(baseHime.OriginalId);
+			Assert.Equal(2, materials.Length);
+			Assert.Equal(baseHime.TotalExp + 200, leveled.exp);
+			Assert.Equal(2, leveled.status.level);
+			Assert.All(materials, o => Assert.Null(DataManager.GetUserStatus().GetHimeStatus(o)));
+			Assert.Equal(money - 200, DataManager.GetGameMoney());
+		}
+
+		[Fact]
+		public void A_princess_level_love_and_ability_slots_stay_within_their_limits()
+		{
+			AtMyPage();
+			var hime = new HimeWork(1, HimeWork.IdType.HIME);
+			HimeInfo info = hime.BaseInfo;
+
+			// level from exp: each level at its total exp, stopping at the max level
+			Assert.Equal(2, info.GetLevel(info.GetLevelExp(3) - 1));
+			Assert.Equal(3, info.GetLevel(info.GetLevelExp(3)));
+			Assert.Equal(hime.LvMax, info.GetLevel(int.MaxValue));
+			Assert.False(hime.IsLevelMax());
+
+			// love up to its max; the last ability slot opens with enough love
+			var status = new HimeStatus { id = 1, level = 1, loveMax = 10, love = 9, abilitySlot = 1 };
+			Assert.False(new HimeWork(status).IsLoveMax());
+			status.love = 10;
+			Assert.True(new HimeWork(status).IsLoveMax());
+			Assert.Equal(1, new HimeWork(status).AbilitySlotCost);
+			status.loveMax = status.love = GameDefine.BORDER_LOVE_KEYOPEN;
+			Assert.Equal(2, new HimeWork(status).AbilitySlotCost);
+			Assert.Equal(5, hime.AbilityCostMax);
+		}
+	}
+}
