@@ -37,6 +37,10 @@ namespace UnityEngine
 			return s_fields[type] = list.ToArray();
 		}
 
+		/// <summary>The child of that name the scene already holds (the object the field is wired to), else a new blank one.</summary>
+		static GameObject Child(Component c, string name) =>
+			c.transform._children.Select(t => t.gameObject).FirstOrDefault(go => go.name == name) ?? new GameObject(name, c.transform, false);
+
 		internal static void Fill(Component c, int depth) => Fill(c, c, depth);
 
 		/// <summary>An array field: empty, or as many blank children as the host says the prefab wires in (EngineHost.PrefabArrays).</summary>
@@ -66,11 +70,11 @@ namespace UnityEngine
 				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(ft));
 				else if (f.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 && (ft == typeof(GameObject) || Engine.CanAdd(ft))) f.SetValue(o, Prefab(f));
 				else if (depth >= MaxDepth) continue;
-				else if (ft == typeof(GameObject)) f.SetValue(o, new GameObject(f.Name, c.transform, false));
+				else if (ft == typeof(GameObject)) f.SetValue(o, Child(c, f.Name));
 				else if (Engine.CanAdd(ft) && !ft.IsAssignableFrom(c.GetType()) || ft == typeof(Transform))
 				{
-					var child = new GameObject(f.Name, c.transform, false);
-					f.SetValue(o, child.AddComponentInternal(ft, depth + 1));
+					GameObject child = Child(c, f.Name);
+					f.SetValue(o, child.FindComponent(ft) ?? child.AddComponentInternal(ft, depth + 1));
 				}
 				else if (ft.IsClass && !ft.IsAbstract && ft.IsSerializable && ft.Assembly != typeof(object).Assembly
 					&& !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
