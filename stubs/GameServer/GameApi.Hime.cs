@@ -29,7 +29,7 @@ namespace GameServer
 				return new JObject { ["response"] = 1 };
 			};
 
-			// HimeLevelUpDto: the materials' exp goes to the base (their lvupMoney is paid in game money); one HimeLevelUpStatus per level gained
+			// HimeLevelUpDto: the materials' exp goes to the base (their lvupMoney is paid in game money, the rest answered); one HimeLevelUpStatus per level gained
 			_api["hime/levelup"] = (u, p) =>
 			{
 				JObject hime = MyHime(u, (int)p["baseOrgId"]);
@@ -45,9 +45,9 @@ namespace GameServer
 					levelup.Add(new JObject { ["level"] = level, ["hp"] = (int)info["hp"] + (int)info["hp"] * (level - 1) / 10, ["str"] = (int)info["str"] + (int)info["str"] * (level - 1) / 10 });
 				}
 				Mission(u, "PRINCESS_LEVELUP", levelup.Count);
-				return new JObject { ["hime"] = hime, ["levelupStatus"] = levelup, ["ratio"] = 1f };
+				return new JObject { ["hime"] = hime, ["levelupStatus"] = levelup, ["ratio"] = 1f, ["gameMoney"] = u.Base["gameMoney"] };
 			};
-			// HimeUpdateDto: the base becomes the evolution target (level 1, love kept) when the materials cover the target's list; costs the base's evoMoney
+			// HimeUpdateDto: the base becomes the evolution target (level 1, love kept) when the materials cover the target's list; costs the base's evoMoney (the rest answered)
 			_api["hime/evolution"] = (u, p) =>
 			{
 				JObject hime = MyHime(u, (int)p["baseOrgId"]);
@@ -66,7 +66,7 @@ namespace GameServer
 				Users.RemoveHime(u, mtrl.Select(m => (int)m["orgId"]));
 				Users.Album(u, target);
 				Mission(u, "PRINCESS_EVOLUTION_" + _data.HimeInfo(target)["rare"], 1);
-				return new JObject { ["hime"] = hime };
+				return new JObject { ["hime"] = hime, ["gameMoney"] = u.Base["gameMoney"] };
 			};
 			_api["hime/abilityStrength"] = AbilityStrength;
 			// HimeSaleDto: the princesses go, their sell price comes as game money (the total is answered)
@@ -83,6 +83,15 @@ namespace GameServer
 				Ints(p["outOrgIds"]).ForEach(id => MyHime(u, id)["fav"] = false);
 				return new JObject { ["response"] = 1 };
 			};
+		}
+
+		/// <summary>A master ability as a princess holds it (HimeAbilityInfo).</summary>
+		static JObject Learnt(JToken ability)
+		{
+			var learnt = (JObject)ability.DeepClone();
+			learnt["childSkillId"] = 0;
+			learnt["abilityMoney"] = 0;
+			return learnt;
 		}
 
 		static JObject MyHime(User u, int orgId) => Users.Hime(u, orgId) ?? throw new ApiError("no princess " + orgId);
@@ -148,10 +157,7 @@ namespace GameServer
 				answer["success"] = "COST_OVER";
 				return answer;
 			}
-			var learn = (JObject)ability.DeepClone();
-			learn["childSkillId"] = 0;
-			learn["abilityMoney"] = 0;
-			learnt.Add(learn);
+			learnt.Add(Learnt(ability));
 			hime["status"]["abilities"] = new JArray(learnt);
 			Users.RemoveHime(u, mtrl.Select(m => (int)m["orgId"]));
 			answer["hime"] = hime;
