@@ -55,7 +55,8 @@ namespace GameServer
 			_api["ranking/get"] = (u, p) => new JObject { ["ranking"] = Ranking(u, "r" + p["rankingId"], (int)p["from"], (int)p["to"]) };
 			_api["ranking/get/self"] = (u, p) => RankingSelf(u, "r" + p["rankingId"], (int?)p["rankingId"] ?? 0, (int?)p["limit"] ?? 10);
 			_api["ranking/league/get"] = (u, p) => new JObject { ["ranking"] = Ranking(u, "l" + p["leagueEventId"], (int)p["from"], (int)p["to"]) };
-			_api["ranking/league/get/self"] = (u, p) => RankingSelf(u, "l" + p["leagueEventId"], (int?)p["leagueEventId"] ?? 0, (int?)p["limit"] ?? 10);
+			// points are kept for the day in progress only: a day before ("before" days back) has an empty ranking
+			_api["ranking/league/get/self"] = (u, p) => RankingSelf(u, "l" + p["leagueEventId"] + ((int?)p["before"] > 0 ? "-" + p["before"] : ""), (int?)p["leagueEventId"] ?? 0, (int?)p["limit"] ?? 10);
 			// FriendScoreRankingDto: the user and the players they follow, by their high score on the stage
 			_api["quest/ranking"] = (u, p) =>
 			{
