@@ -250,7 +250,7 @@ namespace GameServer
 				answer["towerEventResult"] = new JObject
 				{
 					["point"] = towerScore, ["totalPoint"] = AddPoint(u, "t" + tower["towerId"], towerScore),
-					["towerItemCount"] = towerItem, ["totalTowerItemCount"] = AddPoint(u, "ti" + tower["towerId"], towerItem), ["pointDetail"] = detail,
+					["towerItemCount"] = towerItem, ["totalTowerItemCount"] = TowerItem(u, (int)tower["towerId"], towerItem), ["pointDetail"] = detail,
 				};
 			}
 			else if (leagueRank != null)
@@ -392,6 +392,18 @@ namespace GameServer
 		#endregion
 
 		#region ranking
+		/// <summary>Adds to the user's TOWER_ITEM of that tower (the item the tower's exchange spends); the total held.</summary>
+		int TowerItem(User u, int towerId, int num)
+		{
+			JObject item = u.Items.Children<JObject>().FirstOrDefault(i => (string)i["eventType"] == "TOWER" && (int)i["eventId"] == towerId);
+			if (item == null)
+			{
+				u.Items.Add(item = new JObject { ["id"] = _data.ItemOfType("TOWER_ITEM")["id"], ["num"] = 0, ["eventId"] = towerId, ["eventType"] = "TOWER" });
+			}
+			item["num"] = (int)item["num"] + num;
+			return (int)item["num"];
+		}
+
 		static int AddPoint(User u, string key, int point)
 		{
 			u.RankingPoint[key] = (u.RankingPoint.TryGetValue(key, out int now) ? now : 0) + point;
