@@ -9,7 +9,7 @@ namespace UnityEngine
 	/// <summary>
 	/// Blank placeholders for serialized fields: a null GameObject/Component field gets a blank child named after it,
 	/// arrays and lists become empty, strings "" and [Serializable] classes a new instance (filled the same way), as Unity's serializer leaves them.
-	/// An array gets the blanks the host says the prefab wires in (EngineHost.PrefabArrays).
+	/// An array or list gets the blanks the host says the prefab wires in (EngineHost.PrefabArrays).
 	/// A field named as a prefab ("...Prefab...") refers to a prefab asset instead: one blank placeholder asset per field, not in the scene.
 	/// </summary>
 	internal static class Placeholders
@@ -43,19 +43,35 @@ namespace UnityEngine
 
 		internal static void Fill(Component c, int depth) => Fill(c, c, depth);
 
-		/// <summary>An array field: empty, or as many blank children as the host says the prefab wires in (EngineHost.PrefabArrays).</summary>
-		static Array Elements(FieldInfo f, Component c, int depth)
+		/// <summary>
+		/// An array or list field: empty, or as many blanks as the host says the prefab wires in (EngineHost.PrefabArrays):
+		/// children field0, field1 ..., or [Serializable] classes whose blanks go under such a child.
+		/// </summary>
+		static System.Collections.IList Elements(FieldInfo f, Component c, int depth)
 		{
-			Type et = f.FieldType.GetElementType();
+			Type ft = f.FieldType, et = ft.IsArray ? ft.GetElementType() : ft.GetGenericArguments()[0];
 			EngineHost.PrefabArrays.TryGetValue(f.DeclaringType.Name + "." + f.Name, out int n);
-			if (depth >= MaxDepth || !(et == typeof(GameObject) || et == typeof(Transform) || Engine.CanAdd(et))) n = 0;
-			Array a = Array.CreateInstance(et, n);
+			if (depth >= MaxDepth || !(et == typeof(GameObject) || et == typeof(Transform) || Engine.CanAdd(et) || IsSerializableClass(et))) n = 0;
+			var a = ft.IsArray ? Array.CreateInstance(et, n) : (System.Collections.IList)Activator.CreateInstance(ft);
 			for (int i = 0; i < n; i++)
 			{
 				var child = new GameObject(f.Name + i, c.transform, false);
-				a.SetValue(et == typeof(GameObject) ? child : (object)child.AddComponentInternal(et, depth + 1), i);
+				object e = et == typeof(GameObject) ? child : IsSerializableClass(et) ? Filled(et, child.transform, depth + 1) : (object)child.AddComponentInternal(et, depth + 1);
+				if (ft.IsArray) a[i] = e;
+				else a.Add(e);
 			}
 			return a;
+		}
+
+		static bool IsSerializableClass(Type t) => t.IsClass && !t.IsAbstract && t.IsSerializable && t.Assembly != typeof(object).Assembly
+			&& !typeof(Object).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null;
+
+		/// <summary>A new [Serializable] class with its fields filled (their blanks under c).</summary>
+		static object Filled(Type t, Component c, int depth)
+		{
+			object inner = Activator.CreateInstance(t);
+			Fill(inner, c, depth);
+			return inner;
 		}
 
 		/// <summary>Fills the fields of o: the component c itself or a [Serializable] class it holds (its blanks go under c).</summary>
@@ -66,8 +82,7 @@ namespace UnityEngine
 				if (f.GetValue(o) != null) continue;
 				Type ft = f.FieldType;
 				if (ft == typeof(string)) f.SetValue(o, "");
-				else if (ft.IsArray) f.SetValue(o, Elements(f, c, depth));
-				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(ft));
+				else if (ft.IsArray || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Elements(f, c, depth));
 				else if (f.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 && (ft == typeof(GameObject) || Engine.CanAdd(ft))) f.SetValue(o, Prefab(f));
 				else if (depth >= MaxDepth) continue;
 				else if (ft == typeof(GameObject)) f.SetValue(o, Child(c, f.Name));
@@ -76,13 +91,7 @@ namespace UnityEngine
 					GameObject child = Child(c, f.Name);
 					f.SetValue(o, child.FindComponent(ft) ?? child.AddComponentInternal(ft, depth + 1));
 				}
-				else if (ft.IsClass && !ft.IsAbstract && ft.IsSerializable && ft.Assembly != typeof(object).Assembly
-					&& !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
-				{
-					object inner = Activator.CreateInstance(ft);
-					Fill(inner, c, depth + 1);
-					f.SetValue(o, inner);
-				}
+				else if (IsSerializableClass(ft)) f.SetValue(o, Filled(ft, c, depth + 1));
 			}
 		}
 	}
