@@ -5,7 +5,7 @@ using State = HomeSceneManager.DisplayState;
 
 namespace Game.Tests
 {
-	/// <summary>Jobs 11 (gacha), 12 (shop), 14 (party) and 15 (princess growth), from the home screen as a user drives them.</summary>
+	/// <summary>Jobs 11 (gacha), 12 (shop), 13 (exchanges), 14 (party) and 15 (princess growth), from the home screen as a user drives them.</summary>
 	public class GrowthTests : GameTestBase
 	{
 		static HomeSceneManager Home => Object.FindObjectOfType<HomeSceneManager>();
@@ -98,6 +98,23 @@ namespace Game.Tests
 			Assert.Equal(55, DataManager.GetUserBaseStatus().maxHimeCt);
 			Assert.Equal(0, DataManager.GetMoonPiece());
 			Assert.Equal("55", Label("ConfirmWindowShopExtendComplete(Clone)/Target"));
+		}
+
+		[Fact]
+		public void The_tower_exchange_lists_its_offer_and_holds_back_without_the_tower_items()
+		{
+			AtMyPage();
+			Do("send MyPageTopDisplay OnTowerButton");
+			UntilState(State.QUEST_TOWER_TOP);
+			Do("send QuestTowerTopDisplay OnGotoExchange");
+			UntilState(State.SHOP_EXCHANGE_BIDAMA);
+			UntilShown("BidamaExchangeCell0/_needItemCount");
+
+			Assert.Equal("0", Label("BidamaExchangeDisplay/possessionInfo"));
+			Assert.Equal("10", Label("BidamaExchangeCell0/_needItemCount"));
+			Assert.Equal("5", Label("BidamaExchangeCell0/_exchangeRemainCount"));
+			Do("tap BidamaExchangeCell0", "wait 1");
+			Assert.Null(Object.FindObjectOfType<ConfirmWindow>());
 		}
 
 		[Fact]
