@@ -161,6 +161,21 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void A_serial_code_is_taken_once()
+		{
+			StartAtMyPage();
+			Do("tap _rightTopBtn");
+			UntilDisplay(HomeSceneManager.DisplayState.MENU_TOP);
+			Do("tap MenuDisplay/CommonMenuButton(Clone)[3]");
+			UntilDisplay(HomeSceneManager.DisplayState.CAMPAIGN);
+			Do("input SerialCodeInput/input_SerialCode HIMEGIFT", "tap SerialCodeInput/_buttonPrefab(Clone)", "wait 1",
+				"tap SerialCodeInput/CommonWindowBase(Clone)/Main/ConfirmWindowButton(Clone)[0]", "wait 1",
+				"input SerialCodeInput/input_SerialCode HIMEGIFT", "tap SerialCodeInput/_buttonPrefab(Clone)", "wait 1");
+			Assert.Equal("シリアルコードが正しくないか、使用済みです", Label("TopUIRoot(Clone)/CommonWindowBase(Clone)/Main/ConfirmWindowError(Clone)/Text"));
+			Assert.Null(Player.Program.Find("SerialCodeInput/CommonWindowBase(Clone)"));
+		}
+
+		[Fact]
 		public void With_the_campaign_on_the_daily_notice_shows_a_friend_s_id_invites_and_the_sns_list_carries_my_id()
 		{
 			Server.Campaign = true;
