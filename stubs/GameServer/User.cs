@@ -21,6 +21,8 @@ namespace GameServer
 		public readonly List<JObject> Posts = new List<JObject>();
 		/// <summary>openIds this user follows.</summary>
 		public readonly List<ulong> Follows = new List<ulong>();
+		/// <summary>When each of those follows began (UNIX ms).</summary>
+		public readonly Dictionary<ulong, ulong> FollowTimes = new Dictionary<ulong, ulong>();
 		/// <summary>The quest started and not ended yet (questKey, areaId, stageId, guest).</summary>
 		public JObject Quest;
 		/// <summary>Points per ranking ("r" + rankingId), league event ("l" + id) and tower ("t" + towerId); the serial codes used.</summary>
@@ -32,6 +34,8 @@ namespace GameServer
 		public readonly HashSet<string> Serials = new HashSet<string>();
 		public int InviteCount;
 		public int TotalLogin;
+		/// <summary>The last sign-up or daily check (UNIX ms): the others see it as the last play.</summary>
+		public ulong LastLogin = Users.Now;
 		/// <summary>Draws per gacha id (DailyGachaInfo.drawCount).</summary>
 		public readonly Dictionary<int, int> GachaDraws = new Dictionary<int, int>();
 		public int NextOrgId = 1;
@@ -127,7 +131,7 @@ namespace GameServer
 				["league"] = new JObject
 				{
 					["leagueRankId"] = 1, ["lastLeagueRankId"] = 1, ["necessaryLeaguePoint"] = 100, ["lastNecessaryLeaguePoint"] = 100, ["totalLeaguePoint"] = 0,
-					["leagueCost"] = new JObject { ["cost"] = 5, ["maxCost"] = 5, ["costTime"] = Now, ["recoveryTime"] = 1800000 },
+					["leagueCost"] = new JObject { ["cost"] = 3, ["maxCost"] = 3, ["costTime"] = Now, ["recoveryTime"] = 1800000 },
 				},
 			};
 			_users.Add(u);
@@ -335,11 +339,15 @@ namespace GameServer
 		}
 		#endregion
 
+		const ulong FollowDays = 30;
+
 		/// <summary>Other players as the game shows them (GuestHimeStatus): the leader of their active deck.</summary>
 		public JObject Guest(User me, User other)
 		{
 			JObject leader = Hime(other, (int)other.Status["decks"][(int)other.Status["activeDeckId"]]["orgIds"][0]) ?? (JObject)other.HimeList.First;
 			bool follow = me.Follows.Contains(other.Id), follower = other.Follows.Contains(me.Id);
+			// a one-way follow lasts FollowDays from its start; a mutual one has no end
+			ulong start = follow ? me.FollowTimes[other.Id] : follower ? other.FollowTimes[me.Id] : 0;
 			return new JObject
 			{
 				["openId"] = other.Id,
@@ -350,12 +358,12 @@ namespace GameServer
 				["point"] = follow && follower ? 20 : follow || follower ? 10 : 5,
 				["followState"] = follow && follower ? "FOLLOW_MUTUAL" : follow ? "FOLLOW" : follower ? "FOLLOWER" : "NONE",
 				["status"] = leader["status"].DeepClone(),
-				["lastLoginDate"] = Now,
+				["lastLoginDate"] = other.LastLogin,
 				["aliveTime"] = 0,
 				["expireSeconds"] = 0,
 				["crownCount"] = 0,
-				["startFollowTime"] = 0,
-				["limitFollowTime"] = 0,
+				["startFollowTime"] = start,
+				["limitFollowTime"] = start == 0 ? 0 : start + FollowDays * 86400000UL,
 				["leagueRankId"] = other.Status["league"]["leagueRankId"],
 			};
 		}
