@@ -21,7 +21,7 @@ namespace Game.Tests
 
 		static void UntilState(State state)
 		{
-			Until(() => Home.currentState == state && Object.FindObjectOfType<DisplayChanger>() == null, 30f, "display " + state);
+			Until(() => Home != null && Home.currentState == state && Object.FindObjectOfType<DisplayChanger>() == null, 30f, "display " + state);
 		}
 
 		/// <summary>The point gacha ten times: ten princesses join, the points are spent, the result shows them and goes back to the gacha top.</summary>
@@ -104,7 +104,11 @@ namespace Game.Tests
 		public void The_tower_exchange_lists_its_offer_and_holds_back_without_the_tower_items()
 		{
 			AtMyPage();
+			// the tower's opening story the first time, then its top
 			Do("send MyPageTopDisplay OnTowerButton");
+			UntilScene("Novel");
+			Do("wait 1", "send MainSystem OnSkip");
+			UntilScene("MainMenu");
 			UntilState(State.QUEST_TOWER_TOP);
 			Do("send QuestTowerTopDisplay OnGotoExchange");
 			UntilState(State.SHOP_EXCHANGE_BIDAMA);
