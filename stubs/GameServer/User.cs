@@ -88,7 +88,8 @@ namespace GameServer
 		public User Create(string parrotToken)
 		{
 			JObject start = (JObject)_data.Game["start"];
-			var u = new User { Id = (ulong)(_users.Count + 1), Token = Guid.NewGuid().ToString("N"), ParrotToken = parrotToken };
+			// ids of eight digits, as the game shows an open id (xxxx-xxxx)
+			var u = new User { Id = (ulong)(10000001 + _users.Count), Token = Guid.NewGuid().ToString("N"), ParrotToken = parrotToken };
 			u.Status = new JObject
 			{
 				["name"] = "",

@@ -11,7 +11,7 @@ namespace Player
 {
 	public static class Program
 	{
-		const string Usage = "commands: frames N | wait SECONDS | tap PATH | send PATH METHOD [ARG] | input PATH TEXT | tree [PATH] | scene | quit";
+		const string Usage = "commands: frames N | wait SECONDS | tap PATH | drag PATH DX DY | send PATH METHOD [ARG] | input PATH TEXT | tree [PATH] | scene | quit";
 
 		/// <summary>Player [SCENE] [--script FILE]: SCENE defaults to the boot scene CommonScene; commands come from FILE, else stdin.</summary>
 		static int Main(string[] args)
@@ -71,7 +71,7 @@ namespace Player
 		static bool Run(List<string> w)
 		{
 			GameObject go = null;
-			if (w.Count > 1 && (w[0] == "tap" || w[0] == "send" || w[0] == "input") && (go = Find(w[1])) == null)
+			if (w.Count > 1 && (w[0] == "tap" || w[0] == "drag" || w[0] == "send" || w[0] == "input") && (go = Find(w[1])) == null)
 			{
 				Console.WriteLine("no active object " + w[1]);
 				return true;
@@ -89,6 +89,18 @@ namespace Player
 					UICamera.Notify(go, "OnPress", true);
 					UICamera.Notify(go, "OnPress", false);
 					UICamera.Notify(go, "OnClick", null);
+					break;
+				case "drag" when w.Count == 4:
+					// a finger on the screen: press where the object is seen (main camera), move DX DY pixels over five frames, release
+					Vector3 from = Camera.main.WorldToScreenPoint(go.transform.position);
+					Vector3 to = from + new Vector3(float.Parse(w[2], CultureInfo.InvariantCulture), float.Parse(w[3], CultureInfo.InvariantCulture), 0f);
+					for (int i = 0; i <= 5; i++)
+					{
+						Input.SetMouse(Vector3.Lerp(from, to, i / 5f), true);
+						EngineHost.Frame();
+					}
+					Input.SetMouse(to, false);
+					EngineHost.Frame();
 					break;
 				case "send" when w.Count == 3:
 					go.SendMessage(w[2]);

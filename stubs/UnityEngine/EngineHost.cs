@@ -38,6 +38,7 @@ namespace UnityEngine
 			DeliverJavaMessages();
 			RunStarts();
 			RunMessage("FixedUpdate");
+			Physics.Simulate(Time.deltaTime);
 			RunMessage("Update");
 			Coroutines.RunInvokes();
 			Coroutines.Run(false);

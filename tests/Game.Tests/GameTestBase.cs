@@ -50,7 +50,7 @@ namespace Game.Tests
 			foreach (string command in commands)
 			{
 				string[] words = command.Split(' ');
-				if (words[0] == "tap" || words[0] == "send" || words[0] == "input")
+				if (words[0] == "tap" || words[0] == "drag" || words[0] == "send" || words[0] == "input")
 					Assert.True(Player.Program.Find(words[1]) != null, "not on screen: " + words[1]);
 				Player.Program.Execute(command);
 			}

@@ -24,8 +24,12 @@ public class GameCameraContainer : MonoBehaviour
 
 	[SerializeField]
 	private Camera _questCamera;
+	/// <summary>モード毎の位置（初期値: 布陣はフィールドの真上26の高さから見下ろす）</summary>
 	[SerializeField]
-	private List<GameCameraPositionData> _positionDataList = new List<GameCameraPositionData>();
+	private List<GameCameraPositionData> _positionDataList = new List<GameCameraPositionData>
+	{
+		new GameCameraPositionData { mode = CameraMode.LAYOUT, position = new Vector3(0f, 26f, 3f), eulerAngles = new Vector3(90f, 0f, 0f) },
+	};
 
 	private EaseType _easeType = EaseType.EaseInOutQuart;
 	private CameraMode _mode;

@@ -8,6 +8,12 @@ public class GamePlayerCatapult : MonoBehaviour
 {
 	public GameTargetLine targetLine;
 
+	/// <summary>引っ張れる距離を台の大きさにする</summary>
+	private void Start()
+	{
+		GameCommonReference.PlayerController.SetMaxDistance(InGameDefine.pullMaxDistance);
+	}
+
 	private void Update()
 	{
 		if (!GameCommonStatus.IsPlayerTapDown || GameCommonStatus.SequenceState != GameCommonStatus.GameSequenceState.PLAYER_TURN)
