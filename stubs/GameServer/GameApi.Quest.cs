@@ -34,6 +34,7 @@ namespace GameServer
 						throw new ApiError("フォロー数が上限です");
 					}
 					u.Follows.Add(other.Id);
+					u.FollowTimes[other.Id] = Users.Now;
 				}
 				return NextGuest(u, other);
 			};
@@ -75,7 +76,7 @@ namespace GameServer
 		JObject NextGuest(User u, User other)
 		{
 			JObject g = _users.Guest(u, other);
-			return new JObject { ["point"] = g["point"], ["followState"] = g["followState"], ["aliveTime"] = 0, ["startFollowTime"] = 0, ["limitFollowTime"] = 0, ["stampGetFlg"] = false };
+			return new JObject { ["point"] = g["point"], ["followState"] = g["followState"], ["aliveTime"] = 0, ["startFollowTime"] = g["startFollowTime"], ["limitFollowTime"] = g["limitFollowTime"], ["stampGetFlg"] = false };
 		}
 
 		#region quest
@@ -86,9 +87,15 @@ namespace GameServer
 		object QuestStart(User u, JObject p)
 		{
 			int areaId = (int)p["areaId"], stageId = (int)p["stageId"];
+			JObject leagueRank = LeagueRank(areaId);
+			if (leagueRank != null && stageId == 0)
+			{
+				// リーグ戦はステージを選ばない (stageId 0): ユーザーの段位のエリアの先頭ステージで戦う
+				areaId = (int)DataSet.Find(_data.Master["league"]["leagueRank"], "leagueRankId", (int)u.Status["league"]["leagueRankId"])["areaId"];
+				stageId = (int)_data.Master["questStage"].Where(s => (int)s["areaId"] == areaId).OrderBy(s => (int)s["order"]).First()["id"];
+			}
 			JObject stage = QuestStage(stageId, areaId) ?? throw new ApiError("no stage " + stageId);
 			JObject layout = (JObject)_data.Game["layouts"][(string)_data.Game["stages"][areaId + "/" + stageId] ?? ""] ?? throw new ApiError("no layout for stage " + areaId + "/" + stageId);
-			JObject leagueRank = LeagueRank(areaId);
 			var answer = new JObject();
 			if (leagueRank != null)
 			{
