@@ -1,0 +1,252 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>Jobs 8 (quest select), 9 (battle) and 10 (result): from the quest tab through the battle to the result.</summary>
+	public class BattleTests : GameTestBase
+	{
+		static HomeSceneManager Home => Object.FindObjectOfType<HomeSceneManager>();
+		static string Label(string path) => Player.Program.Find(path).GetComponent<UILabel>().text;
+
+		static void UntilDisplay(HomeSceneManager.DisplayState state)
+		{
+			Until(() => Home != null && Home.currentState == state, 20f, "display " + state);
+			Do("wait 1");
+		}
+
+		static void UntilState(GameCommonStatus.GameSequenceState state, float seconds = 30f)
+		{
+			Until(() => GameCommonStatus.SequenceState == state, seconds, "battle state " + state);
+		}
+
+		/// <summary>A returning player on my page, the login bonus confirmed.</summary>
+		static void AtMyPage()
+		{
+			StartAtHome();
+			Until(() => Player.Program.Find("ConfirmWindowIconTop(Clone)") != null, 10f, "today's login bonus");
+			Do("tap ConfirmWindowButton(Clone)", "wait 1", "send LoginBonusDisplay(Clone) OnConfirmButton");
+			UntilDisplay(HomeSceneManager.DisplayState.MYPAGE_TOP);
+		}
+
+		/// <summary>From my page the quest tab: area 1, its first stage, the first helper.</summary>
+		static void ToQuestConfirm()
+		{
+			AtMyPage();
+			Do("tap HomeFooterGroup/_footerTab/Quest/Base");
+			UntilDisplay(HomeSceneManager.DisplayState.QUEST_AREA);
+			Do("tap 1_1");
+			UntilDisplay(HomeSceneManager.DisplayState.QUEST_STAGE);
+			Do("tap QuestStageDisplay/CommonDragArea(Clone)/_dragPanel/1");
+			UntilDisplay(HomeSceneManager.DisplayState.QUEST_FRIEND);
+			Do("tap friendCellPrefab(Clone)");
+			UntilDisplay(HomeSceneManager.DisplayState.QUEST_CONFIRM);
+		}
+
+		/// <summary>The quest started from the confirm display: the stage's novel skipped, the tips closed, the first player turn.</summary>
+		static void ToBattle()
+		{
+			Do("send QuestManager OnConfirmOKButton");
+			UntilScene("Novel");
+			Do("wait 1", "send MainSystem OnSkip");
+			UntilTips();
+			UntilState(GameCommonStatus.GameSequenceState.PLAYER_TURN);
+			Do("wait 1");
+		}
+
+		/// <summary>The tips shown while the next scene loads, closed once they may be.</summary>
+		static void UntilTips()
+		{
+			Until(() => Player.Program.Find("TipsWindow(Clone)") != null && ScreenManager.TipsNextEnable, 30f, "the tips");
+			Do("tap ConfirmWindowButton(Clone)");
+		}
+
+		/// <summary>Pulls the player straight away from the target (as far as the screen's 300 pixels) and lets go; waits for the turn to end.</summary>
+		static void Shoot(GameBattleObjectBase target)
+		{
+			Vector3 away = (GameCommonReference.PlayerTransform.position - target.transform.position).normalized * 300f;
+			Do("drag Player " + (int)away.x + " " + (int)away.z);
+			Until(() => GameCommonStatus.SequenceState != GameCommonStatus.GameSequenceState.PLAYER_TURN, 10f, "the shot");
+			Until(() => GameCommonStatus.SequenceState == GameCommonStatus.GameSequenceState.PLAYER_TURN
+				|| GameCommonStatus.SequenceState == GameCommonStatus.GameSequenceState.RESULT, 30f, "the next turn");
+			Do("wait 1");
+		}
+
+		[Fact]
+		public void A_quest_from_the_quest_tab_is_won_by_shooting_and_the_result_pays_the_rewards_and_follows_the_helper()
+		{
+			ToQuestConfirm();
+			Assert.Equal("20/20", Label("HomeHeaderGroup/_status/_costLabel"));
+			ulong helper = Home.GetQuestManager().FriendStatus.openId;
+			int money = DataManager.GetUserBaseStatus().gameMoney;
+			ToBattle();
+			Assert.Equal(17, DataManager.GetUserBaseStatus().GetCostData().nowCost);
+
+			// shoot the nearest enemy (treasure included) until both battles are won
+			while (GameCommonStatus.SequenceState == GameCommonStatus.GameSequenceState.PLAYER_TURN)
+			{
+				Shoot(Object.FindObjectsOfType<GameBattleObjectBase>().Where(o => o.IsAlive).OrderBy(o => o.transform.position.z).First());
+			}
+			ITempQuestStatus quest = DataManager.GetQuestStatus();
+			Assert.Equal(2, quest.log.battles.Count);
+			int earned = quest.GetReward().gameMoney;
+			Assert.False(DataManager.QuestSetRewardNextBattle(10, GameCommonStatus.GameBattleResultState.PERFECT));
+			Assert.Equal(earned, quest.GetReward().gameMoney);
+
+			UntilTips();
+			UntilScene("MainMenu");
+			UntilDisplay(HomeSceneManager.DisplayState.RESULT);
+			Until(() => Player.Program.Find("_crownScoreGroup(Clone)/nextBtn") != null, 10f, "the score");
+			Do("send _crownScoreGroup(Clone) OnGoNext", "wait 3");
+			Assert.Equal("+" + earned, Label("ResultDisplay/_gameMoneyLabel"));
+			Assert.Equal(money + earned, DataManager.GetUserBaseStatus().gameMoney);
+			Assert.All(DataManager.GetUserStatus().GetPartyHime(), h => Assert.Equal(1, h.status.love));
+
+			// love, crystals, the missions the clear fulfilled, then following the helper
+			for (int i = 0; i < 2; i++)
+			{
+				Until(() => Player.Program.Find("ResultDisplay/_footerGroup_Common") != null, 20f, "the result's OK");
+				Do("send ResultDisplay OnConfirmButton", "wait 2");
+			}
+			while (Player.Program.Find("ConfirmWindowMissionDetail(Clone)") != null)
+			{
+				Do("send CommonWindowBase(Clone) OnClose", "wait 1");
+			}
+			Until(() => Object.FindObjectOfType<ConfirmWindowResultGuest2>() != null, 10f, "the helper's window");
+			Do("tap ConfirmWindowButton(Clone)[1]", "wait 2", "tap ConfirmWindowButton(Clone)");
+			UntilDisplay(HomeSceneManager.DisplayState.QUEST_STAGE);
+			Assert.Equal(GameDefine.QuestBaseState.CLEAR, DataManager.GetUserStatus().GetUserQuestAreaByID(1).stage[0].questState);
+			FriendsStatus follows = null;
+			UchihimeGameService.Instance.GetFollows(f => follows = f, e => { });
+			Until(() => follows != null, 5f, "the follows");
+			Assert.Equal(GameDefine.FollowHimeState.FOLLOW, follows.GetFriend(helper).followState);
+		}
+
+		/// <summary>The player's HP spent at once (as the enemies' attacks would); the game over's continue window opens.</summary>
+		static void Lose()
+		{
+			Until(() => GameCommonStatus.StageClearState == GameCommonStatus.GameStageClearState.NONE, 10f, "the battle to go on");
+			GameInGameDataManager.PlayerHP(-GameInGameDataManager.GetPlayerData().GetPlayerMaxHp(), Color.red, GameDefine.AttributeType.NORMAL);
+			Until(() => Object.FindObjectOfType<GameConfirmWindowItemCount>() != null, 20f, "the continue window");
+			Do("wait 1");
+		}
+
+		[Fact]
+		public void A_lost_battle_continues_with_a_moon_piece_then_asks_for_stars_the_unpaid_shop_gives_none_and_the_quest_ends_lost()
+		{
+			ToQuestConfirm();
+			ToBattle();
+			Lose();
+			Assert.Equal(GameCommonStatus.GameSequenceState.GAME_OVER, GameCommonStatus.SequenceState);
+			Assert.Equal("shop_icon_moon", Player.Program.Find("GameConfirmWindowItemCount(Clone)/Icon").GetComponent<UISprite>().spriteName);
+			Do("tap ConfirmWindowButton(Clone)[1]");
+			UntilState(GameCommonStatus.GameSequenceState.PLAYER_TURN);
+			Assert.Equal(0, DataManager.GetMoonPiece());
+			Assert.Equal(GameInGameDataManager.GetPlayerData().GetPlayerMaxHp(), GameInGameDataManager.GetPlayerData().GetPlayerHp());
+
+			// no moon piece left: the continue costs stars, the shop's purchase is not paid
+			Lose();
+			Assert.Equal("shop_icon_star", Player.Program.Find("GameConfirmWindowItemCount(Clone)/Icon").GetComponent<UISprite>().spriteName);
+			Do("tap ConfirmWindowButton(Clone)[1]", "wait 2", "tap ConfirmWindowButton(Clone)[1]");
+			Until(() => Player.Program.Find("ShopListWindowCommonCellArea(Clone)/0") != null, 10f, "the shop list");
+			Do("tap ShopListWindowCommonCellArea(Clone)/0", "wait 3");
+			Assert.Equal(0, DataManager.GetRealMoney());
+			Do("send ShopListWindow(Clone) OnBack", "wait 2");
+			Assert.Equal(GameCommonStatus.GameSequenceState.GAME_OVER, GameCommonStatus.SequenceState);
+
+			// give up: the quest ends lost and the stage stays uncleared
+			Do("tap ConfirmWindowButton(Clone)", "wait 2", "tap ConfirmWindowButton(Clone)[1]");
+			UntilTips();
+			UntilScene("MainMenu");
+			Assert.NotEqual(GameDefine.QuestBaseState.CLEAR, DataManager.GetUserStatus().GetUserQuestAreaByID(1).stage[0].questState);
+		}
+
+		[Fact]
+		public void In_battle_attributes_set_the_damage_an_enemy_dies_a_skill_raises_str_and_the_enemies_count_down_to_attack_but_palsy_stops_one()
+		{
+			ToQuestConfirm();
+			ToBattle();
+			var enemies = Object.FindObjectsOfType<GameBattleObjectEnemy>().OrderBy(e => e.transform.position.x).ToArray();
+			GameBattleObjectEnemy water = enemies[0], other = enemies[1];
+			Assert.Equal(GameDefine.AttributeType.WATER, water.EnemyAttribute);
+
+			// wind beats water, fire loses to it, the same attribute is even
+			float add = GameInGameDataManager.GetInGameDataRatio().AttributeTotalAddRatio;
+			Assert.Equal(GameDefine.GAME_WIN_ATTRIBUTE_RATE + add, GameInGameDataManager.AttributeChecker(GameDefine.AttributeType.WIND, GameDefine.AttributeType.WATER));
+			Assert.Equal(GameDefine.GAME_LOSE_ATTRIBUTE_RATE - add, GameInGameDataManager.AttributeChecker(GameDefine.AttributeType.FIRE, GameDefine.AttributeType.WATER));
+			Assert.Equal(1f, GameInGameDataManager.AttributeChecker(GameDefine.AttributeType.WATER, GameDefine.AttributeType.WATER));
+
+			// the cheering princess (fourth in the party) adds to the attack's STR
+			int str = GameInGameDataManager.GetPlayerSTR();
+			GameCommonReference.PlayerController.SelectSkill(3);
+			Assert.True(GameInGameDataManager.GetPlayerSTR() > str);
+
+			// three enemy turns: the turns count down and an enemy attacks at zero, but not a paralysed one
+			GameStatusController.Instance.ExecuteStatus(other.gameObject, GameDefine.AbilityType.Palsy, GameStatusController.TargetEnum.Enemy, other, GameNGUIManager.GetPrincessCount(), 5);
+			Assert.True(other.IsStopAbility());
+			int playerHp = GameInGameDataManager.GetPlayerData().GetPlayerHp();
+			for (int turn = 2; turn >= 1; turn--)
+			{
+				GameCommonStatus.SetSequenceState(GameCommonStatus.GameSequenceState.ENEMY_TURN);
+				UntilState(GameCommonStatus.GameSequenceState.PLAYER_TURN);
+				Assert.Equal(turn, water.BattleObjectTurn);
+				Assert.Equal(playerHp, GameInGameDataManager.GetPlayerData().GetPlayerHp());
+			}
+			GameCommonStatus.SetSequenceState(GameCommonStatus.GameSequenceState.ENEMY_TURN);
+			UntilState(GameCommonStatus.GameSequenceState.PLAYER_TURN);
+			int damage = playerHp - GameInGameDataManager.GetPlayerData().GetPlayerHp();
+			Assert.InRange(damage, 1, 10);
+
+			// a losing attribute's hit leaves the enemy alive, a winning one kills it and counts a knock-out
+			water.Hit(20, GameDefine.AttributeType.FIRE, GameDefine.RarelityType.R1);
+			int hp = 30 - GameInGameDataManager.PlayerAttackDamage(20, GameDefine.GAME_LOSE_ATTRIBUTE_RATE - add, 1f, 1f);
+			Assert.Equal(hp, water.GetTempBattlePlaceStatus().hp);
+			Assert.True(water.IsAlive);
+			water.Hit(20, GameDefine.AttributeType.WIND, GameDefine.RarelityType.R1);
+			Assert.False(water.IsAlive);
+			Assert.Equal(GameBattleObjectBase.ActionPattern.DEATH, water.GetActionPattern());
+			Assert.Equal(1, GameCommonReference.BattleObjectController.GetKnockOutCountDic()[GameDefine.AttributeType.WATER]);
+
+			// the pause menu's retire gives the quest up
+			Do("send GameNGUIManager OnMenuButton", "wait 1", "tap ConfirmWindowButton(Clone)", "wait 1", "tap ConfirmWindowButton(Clone)[3]");
+			UntilScene("MainMenu");
+		}
+
+		[Fact]
+		public void The_quest_cost_comes_back_with_time_and_when_short_a_moon_piece_refills_it_before_the_helpers()
+		{
+			AtMyPage();
+			// one point each COST_RECOVERY_TIME up to the maximum; more than the maximum stays
+			var user = (UserBaseStatus)DataManager.GetUserBaseStatus();
+			ulong now = DataManager.GetNowUnixTime();
+			user.cost = new UserCostStatus { questCost = 5, costTime = now - 3 * GameDefine.COST_RECOVERY_TIME - 1000 };
+			Assert.Equal(8, user.GetCostData().nowCost);
+			Assert.Equal(12 * GameDefine.COST_RECOVERY_TIME - 1000, user.GetCostData().restTime, 2000f);
+			user.cost = new UserCostStatus { questCost = 5, costTime = now - 100 * GameDefine.COST_RECOVERY_TIME };
+			Assert.Equal(20, user.GetCostData().nowCost);
+			user.cost = new UserCostStatus { questCost = 25, costTime = now - 100 * GameDefine.COST_RECOVERY_TIME };
+			Assert.Equal(25, user.GetCostData().nowCost);
+
+			// six quests started spend 18 of the 20 points; the first stage needs 3
+			for (int i = 0; i < 6; i++)
+			{
+				bool started = false;
+				UchihimeGameService.Instance.QuestStart(1, 1, () => started = true, e => { });
+				Until(() => started, 5f, "a quest start");
+			}
+			Assert.Equal(2, DataManager.GetUserBaseStatus().GetCostData().nowCost);
+			Do("tap HomeFooterGroup/_footerTab/Quest/Base");
+			UntilDisplay(HomeSceneManager.DisplayState.QUEST_AREA);
+			Do("tap 1_1");
+			UntilDisplay(HomeSceneManager.DisplayState.QUEST_STAGE);
+			Do("tap QuestStageDisplay/CommonDragArea(Clone)/_dragPanel/1", "wait 1");
+			Assert.NotNull(Object.FindObjectOfType<ConfirmWindowQuestCostRecovery>());
+			Do("tap ConfirmWindowButton(Clone)[1]", "wait 2", "tap ConfirmWindowButton(Clone)");
+			UntilDisplay(HomeSceneManager.DisplayState.QUEST_FRIEND);
+			Assert.Equal(0, DataManager.GetMoonPiece());
+			Assert.Equal(20, DataManager.GetUserBaseStatus().GetCostData().nowCost);
+			Assert.Equal("20/20", Label("HomeHeaderGroup/_status/_costLabel"));
+		}
+	}
+}
