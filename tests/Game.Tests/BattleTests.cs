@@ -83,10 +83,13 @@ namespace Game.Tests
 			ToBattle();
 			Assert.Equal(17, DataManager.GetUserBaseStatus().GetCostData().nowCost);
 
-			// shoot the nearest enemy (treasure included) until both battles are won
+			// a shot at the obstacle damages it; then the nearest enemy (treasure included) until both battles are won
+			var obstacle = Object.FindObjectOfType<GameBattleObjectObstacle>();
+			Shoot(obstacle);
+			Assert.True(obstacle.GetTempBattlePlaceStatus().hp < obstacle.GetTempBattlePlaceStatus().maxHp);
 			while (GameCommonStatus.SequenceState == GameCommonStatus.GameSequenceState.PLAYER_TURN)
 			{
-				Shoot(Object.FindObjectsOfType<GameBattleObjectBase>().Where(o => o.IsAlive).OrderBy(o => o.transform.position.z).First());
+				Shoot(Object.FindObjectsOfType<GameBattleObjectBase>().Where(o => o.IsAlive && !(o is GameBattleObjectObstacle)).OrderBy(o => o.transform.position.z).First());
 			}
 			ITempQuestStatus quest = DataManager.GetQuestStatus();
 			Assert.Equal(2, quest.log.battles.Count);
