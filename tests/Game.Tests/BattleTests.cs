@@ -100,7 +100,8 @@ namespace Game.Tests
 			UntilTips();
 			UntilScene("MainMenu");
 			UntilDisplay(HomeSceneManager.DisplayState.RESULT);
-			Until(() => Player.Program.Find("_crownScoreGroup(Clone)/nextBtn") != null, 10f, "the score");
+			string score = DataManager.GetQuestResultStatus().score.ToString();
+			Until(() => Player.Program.Find("_crownScoreGroup(Clone)/nextBtn") != null && Label("_crownScoreGroup(Clone)/label_totalPoint") == score, 10f, "the score");
 			Do("send _crownScoreGroup(Clone) OnGoNext", "wait 3");
 			Assert.Equal("+" + earned, Label("ResultDisplay/_gameMoneyLabel"));
 			Assert.Equal(money + earned, DataManager.GetUserBaseStatus().gameMoney);

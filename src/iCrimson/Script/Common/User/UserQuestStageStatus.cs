@@ -22,16 +22,19 @@ public class UserQuestStageStatus : IUserQuestStageStatus
 	{
 	}
 
+	/// <summary>
+	/// まだランクのないステージ
+	/// </summary>
 	public UserQuestStageStatus(int id, GameDefine.QuestBaseState questState)
 	{
 		this.id = id;
 		this.questState = questState;
+		this.highRank = GameDefine.QuestStageHighRankType.NONE.ToString();
 	}
 
 	public UserQuestStageStatus(int id, GameDefine.QuestBaseState questState, int dropCt, ulong lastClearDate)
+		: this(id, questState)
 	{
-		this.id = id;
-		this.questState = questState;
 		this.dropCt = dropCt;
 		this.lastClearDate = lastClearDate;
 	}
