@@ -34,6 +34,22 @@ namespace Game.Tests
 			Assert.Equal("5,000", Player.Program.Find("_gameMoneyLabel").GetComponent<UILabel>().text);
 		}
 
+		[Fact]
+		public void The_closing_talk_ends_the_tutorial_and_fetches_the_rest_of_the_data_on_the_way_home()
+		{
+			StartAsNewUser();
+			// 3戦目の結果の後 (ResultDisplay) に起動し直した
+			EngineHost.Reset();
+			TutorialManager.SetTutorialState(GameDefine.TutorialState.TUTORIAL_ED);
+			Start();
+			UntilScene("Title");
+			Do("wait 2", "send TitleScene OnTouchStart");
+			UntilScene("Tutorial");
+			Until(() => Tap("TextSpeakController") && Application.loadedLevelName == "Download");
+			Assert.True(TutorialManager.IsTutorialEnd);
+			UntilScene("MainMenu");
+		}
+
 		/// <summary>出ていればタップする(Until の中で毎フレーム: 会話を送り、ウィンドウを閉じる)</summary>
 		static bool Tap(string path)
 		{
