@@ -12,11 +12,10 @@ namespace Game.Tests
 		[Fact]
 		public void Volumes_voice_and_image_size_set_in_the_options_are_kept_after_a_restart()
 		{
-			StartAsNewUser();
-			EngineHost.Reset();
-			Start();
-			UntilScene("Title");
-			Do("wait 2", "send TitleScene OnOptionButton", "wait 1");
+			// ホームのメニューから開くと再読み込みはない
+			StartAtHome();
+			Do("send MenuDisplay OnOptionButton MenuDisplay", "wait 1");
+			Assert.Null(Player.Program.Find("_reloadButton"));
 			OptionWindowObject options = Object.FindObjectOfType<OptionWindowObject>();
 			options.OnBGMChange(0.25f);
 			options.OnSEChange(0.5f);
@@ -31,6 +30,7 @@ namespace Game.Tests
 			Assert.Equal(0.5f, SoundManager.Instance.GLOBAL_SE_VOLUME);
 			Assert.Equal("option_OffButton", Player.Program.Find("sprite_changeLoadVoiceEnable").GetComponent<UISprite>().spriteName);
 			Assert.Equal("option_OffButton", Player.Program.Find("sprite_changeLoadFullSizeHimeImage").GetComponent<UISprite>().spriteName);
+			Assert.NotNull(Player.Program.Find("_reloadButton"));
 		}
 
 		[Fact]
