@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Jobs 1-5: boot, title, preparation, download and tutorial, from the boot scene as a player starts the game.</summary>
+	/// <summary>Jobs 1-4: boot, title, preparation and download, from the boot scene as a player starts the game.</summary>
 	public class BootTests : GameTestBase
 	{
 		[Fact]
@@ -74,11 +74,6 @@ namespace Game.Tests
 			Assert.Null(Object.FindObjectOfType<WebViewWindow>());
 		}
 
-		static string Label(string path)
-		{
-			return Player.Program.Find(path)?.GetComponent<UILabel>().text;
-		}
-
 		[Fact]
 		public void Maintenance_shows_its_window_retries_and_goes_back_to_the_title()
 		{
@@ -119,13 +114,18 @@ namespace Game.Tests
 			Assert.NotNull(Object.FindObjectOfType<GameSequenceNormal>());
 			Assert.Equal(11, DataManager.GetQuestAreaId());
 
-			// もう一度起動し直して再開をやめるとタイトルへ行き、次の起動では聞かれない
+			// もう一度起動し直して再開をやめると、中断データを消してタイトルへ
 			EngineHost.Reset();
 			Start();
 			Until(() => Object.FindObjectOfType<ConfirmWindow>() != null);
 			Do("wait 1", "tap ConfirmWindowButton(Clone)[0]", "wait 1", "tap ConfirmWindowButton(Clone)[1]");
 			UntilScene("Title");
 			Assert.Null(SaveDataManager.Instance.ContinueLoad());
+		}
+
+		static string Label(string path)
+		{
+			return Player.Program.Find(path)?.GetComponent<UILabel>().text;
 		}
 	}
 }

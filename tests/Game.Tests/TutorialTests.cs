@@ -50,16 +50,6 @@ namespace Game.Tests
 			UntilScene("MainMenu");
 		}
 
-		/// <summary>出ていればタップする(Until の中で毎フレーム: 会話を送り、ウィンドウを閉じる)</summary>
-		static bool Tap(string path)
-		{
-			if (Player.Program.Find(path) != null)
-			{
-				Player.Program.Execute("tap " + path);
-			}
-			return true;
-		}
-
 		[Fact]
 		public void A_new_player_who_quits_in_the_first_battle_is_put_back_into_it()
 		{
@@ -75,6 +65,16 @@ namespace Game.Tests
 			Do("wait 3");
 			Assert.NotNull(Object.FindObjectOfType<GameSequenceTutorial>());
 			Assert.Equal(GameDefine.TutorialState.TUTORIAL_STAGE_1, TutorialManager.GetTutorialState());
+		}
+
+		/// <summary>出ていればタップする(Until の中で毎フレーム: 会話を送り、ウィンドウを閉じる)</summary>
+		static bool Tap(string path)
+		{
+			if (Player.Program.Find(path) != null)
+			{
+				Player.Program.Execute("tap " + path);
+			}
+			return true;
 		}
 	}
 }
