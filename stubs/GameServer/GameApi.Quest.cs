@@ -98,6 +98,7 @@ namespace GameServer
 			JObject stage = QuestStage(stageId, areaId) ?? throw new ApiError("no stage " + stageId);
 			JObject layout = (JObject)_data.Game["layouts"][(string)_data.Game["stages"][areaId + "/" + stageId] ?? ""] ?? throw new ApiError("no layout for stage " + areaId + "/" + stageId);
 			var answer = new JObject();
+			var rivals = new List<User>();
 			if (leagueRank != null)
 			{
 				JObject cost = LeagueCost(u);
@@ -107,7 +108,7 @@ namespace GameServer
 				}
 				cost["cost"] = (int)cost["cost"] - 1;
 				cost["costTime"] = Users.Now;
-				var rivals = _users.All.Where(o => o != u).Take(3).ToList();
+				rivals = _users.All.Where(o => o != u).Take(3).ToList();
 				answer["league"] = new JObject { ["leagueCost"] = cost, ["leagueChallangeCount"] = 1, ["novel"] = null };
 				answer["leagueRivals"] = new JArray(rivals.Select(o => _users.Guest(u, o)));
 			}
@@ -142,6 +143,11 @@ namespace GameServer
 					{
 						obj["treasure"]["itemKey"] = itemKey++;
 					}
+				}
+				// LeagueRivalDto: the rivals' scores once this battle is over (level x 100 a battle), shown before the next one
+				if (leagueRank != null)
+				{
+					battle["leagueRivals"] = new JArray(rivals.Select(o => new JObject { ["openId"] = o.Id, ["resultScore"] = o.Level * 100 * (battles.Count + 1), ["isPerfect"] = false }));
 				}
 				battles.Add(battle);
 			}
