@@ -29,22 +29,70 @@ namespace Game.Tests
 			Until(() => Home != null && Home.currentState == state && GameObject.Find("DisplayChanger") == null, 20f, "display " + state);
 		}
 
+		/// <summary>
+		/// The battle won: the tips closed, then each turn a shot at the nearest enemy (pulled straight away from it),
+		/// until the result's tips and the way home.
+		/// </summary>
+		static void WinBattle()
+		{
+			UntilTips();
+			Until(() => GameCommonStatus.SequenceState == GameCommonStatus.GameSequenceState.PLAYER_TURN, 30f, "the first turn");
+			while (GameCommonStatus.SequenceState == GameCommonStatus.GameSequenceState.PLAYER_TURN)
+			{
+				GameBattleObjectBase target = null;
+				Until(() => (target = Object.FindObjectsOfType<GameBattleObjectBase>().Where(o => o.IsAlive && !(o is GameBattleObjectObstacle)).OrderBy(o => o.transform.position.z).FirstOrDefault()) != null, 10f, "an enemy");
+				Do("wait 1");
+				Vector3 away = (GameCommonReference.PlayerTransform.position - target.transform.position).normalized * 300f;
+				Do("drag Player " + (int)away.x + " " + (int)away.z);
+				Until(() => GameCommonStatus.SequenceState != GameCommonStatus.GameSequenceState.PLAYER_TURN, 10f, "the shot");
+				Until(() => GameCommonStatus.SequenceState == GameCommonStatus.GameSequenceState.PLAYER_TURN
+					|| GameCommonStatus.SequenceState == GameCommonStatus.GameSequenceState.RESULT, 60f, "the next turn");
+			}
+			UntilTips();
+			UntilScene("MainMenu");
+		}
+
+		static void UntilTips()
+		{
+			Until(() => Player.Program.Find("TipsWindow(Clone)") != null && ScreenManager.TipsNextEnable, 30f, "the tips");
+			Do("tap ConfirmWindowButton(Clone)");
+		}
+
+		/// <summary>The result's rewards (OK twice), the missions the clear fulfilled, and no follow of the helper, back to the quest's screen.</summary>
+		static void ThroughResult(State back)
+		{
+			for (int i = 0; i < 2; i++)
+			{
+				Until(() => Player.Program.Find("ResultDisplay/_footerGroup_Common") != null, 20f, "the result's OK");
+				Do("send ResultDisplay OnConfirmButton", "wait 2");
+			}
+			while (Player.Program.Find("ConfirmWindowMissionDetail(Clone)") != null)
+			{
+				Do("send CommonWindowBase(Clone) OnClose", "wait 1");
+			}
+			Until(() => Object.FindObjectOfType<ConfirmWindowResultGuest2>() != null, 10f, "the helper's window");
+			Do("tap ConfirmWindowButton(Clone)", "wait 1");
+			UntilDisplay(back);
+		}
+
 		/// <summary>The league opens at level 10: the player is taken to be that far (the client's own check).</summary>
 		static void AtLeagueLevel()
 		{
 			DataManager.GetUserStatus().baseStatus.level = 10;
 		}
 
-		/// <summary>The ranking rows on a ranking screen: name and point, and the name on the first place's plate.</summary>
-		static (Dictionary<string, string> rows, string first) Rows(string display)
+		/// <summary>The rows of a ranking screen (name, point, the player's own plate) and the name on the first place's plate.</summary>
+		static (List<(string name, string point, bool self)> rows, string first) Rows(string display)
 		{
 			var cells = Player.Program.Find(display).GetComponentsInChildren<LeagueEventRankingRealCell>();
-			return (cells.ToDictionary(c => c.transform.Find("_nameLabel").GetComponent<UILabel>().text, c => c.transform.Find("_pointLabel").GetComponent<UILabel>().text),
-				cells.Single(c => c.transform.Find("_rankBase").GetComponent<UISprite>().spriteName == "ranking_top3_1").transform.Find("_nameLabel").GetComponent<UILabel>().text);
+			string Text(Component c, string child) => c.transform.Find(child).GetComponent<UILabel>().text;
+			string Plate(Component c, string child) => c.transform.Find(child).GetComponent<UISprite>().spriteName;
+			return (cells.Select(c => (Text(c, "_nameLabel"), Text(c, "_pointLabel"), Plate(c, "_base") == "princess_plate_base_player")).ToList(),
+				Text(cells.Single(c => Plate(c, "_rankBase") == "ranking_top3_1"), "_nameLabel"));
 		}
 
 		[Fact]
-		public void Ranking_event_top_shows_the_next_reward_and_uses_the_point_up_item_once_while_it_lasts()
+		public void Ranking_event_top_uses_the_point_up_item_once_while_it_lasts_and_ranks_the_player_after_a_won_quest()
 		{
 			StartAtMyPage();
 			Do("send MyPageTopDisplay OnRankingButtom");
@@ -59,22 +107,58 @@ namespace Game.Tests
 			Until(() => DataManager.GetRankigPointUpNum() == 0 && DataManager.GetRankingPointUpLeftTime() > 0, 10f, "the item used");
 			Do("wait 1", "send QuestRankingTopDisplay OnUseItemBtn", "wait 1");
 			Assert.Equal("quest_ranking_item_confirm_lefttime", Label("ConfirmWindowMain(Clone)/Text"));
+			Do("tap ConfirmWindowButton(Clone)", "wait 1");
+
+			// the event's quest won: its score is the ranking point, and the player takes a place among the others
+			Do("send QuestRankingTopDisplay OnConfirmBtn");
+			UntilDisplay(State.QUEST_STAGE);
+			Do("tap QuestStageDisplay/CommonDragArea(Clone)/_dragPanel/1");
+			UntilDisplay(State.QUEST_FRIEND);
+			Do("tap friendCellPrefab(Clone)");
+			UntilDisplay(State.QUEST_CONFIRM);
+			Do("send QuestConfirmDisplay OnConfirmOKButton");
+			WinBattle();
+			UntilDisplay(State.RESULT);
+			int score = DataManager.GetQuestResultStatus().score;
+			Until(() => Player.Program.Find("_crownScoreGroup(Clone)/nextBtn") != null, 10f, "the score");
+			Do("send _crownScoreGroup(Clone) OnGoNext", "wait 2");
+			Assert.Equal(score.ToString(), Label("_getPointGroup(Clone)/item_point/lbl_point"));
+			Do("send _getPointGroup(Clone) OnGoNext", "wait 2");
+			Assert.Equal(score.ToString(), Label("_totalPointGroup(Clone)/item_point/lbl_point"));
+			Do("send _totalPointGroup(Clone) OnGoNext", "wait 2");
+			ThroughResult(State.QUEST_STAGE);
+
+			Do("tap _footerTab/Home/Base");
+			UntilDisplay(State.MYPAGE_TOP);
+			Do("send MyPageTopDisplay OnRankingButtom");
+			UntilDisplay(State.QUEST_RANKING_TOP);
+			string rank = Label("QuestRankingTopDisplay/_rankingLabel");
+			Do("send QuestRankingTopDisplay OnRankingPageBtn");
+			UntilDisplay(State.QUEST_RANKING_SELF);
+			var rows = Rows("QuestRankingSelfDisplay").rows;
+			Assert.Equal(score.ToString(), rows.Single(r => r.self).point);
+			Assert.Equal((1 + rows.Count(r => int.Parse(r.point) > score)).ToString(), rank);
+			Do("send HomeHeaderGroup/_button OnLeftButton");
+			UntilDisplay(State.QUEST_RANKING_TOP);
+			Assert.Equal(score.ToString(), Label("QuestRankingTopDisplay/_pointLabel"));
+			Assert.Equal((5000 - score).ToString(), Label("QuestRankingTopDisplay/_nextBonusPointLabel"));
 		}
 
 		[Fact]
 		public void Ranking_pages_list_the_servers_ranking_for_the_ranking_event_and_the_league_event()
 		{
-			var server = new Dictionary<string, string> { ["レン"] = "5000", ["ミナト"] = "3000", ["サクラ"] = "1500", ["ツバキ"] = "200" };
+			// the server's other players (players of other runs may have joined them)
+			var server = new HashSet<(string, string, bool)> { ("レン", "5000", false), ("ミナト", "3000", false), ("サクラ", "1500", false), ("ツバキ", "200", false) };
 			StartAtMyPage();
 			Do("send MyPageTopDisplay OnRankingButtom");
 			UntilDisplay(State.QUEST_RANKING_TOP);
 			Do("send QuestRankingTopDisplay OnRankingPageBtn");
 			UntilDisplay(State.QUEST_RANKING_SELF);
-			Assert.Equal(server, Rows("QuestRankingSelfDisplay").rows);
+			Assert.Superset(server, Rows("QuestRankingSelfDisplay").rows.ToHashSet());
 			Assert.Equal("レン", Rows("QuestRankingSelfDisplay").first);
 			Do("send HomeHeaderGroup/_button OnRightButton");
 			UntilDisplay(State.QUEST_RANKING);
-			Assert.Equal(server, Rows("QuestRankingDisplay").rows);
+			Assert.Superset(server, Rows("QuestRankingDisplay").rows.ToHashSet());
 
 			// the league event is held for the silver rank
 			AtLeagueLevel();
@@ -84,12 +168,12 @@ namespace Game.Tests
 			Assert.Equal("-", Label("LeagueEventTopDisplay/_dailyRankLabel"));
 			Do("tap LeagueEventTopDisplay/_rankingButton");
 			UntilDisplay(State.QUEST_LEAGUE_EVENT_RANKING_SELF);
-			Assert.Equal(server, Rows("LeagueEventRankingSelfDisplay").rows);
+			Assert.Superset(server, Rows("LeagueEventRankingSelfDisplay").rows.ToHashSet());
 			Assert.Equal("レン", Rows("LeagueEventRankingSelfDisplay").first);
 		}
 
 		[Fact]
-		public void League_entry_spends_a_life_on_the_server_and_starts_the_league_battle()
+		public void League_entry_spends_a_life_and_a_won_league_battle_ranks_the_player_among_the_rivals_and_pays_the_league_point()
 		{
 			StartAtMyPage();
 			AtLeagueLevel();
@@ -105,7 +189,24 @@ namespace Game.Tests
 			Do("send QuestConfirmDisplay OnClickLeagueStartButton");
 			Until(() => Application.loadedLevelName == "Game", 20f, "the battle");
 			Assert.Equal(2, DataManager.GetUserStatus().league.leagueCost.cost);
-			Assert.NotNull(DataManager.Instance.LeagueStartData);
+
+			// won: the result ranks the player among the three rivals by score, and pays the league point and ticket
+			WinBattle();
+			UntilDisplay(State.LEAGUE_RESULT);
+			int score = DataManager.GetQuestResultStatus().score;
+			Until(() => Player.Program.Find("LeagueResultDisplay/Front/Ranking/User_4") != null, 20f, "the league's ranking");
+			Assert.Equal(new[] { score.ToString(), "4000", "2400", "1600" }.OrderByDescending(int.Parse), new[] { 1, 2, 3, 4 }.Select(i => Label("LeagueResultDisplay/Front/Ranking/User_" + i + "/Score")));
+			Assert.Equal("+10", Label("LeagueResultDisplay/Front/Reward/Rewards/Point/Count"));
+			Assert.Equal("+1", Label("LeagueResultDisplay/Front/Reward/Rewards/Ticket/Count"));
+			while (Home.currentState == State.LEAGUE_RESULT)
+			{
+				Until(() => Player.Program.Find("LeagueResultDisplay/Front/NextButton") != null || Home.currentState != State.LEAGUE_RESULT, 20f, "the next button");
+				Player.Program.Execute("send LeagueResultDisplay OnClickNextButton");
+				Do("wait 2");
+			}
+			ThroughResult(State.QUEST_LEAGUE_TOP);
+			Assert.Equal("10", Label("LeagueTopDisplay/DragPanel/List/Main/LeaguePoint/PointNum"));
+			Assert.Equal("icon_life_off", Sprite("LeagueTopDisplay/DragPanel/List/Buttons/EntryButton/Life/Icons/Life_3"));
 		}
 
 		[Fact]
