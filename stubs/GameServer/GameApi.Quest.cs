@@ -263,8 +263,8 @@ namespace GameServer
 				int towerScore = (int?)reward?["resultGetTowerScore"] ?? 0, towerItem = (int?)reward?["resultGetTowerItem"] ?? 0;
 				answer["towerEventResult"] = new JObject
 				{
-					["point"] = towerScore, ["totalPoint"] = AddPoint(u, "t" + tower["towerId"], towerScore),
-					["towerItemCount"] = towerItem, ["totalTowerItemCount"] = TowerItem(u, (int)tower["towerId"], towerItem), ["pointDetail"] = detail,
+					["point"] = towerScore, ["totalPoint"] = TowerItem(u, (int)tower["towerId"], "TOWER_SCORE", towerScore),
+					["towerItemCount"] = towerItem, ["totalTowerItemCount"] = TowerItem(u, (int)tower["towerId"], "TOWER_ITEM", towerItem), ["pointDetail"] = detail,
 				};
 			}
 			else if (leagueRank != null)
@@ -406,13 +406,14 @@ namespace GameServer
 		#endregion
 
 		#region ranking
-		/// <summary>Adds to the user's TOWER_ITEM of that tower (the item the tower's exchange spends); the total held.</summary>
-		int TowerItem(User u, int towerId, int num)
+		/// <summary>Adds to the user's item of that type for that tower (TOWER_ITEM the tower's exchange spends, TOWER_SCORE the tower top shows); the total held.</summary>
+		int TowerItem(User u, int towerId, string type, int num)
 		{
-			JObject item = u.Items.Children<JObject>().FirstOrDefault(i => (string)i["eventType"] == "TOWER" && (int)i["eventId"] == towerId);
+			int id = (int)_data.ItemOfType(type)["id"];
+			JObject item = u.Items.Children<JObject>().FirstOrDefault(i => (int)i["id"] == id && (string)i["eventType"] == "TOWER" && (int)i["eventId"] == towerId);
 			if (item == null)
 			{
-				u.Items.Add(item = new JObject { ["id"] = _data.ItemOfType("TOWER_ITEM")["id"], ["num"] = 0, ["eventId"] = towerId, ["eventType"] = "TOWER" });
+				u.Items.Add(item = new JObject { ["id"] = id, ["num"] = 0, ["eventId"] = towerId, ["eventType"] = "TOWER" });
 			}
 			item["num"] = (int)item["num"] + num;
 			return (int)item["num"];

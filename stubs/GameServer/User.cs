@@ -25,7 +25,7 @@ namespace GameServer
 		public readonly Dictionary<ulong, ulong> FollowTimes = new Dictionary<ulong, ulong>();
 		/// <summary>The quest started and not ended yet (questKey, areaId, stageId, guest).</summary>
 		public JObject Quest;
-		/// <summary>Points per ranking ("r" + rankingId), league event ("l" + id) and tower ("t" + towerId); the serial codes used.</summary>
+		/// <summary>Points per ranking ("r" + rankingId) and league event ("l" + id); the serial codes used.</summary>
 		public readonly Dictionary<string, int> RankingPoint = new Dictionary<string, int>();
 		/// <summary>Payment ids given by the credit calls, with what they pay for.</summary>
 		public readonly Dictionary<string, string> Credits = new Dictionary<string, string>();
