@@ -58,12 +58,12 @@ namespace Game.Tests
 			Do("tap ConfirmWindowButton(Clone)");
 		}
 
-		/// <summary>The result's rewards (OK twice), the missions the clear fulfilled, and no follow of the helper, back to the quest's screen.</summary>
+		/// <summary>The result's rewards (OK twice, the common or the tower's footer), the missions the clear fulfilled, and no follow of the helper, back to the quest's screen.</summary>
 		static void ThroughResult(State back)
 		{
 			for (int i = 0; i < 2; i++)
 			{
-				Until(() => Player.Program.Find("ResultDisplay/_footerGroup_Common") != null, 20f, "the result's OK");
+				Until(() => Player.Program.Find("ResultDisplay/_footerGroup_Common") != null || Player.Program.Find("ResultDisplay/_footerGroup_Tower") != null, 20f, "the result's OK");
 				Do("send ResultDisplay OnConfirmButton", "wait 2");
 			}
 			while (Player.Program.Find("ConfirmWindowMissionDetail(Clone)") != null)
@@ -247,7 +247,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void Tower_first_plays_its_opening_novel_through_a_choice_then_shows_the_tower_top()
+		public void Tower_first_plays_its_opening_novel_through_a_choice_then_its_quest_won_adds_the_climb_to_the_tower_top()
 		{
 			StartAtMyPage();
 			Do("send MyPageTopDisplay OnTowerButton");
@@ -286,6 +286,23 @@ namespace Game.Tests
 			Do("send QuestConfirmDisplay OnConfirmOKButton");
 			Until(() => Application.loadedLevelName == "Game", 20f, "the battle");
 			Assert.Equal(41, DataManager.GetQuestBaseAreaStageInfo().areaId);
+
+			// won: the climb is the tower's point, kept by the server and shown on the tower top with the next bonus
+			WinBattle();
+			UntilDisplay(State.RESULT);
+			TowerQuestResultStatus tower = DataManager.GetQuestResultStatus().tower;
+			Until(() => Player.Program.Find("_crownScoreGroup(Clone)/nextBtn") != null, 10f, "the score");
+			Do("send _crownScoreGroup(Clone) OnGoNext", "wait 2");
+			Assert.Equal(tower.GetPoint().ToString(), Label("_towerGetClimbHeightGroup(Clone)/item_point/lbl_point"));
+			Do("send _towerGetClimbHeightGroup(Clone) OnGoNext", "wait 3", "send _towerGetMarbleGroup(Clone) OnGoNext", "wait 2");
+			ThroughResult(State.QUEST_STAGE);
+			Do("tap _footerTab/Home/Base");
+			UntilDisplay(State.MYPAGE_TOP);
+			Do("send MyPageTopDisplay OnTowerButton");
+			UntilDisplay(State.QUEST_TOWER_TOP);
+			Assert.True(tower.GetPoint() > 0);
+			Assert.Equal(tower.GetTotalPoint().ToString(), Label("QuestTowerTopDisplay/_pointLabel"));
+			Assert.Equal((100 - tower.GetTotalPoint()).ToString(), Label("QuestTowerTopDisplay/_nextBonusPointLabel"));
 		}
 
 		[Fact]
