@@ -34,14 +34,20 @@ namespace Game.Tests
 			Assert.Equal("5,000", Player.Program.Find("_gameMoneyLabel").GetComponent<UILabel>().text);
 		}
 
-		/// <summary>出ていればタップする(Until の中で毎フレーム: 会話を送り、ウィンドウを閉じる)</summary>
-		static bool Tap(string path)
+		[Fact]
+		public void The_closing_talk_ends_the_tutorial_and_fetches_the_rest_of_the_data_on_the_way_home()
 		{
-			if (Player.Program.Find(path) != null)
-			{
-				Player.Program.Execute("tap " + path);
-			}
-			return true;
+			StartAsNewUser();
+			// 3戦目の結果の後 (ResultDisplay) に起動し直した
+			EngineHost.Reset();
+			TutorialManager.SetTutorialState(GameDefine.TutorialState.TUTORIAL_ED);
+			Start();
+			UntilScene("Title");
+			Do("wait 2", "send TitleScene OnTouchStart");
+			UntilScene("Tutorial");
+			Until(() => Tap("TextSpeakController") && Application.loadedLevelName == "Download");
+			Assert.True(TutorialManager.IsTutorialEnd);
+			UntilScene("MainMenu");
 		}
 
 		[Fact]
@@ -59,6 +65,16 @@ namespace Game.Tests
 			Do("wait 3");
 			Assert.NotNull(Object.FindObjectOfType<GameSequenceTutorial>());
 			Assert.Equal(GameDefine.TutorialState.TUTORIAL_STAGE_1, TutorialManager.GetTutorialState());
+		}
+
+		/// <summary>出ていればタップする(Until の中で毎フレーム: 会話を送り、ウィンドウを閉じる)</summary>
+		static bool Tap(string path)
+		{
+			if (Player.Program.Find(path) != null)
+			{
+				Player.Program.Execute("tap " + path);
+			}
+			return true;
 		}
 	}
 }
