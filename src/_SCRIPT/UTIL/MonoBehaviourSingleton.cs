@@ -2,33 +2,12 @@ using UnityEngine;
 
 /// <summary>
 /// シーンに一つだけ置くMonoBehaviourの基底
-/// (TalsaRa版を継承したクラスもInstanceで取れる)
+/// (TalsaRa版を継承し、どちらのInstanceも同じインスタンスを返す)
 /// </summary>
-public class MonoBehaviourSingleton<T> : MonoBehaviour where T : MonoBehaviour
+public class MonoBehaviourSingleton<T> : TalsaRa.MonoBehaviourSingleton<T> where T : MonoBehaviour
 {
-	private static T _instance;
-
-	/// <summary>
-	/// インスタンス
-	/// </summary>
-	public static T Instance
+	protected override void OnAwake()
 	{
-		get
-		{
-			if (_instance == null)
-			{
-				_instance = (T)FindObjectOfType(typeof(T));
-			}
-			return _instance;
-		}
-	}
-
-	protected void Awake()
-	{
-		if (_instance == null)
-		{
-			_instance = this as T;
-		}
 		SingletonAwake();
 	}
 
