@@ -37,29 +37,18 @@ public class UserBaseStatus : IUserBaseStatus
 
 	public UserBaseStatus(IUserBaseStatus copyClass)
 	{
-		level = copyClass.level;
-		exp = copyClass.exp;
-		levelupExp = copyClass.levelupExp;
-		maxQuestCost = copyClass.maxQuestCost;
-		maxPartyCost = copyClass.maxPartyCost;
-		gameMoney = copyClass.gameMoney;
-		point = copyClass.point;
-		maxHimeCt = copyClass.maxHimeCt;
-		maxFollowCt = copyClass.maxFollowCt;
-		lastBonusDay = copyClass.lastBonusDay;
-		continueLoginDays = copyClass.continueLoginDays;
+		ChangeStatus(copyClass);
 		if (copyClass.cost != null)
 		{
 			cost = new UserCostStatus();
 			cost.ChangeStatus(copyClass.cost);
 		}
-		userLevelupStatus = copyClass.userLevelupStatus;
 	}
 
 	/// <summary>
 	/// サーバの結果で上書き
 	/// </summary>
-	public void ChangeStatus(UserBaseStatus copyClass)
+	public void ChangeStatus(IUserBaseStatus copyClass)
 	{
 		level = copyClass.level;
 		exp = copyClass.exp;
