@@ -50,8 +50,6 @@ namespace GameServer
 		}
 
 		public JObject HimeInfo(int id) => Hime.Children<JObject>().FirstOrDefault(h => (int)h["id"] == id);
-		public JObject Area(int id) => Find(Master["questArea"], "id", id);
-		public JObject Stage(int id) => Find(Master["questStage"], "id", id);
 		public JObject Item(int id) => Find(Master["item"], "id", id);
 		public JObject ItemOfType(string type) => Master["item"].Children<JObject>().FirstOrDefault(i => (string)i["itemType"] == type);
 		public JObject Gacha(int id) => Find(Daily["gacha"], "id", id);

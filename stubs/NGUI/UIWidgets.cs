@@ -13,17 +13,6 @@ public abstract class UIRect : MonoBehaviour
 	public AnchorPoint topAnchor = new AnchorPoint();
 
 	public abstract float alpha { get; set; }
-
-	/// <summary>親の UIRect の透明度を掛けた最終的な透明度</summary>
-	public float finalAlpha
-	{
-		get
-		{
-			Transform parent = transform.parent;
-			UIRect rect = parent != null ? NGUITools.FindInParents<UIRect>(parent.gameObject) : null;
-			return rect != null ? rect.finalAlpha * alpha : alpha;
-		}
-	}
 }
 
 public class UIWidget : UIRect

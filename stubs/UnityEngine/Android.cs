@@ -26,16 +26,8 @@ namespace UnityEngine
 			return (T)Convert.ChangeType(v, typeof(T));
 		}
 
-		public void Call(string methodName, params object[] args) => Java(methodName, args);
-		public T Call<T>(string methodName, params object[] args) => As<T>(Java(methodName, args));
 		public void CallStatic(string methodName, params object[] args) => Java(methodName, args);
 		public T CallStatic<T>(string methodName, params object[] args) => As<T>(Java(methodName, args));
-		public T Get<T>(string fieldName) => As<T>(Java(fieldName, null));
-		public T GetStatic<T>(string fieldName) => As<T>(Java(fieldName, null));
-		public void Set<T>(string fieldName, T val) => Java(fieldName, new object[] { val });
-		public void SetStatic<T>(string fieldName, T val) => Java(fieldName, new object[] { val });
-		public IntPtr GetRawObject() => IntPtr.Zero;
-		public IntPtr GetRawClass() => IntPtr.Zero;
 		public void Dispose() { }
 	}
 

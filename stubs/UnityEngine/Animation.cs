@@ -8,8 +8,6 @@ namespace UnityEngine
 	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 	public enum AnimationBlendMode { Blend = 0, Additive = 1 }
 	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-	public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
-	public enum AnimationCullingType { AlwaysAnimate = 0, BasedOnRenderers = 1 }
 
 	public class TrackedReference
 	{
@@ -20,9 +18,7 @@ namespace UnityEngine
 	{
 		/// <summary>A blank clip lasts one second.</summary>
 		public float length { get; set; } = 1f;
-		public float frameRate { get; set; } = 30f;
 		public WrapMode wrapMode { get; set; }
-		public bool legacy { get; set; } = true;
 	}
 
 	public sealed class AnimationState : TrackedReference
@@ -52,8 +48,6 @@ namespace UnityEngine
 		public float time { get { Tick(); return _time; } set { Tick(); _time = value; } }
 		public float normalizedTime { get => length > 0f ? time / length : 0f; set => time = value * length; }
 		public void AddMixingTransform(Transform mix) { }
-		public void AddMixingTransform(Transform mix, bool recursive) { }
-		public void RemoveMixingTransform(Transform mix) { }
 
 		WrapMode Mode => wrapMode != WrapMode.Default ? wrapMode : _owner.wrapMode;
 
@@ -97,8 +91,6 @@ namespace UnityEngine
 		}
 		public bool playAutomatically { get; set; } = true;
 		public WrapMode wrapMode { get; set; }
-		public bool animatePhysics { get; set; }
-		public AnimationCullingType cullingType { get; set; }
 
 		Dictionary<string, AnimationState> States
 		{
@@ -144,9 +136,7 @@ namespace UnityEngine
 			_clipNames.RemoveAt(i);
 			States.Remove(clipName);
 		}
-		public void RemoveClip(AnimationClip clip) { foreach (string n in _clipNames.Where((n, i) => _clips[i] == clip).ToArray()) RemoveClip(n); }
 		public AnimationClip GetClip(string name) => this[name]?.clip;
-		public int GetClipCount() => _clips.Count;
 
 		public bool isPlaying => States.Values.Any(s => s.IsPlaying);
 		public bool IsPlaying(string name) => States.TryGetValue(name, out AnimationState s) && s.IsPlaying;
@@ -165,9 +155,6 @@ namespace UnityEngine
 		}
 		public void CrossFade(string animation) => Play(animation);
 		public void CrossFade(string animation, float fadeLength) => Play(animation);
-		public void CrossFade(string animation, float fadeLength, PlayMode mode) => Play(animation, mode);
-		public AnimationState CrossFadeQueued(string animation, float fadeLength = 0.3f, QueueMode queue = QueueMode.CompleteOthers, PlayMode mode = PlayMode.StopSameLayer) { Play(animation, mode); return this[animation]; }
-		public AnimationState PlayQueued(string animation, QueueMode queue = QueueMode.CompleteOthers, PlayMode mode = PlayMode.StopSameLayer) { Play(animation, mode); return this[animation]; }
 		public void Blend(string animation, float targetWeight = 1f, float fadeLength = 0.3f)
 		{
 			AnimationState s = this[animation];
@@ -177,9 +164,6 @@ namespace UnityEngine
 		}
 		public void Stop() { foreach (AnimationState s in States.Values) s.Stop(); }
 		public void Stop(string name) { if (States.TryGetValue(name, out AnimationState s)) s.Stop(); }
-		public void Rewind() { foreach (AnimationState s in States.Values) s.time = 0f; }
-		public void Rewind(string name) { if (States.TryGetValue(name, out AnimationState s)) s.time = 0f; }
-		public void Sample() { }
 
 		string DefaultName()
 		{

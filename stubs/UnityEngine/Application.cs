@@ -10,9 +10,6 @@ namespace UnityEngine
 	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
 	public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
 	public enum AndroidActivityIndicatorStyle { DontShow = -1, Large = 0, InversedLarge = 1, Small = 2, InversedSmall = 3 }
-	public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
-	public enum DeviceType { Unknown = 0, Handheld = 1, Console = 2, Desktop = 3 }
-	public enum SystemLanguage { English = 10, Japanese = 22, Unknown = 42 }
 
 	public static class Application
 	{
@@ -24,12 +21,8 @@ namespace UnityEngine
 		public static RuntimePlatform platform => RuntimePlatform.Android;
 		public static bool isEditor => false;
 		public static bool isPlaying => true;
-		public static bool isMobilePlatform => true;
-		public static bool runInBackground { get; set; }
 		public static int targetFrameRate { get; set; } = -1;
 		public static string version => "1.0.0";
-		public static string unityVersion => "4.6.9f1";
-		public static SystemLanguage systemLanguage => SystemLanguage.Japanese;
 		public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
 
 		/// <summary>The folder for the game's saved data: UCHIHIME_DATA, else a folder under the temp dir.</summary>
@@ -47,33 +40,17 @@ namespace UnityEngine
 		public static string persistentDataPath => Sub("files");
 		public static string temporaryCachePath => Sub("cache");
 		public static string dataPath => Sub("app");
-		public static string streamingAssetsPath => Sub("app/StreamingAssets");
 
 		public static void OpenURL(string url) => Debug.Log("Application.OpenURL: " + url);
-		public static void Quit()
-		{
-			Debug.Log("Application.Quit");
-			foreach (MonoBehaviour b in Engine.Behaviours.ToArray())
-				if (!b._destroyed && b._gameObject.IsLive) Engine.CallMessage(b, "OnApplicationQuit");
-			EngineHost.QuitRequested = true;
-		}
-		public static void CaptureScreenshot(string filename) => Debug.Log("Application.CaptureScreenshot: " + filename);
 
 		public static void RegisterLogCallback(LogCallback handler) => s_logCallback = handler;
-		public static void RegisterLogCallbackThreaded(LogCallback handler) => s_logCallback = handler;
 
 		#region Levels
 		public static string loadedLevelName => s_loadedLevelName;
-		public static int loadedLevel => 0;
 		public static bool isLoadingLevel => s_pendingLoad != null;
 		public static void LoadLevel(string name) => Queue(name, false);
-		public static void LoadLevel(int index) => Queue(index.ToString(), false);
-		public static void LoadLevelAdditive(string name) => Queue(name, true);
-		public static void LoadLevelAdditive(int index) => Queue(index.ToString(), true);
 		public static AsyncOperation LoadLevelAsync(string name) => Queue(name, false);
-		public static AsyncOperation LoadLevelAsync(int index) => Queue(index.ToString(), false);
 		public static AsyncOperation LoadLevelAdditiveAsync(string name) => Queue(name, true);
-		public static AsyncOperation LoadLevelAdditiveAsync(int index) => Queue(index.ToString(), true);
 
 		/// <summary>The load happens at the start of the next frame (EngineHost.Frame).</summary>
 		static AsyncOperation Queue(string name, bool additive)
@@ -87,24 +64,10 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static bool isDebugBuild => false;
-		public static bool developerConsoleVisible { get; set; }
-
 		public static void Log(object message) => Write(LogType.Log, message);
-		public static void Log(object message, Object context) => Write(LogType.Log, message);
 		public static void LogWarning(object message) => Write(LogType.Warning, message);
-		public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
 		public static void LogError(object message) => Write(LogType.Error, message);
-		public static void LogError(object message, Object context) => Write(LogType.Error, message);
 		public static void LogException(Exception exception) => Write(LogType.Exception, exception);
-		public static void LogException(Exception exception, Object context) => Write(LogType.Exception, exception);
-		public static void Break() => Write(LogType.Log, "Debug.Break");
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
 
 		static readonly object s_lock = new object();
 
@@ -135,7 +98,6 @@ namespace UnityEngine
 		sealed class Store
 		{
 			public Dictionary<string, int> Ints { get; set; } = new Dictionary<string, int>();
-			public Dictionary<string, float> Floats { get; set; } = new Dictionary<string, float>();
 			public Dictionary<string, string> Strings { get; set; } = new Dictionary<string, string>();
 		}
 		static Store s_store;
@@ -154,20 +116,16 @@ namespace UnityEngine
 		}
 		internal static void ResetCache() => s_store = null;
 
-		static void Remove(string key) { Data.Ints.Remove(key); Data.Floats.Remove(key); Data.Strings.Remove(key); }
+		static void Remove(string key) { Data.Ints.Remove(key); Data.Strings.Remove(key); }
 
 		public static void SetInt(string key, int value) { Remove(key); Data.Ints[key] = value; Save(); }
-		public static void SetFloat(string key, float value) { Remove(key); Data.Floats[key] = value; Save(); }
 		public static void SetString(string key, string value) { Remove(key); Data.Strings[key] = value; Save(); }
 		public static int GetInt(string key) => GetInt(key, 0);
 		public static int GetInt(string key, int defaultValue) => Data.Ints.TryGetValue(key, out int v) ? v : defaultValue;
-		public static float GetFloat(string key) => GetFloat(key, 0f);
-		public static float GetFloat(string key, float defaultValue) => Data.Floats.TryGetValue(key, out float v) ? v : defaultValue;
 		public static string GetString(string key) => GetString(key, "");
 		public static string GetString(string key, string defaultValue) => Data.Strings.TryGetValue(key, out string v) ? v : defaultValue;
-		public static bool HasKey(string key) => Data.Ints.ContainsKey(key) || Data.Floats.ContainsKey(key) || Data.Strings.ContainsKey(key);
+		public static bool HasKey(string key) => Data.Ints.ContainsKey(key) || Data.Strings.ContainsKey(key);
 		public static void DeleteKey(string key) { Remove(key); Save(); }
-		public static void DeleteAll() { s_store = new Store(); Save(); }
 		public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Data));
 	}
 
@@ -175,47 +133,14 @@ namespace UnityEngine
 	{
 		public static int width => 640;
 		public static int height => 1136;
-		public static float dpi => 320f;
-		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
-		public static int sleepTimeout { get; set; }
-		public static bool fullScreen { get; set; } = true;
-		public static bool autorotateToPortrait { get; set; }
-		public static bool autorotateToPortraitUpsideDown { get; set; }
-		public static bool autorotateToLandscapeLeft { get; set; }
-		public static bool autorotateToLandscapeRight { get; set; }
-		public static void SetResolution(int width, int height, bool fullscreen) => Debug.Log($"Screen.SetResolution {width}x{height}");
-	}
-
-	public static class SleepTimeout
-	{
-		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 
 	public static class SystemInfo
 	{
 		public static string deviceModel => "Uchihime Stand-in Phone";
-		public static string deviceName => "stand-in";
-		public static DeviceType deviceType => DeviceType.Handheld;
 		public static string operatingSystem => "Android OS 4.4.2 / API-19";
 		public static int systemMemorySize => 2048;
-		public static int graphicsMemorySize => 512;
-		public static int processorCount => Environment.ProcessorCount;
-		public static string graphicsDeviceName => "Stand-in GPU";
-		public static bool supportsImageEffects => true;
-		public static bool supportsRenderTextures => true;
 		public static bool SupportsRenderTextureFormat(RenderTextureFormat format) => true;
-
-		/// <summary>Stable per data folder (kept in a file there).</summary>
-		public static string deviceUniqueIdentifier
-		{
-			get
-			{
-				string path = Path.Combine(Application.DataFolder, "device-id");
-				if (!File.Exists(path)) File.WriteAllText(path, Guid.NewGuid().ToString("N"));
-				return File.ReadAllText(path).Trim();
-			}
-		}
 	}
 
 	public static class Handheld
@@ -223,8 +148,6 @@ namespace UnityEngine
 		public static void SetActivityIndicatorStyle(AndroidActivityIndicatorStyle style) { }
 		public static void StartActivityIndicator() { }
 		public static void StopActivityIndicator() { }
-		public static void Vibrate() { }
-		public static bool PlayFullScreenMovie(string path) { Debug.Log("Handheld.PlayFullScreenMovie: " + path); return true; }
 	}
 
 	public struct NetworkPlayer

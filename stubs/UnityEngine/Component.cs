@@ -1,6 +1,4 @@
 // Stand-in for Unity 4's UnityEngine (Component, Behaviour): written from how src/ calls it.
-using System;
-
 namespace UnityEngine
 {
 	public class Component : Object
@@ -17,18 +15,10 @@ namespace UnityEngine
 		internal virtual void OnEngineEnable() { }
 
 		public T GetComponent<T>() => _gameObject.GetComponent<T>();
-		public Component GetComponent(Type type) => _gameObject.GetComponent(type);
-		public Component GetComponent(string type) => _gameObject.GetComponent(type);
 		public T[] GetComponents<T>() => _gameObject.GetComponents<T>();
-		public Component[] GetComponents(Type type) => _gameObject.GetComponents(type);
 		public T GetComponentInChildren<T>() => _gameObject.GetComponentInChildren<T>();
-		public Component GetComponentInChildren(Type type) => _gameObject.GetComponentInChildren(type);
 		public T[] GetComponentsInChildren<T>() => _gameObject.GetComponentsInChildren<T>(false);
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => _gameObject.GetComponentsInChildren<T>(includeInactive);
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => _gameObject.GetComponentsInChildren(type, includeInactive);
-		public T GetComponentInParent<T>() => _gameObject.GetComponentInParent<T>();
-		public Component GetComponentInParent(Type type) => _gameObject.GetComponentInParent(type);
-		public T[] GetComponentsInParent<T>(bool includeInactive = false) => _gameObject.GetComponentsInParent<T>(includeInactive);
 
 		// Unity 4 shortcuts
 		public Collider collider => _gameObject.collider;
@@ -36,23 +26,11 @@ namespace UnityEngine
 		public Animation animation => _gameObject.animation;
 		public ParticleSystem particleSystem => _gameObject.particleSystem;
 		public Renderer renderer => _gameObject.renderer;
-		public AudioSource audio => _gameObject.audio;
-		public Camera camera => _gameObject.camera;
-		public GUIText guiText => _gameObject.guiText;
-		public GUITexture guiTexture => _gameObject.guiTexture;
 
 		public void SendMessage(string methodName) => _gameObject.SendMessage(methodName);
 		public void SendMessage(string methodName, object value) => _gameObject.SendMessage(methodName, value);
 		public void SendMessage(string methodName, SendMessageOptions options) => _gameObject.SendMessage(methodName, options);
 		public void SendMessage(string methodName, object value, SendMessageOptions options) => _gameObject.SendMessage(methodName, value, options);
-		public void BroadcastMessage(string methodName) => _gameObject.BroadcastMessage(methodName);
-		public void BroadcastMessage(string methodName, object parameter) => _gameObject.BroadcastMessage(methodName, parameter);
-		public void BroadcastMessage(string methodName, SendMessageOptions options) => _gameObject.BroadcastMessage(methodName, options);
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) => _gameObject.BroadcastMessage(methodName, parameter, options);
-		public void SendMessageUpwards(string methodName) => _gameObject.SendMessageUpwards(methodName);
-		public void SendMessageUpwards(string methodName, object value) => _gameObject.SendMessageUpwards(methodName, value);
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) => _gameObject.SendMessageUpwards(methodName, options);
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) => _gameObject.SendMessageUpwards(methodName, value, options);
 	}
 
 	public class Behaviour : Component

@@ -14,20 +14,17 @@ namespace UnityEngine
 	}
 
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; }
 		public float progress { get; internal set; }
-		public int priority { get; set; }
 		public bool allowSceneActivation { get; set; } = true;
 	}
 
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour _owner;
-		internal IEnumerator _root;
 		internal string _methodName;
 		internal bool _done;
 		readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
@@ -39,7 +36,6 @@ namespace UnityEngine
 		internal Coroutine(MonoBehaviour owner, IEnumerator root, string methodName)
 		{
 			_owner = owner;
-			_root = root;
 			_methodName = methodName;
 			_stack.Push(root);
 		}
@@ -87,13 +83,11 @@ namespace UnityEngine
 	{
 		internal readonly MonoBehaviour Owner;
 		internal readonly string Method;
-		internal readonly float Repeat;
 		internal double Time;
-		internal Invocation(MonoBehaviour owner, string method, float delay, float repeat)
+		internal Invocation(MonoBehaviour owner, string method, float delay)
 		{
 			Owner = owner;
 			Method = method;
-			Repeat = repeat;
 			Time = UnityEngine.Time.s_time + delay;
 		}
 	}
@@ -147,8 +141,7 @@ namespace UnityEngine
 			{
 				if (inv.Time > Time.s_time || !Invokes.Contains(inv)) continue;
 				if (inv.Owner == null) { Invokes.Remove(inv); continue; }
-				if (inv.Repeat > 0f) inv.Time += inv.Repeat;
-				else Invokes.Remove(inv);
+				Invokes.Remove(inv);
 				var m = Engine.FindMethod(inv.Owner.GetType(), inv.Method, false);
 				if (m == null) Debug.LogError("Trying to Invoke method: " + inv.Owner.GetType().Name + "." + inv.Method + " couldn't be called.");
 				else Engine.Invoke(m, inv.Owner, null);

@@ -100,12 +100,6 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>OnApplicationPause(paused) to every live behaviour, as when the app goes to the background and back.</summary>
-		public static void ApplicationPause(bool paused)
-		{
-			foreach (MonoBehaviour b in Engine.Behaviours.ToArray())
-				if (!b._destroyed && b._gameObject.IsLive) Engine.CallMessage(b, "OnApplicationPause", paused);
-		}
 		#endregion
 
 		#region Scenes
@@ -120,7 +114,6 @@ namespace UnityEngine
 				foreach (GameObject go in Engine.Objects.ToArray())
 					if (!go._destroyed && go.transform._parent == null && !go._dontDestroyOnLoad) Engine.DestroyNow(go);
 				Application.s_loadedLevelName = name;
-				Time.s_levelLoad = Time.s_time;
 			}
 			if (SceneLoader == null || !SceneLoader(name))
 				Debug.LogError("Level '" + name + "' (-1) couldn't be loaded because it has not been added to the build settings.");

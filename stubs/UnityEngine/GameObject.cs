@@ -18,10 +18,6 @@ namespace UnityEngine
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, null, false) { }
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
 
 		/// <summary>Engine-side constructor: a child of <paramref name="parent"/>, or an asset that is not in the scene.</summary>
 		internal GameObject(string name, Transform parent, bool asset)
@@ -38,7 +34,6 @@ namespace UnityEngine
 		public GameObject gameObject => this;
 		public string tag { get; set; } = "Untagged";
 		public int layer { get; set; }
-		public bool isStatic { get; set; }
 		public bool CompareTag(string tag) => this.tag == tag;
 
 		#region Active state
@@ -81,8 +76,7 @@ namespace UnityEngine
 			type = Engine.Concrete(type);
 			if (type == typeof(Transform)) return _transform;
 			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-					if (req != null && FindComponent(req) == null) AddComponentInternal(req, fillDepth);
+				if (FindComponent(rc.m_Type0) == null) AddComponentInternal(rc.m_Type0, fillDepth);
 			var c = (Component)Activator.CreateInstance(type, true);
 			c._gameObject = this;
 			_components.Add(c);
@@ -137,7 +131,6 @@ namespace UnityEngine
 
 		public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
-		public Component[] GetComponentsInChildren(Type type) => GetComponentsInChildren(type, false);
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
 		{
 			var list = new List<Component>();
@@ -163,14 +156,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public T[] GetComponentsInParent<T>(bool includeInactive = false)
-		{
-			var list = new List<T>();
-			for (Transform t = _transform; t != null; t = t._parent)
-				if (includeInactive || t.gameObject.activeInHierarchy)
-					list.AddRange(t.gameObject.GetComponents<T>());
-			return list.ToArray();
-		}
 
 		// Unity 4 shortcuts
 		public Collider collider => GetComponent<Collider>();
@@ -178,10 +163,6 @@ namespace UnityEngine
 		public Animation animation => GetComponent<Animation>();
 		public ParticleSystem particleSystem => GetComponent<ParticleSystem>();
 		public Renderer renderer => GetComponent<Renderer>();
-		public AudioSource audio => GetComponent<AudioSource>();
-		public Camera camera => GetComponent<Camera>();
-		public GUIText guiText => GetComponent<GUIText>();
-		public GUITexture guiTexture => GetComponent<GUITexture>();
 		#endregion
 
 		#region Messages
@@ -189,20 +170,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value) => Engine.SendMessage(this, methodName, value, true, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string methodName, SendMessageOptions options) => Engine.SendMessage(this, methodName, null, false, options);
 		public void SendMessage(string methodName, object value, SendMessageOptions options) => Engine.SendMessage(this, methodName, value, true, options);
-		public void BroadcastMessage(string methodName) => Engine.BroadcastMessage(this, methodName, null, false, SendMessageOptions.RequireReceiver);
-		public void BroadcastMessage(string methodName, object parameter) => Engine.BroadcastMessage(this, methodName, parameter, true, SendMessageOptions.RequireReceiver);
-		public void BroadcastMessage(string methodName, SendMessageOptions options) => Engine.BroadcastMessage(this, methodName, null, false, options);
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) => Engine.BroadcastMessage(this, methodName, parameter, true, options);
-		public void SendMessageUpwards(string methodName) => SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver);
-		public void SendMessageUpwards(string methodName, object value) => SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver);
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) => SendMessageUpwards(methodName, null, options);
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-		{
-			bool any = false;
-			for (Transform t = _transform; t != null; t = t._parent)
-				any |= Engine.SendMessage(t.gameObject, methodName, value, value != null, SendMessageOptions.DontRequireReceiver);
-			if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
 		#endregion
 
 		#region Find

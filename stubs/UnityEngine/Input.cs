@@ -5,11 +5,8 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -24,8 +21,6 @@ namespace UnityEngine
 		Mouse0 = 323, Mouse1, Mouse2, Menu = 319,
 	}
 
-	public enum IMECompositionMode { Auto = 0, On = 1, Off = 2 }
-
 	/// <summary>No device: touches and the mouse are what the host sets (SetTouches, SetMouse); keys are never down.</summary>
 	public static class Input
 	{
@@ -35,36 +30,14 @@ namespace UnityEngine
 		static int s_mouseChangedFrame = -1;
 
 		public static Touch[] touches => s_touches;
-		public static int touchCount => s_touches.Length;
-		public static Touch GetTouch(int index) => s_touches[index];
 		public static bool multiTouchEnabled { get; set; } = true;
-		public static bool touchSupported => true;
 		public static Vector3 mousePosition => s_mouse;
-		public static Vector3 acceleration => Vector3.zero;
-		public static bool anyKey => false;
-		public static bool anyKeyDown => false;
-		public static string inputString => "";
-		public static string compositionString => "";
-		public static Vector2 compositionCursorPos { get; set; }
-		public static IMECompositionMode imeCompositionMode { get; set; }
 
-		public static bool GetKey(KeyCode key) => false;
 		public static bool GetKeyDown(KeyCode key) => false;
 		public static bool GetKeyUp(KeyCode key) => false;
-		public static bool GetKey(string name) => false;
-		public static bool GetKeyDown(string name) => false;
-		public static bool GetKeyUp(string name) => false;
-		public static bool GetButton(string name) => false;
-		public static bool GetButtonDown(string name) => false;
-		public static bool GetButtonUp(string name) => false;
-		public static float GetAxis(string name) => 0f;
-		public static float GetAxisRaw(string name) => 0f;
 		public static bool GetMouseButton(int button) => button == 0 && s_mouseDown;
 		public static bool GetMouseButtonDown(int button) => button == 0 && s_mouseDown && Time.frameCount == s_mouseChangedFrame;
 		public static bool GetMouseButtonUp(int button) => button == 0 && !s_mouseDown && Time.frameCount == s_mouseChangedFrame;
-
-		/// <summary>Host: the touches seen from the next frame on.</summary>
-		public static void SetTouches(params Touch[] touches) => s_touches = touches ?? new Touch[0];
 
 		/// <summary>Host: mouse position and left button; a press or release shows as Down/Up during the next frame.</summary>
 		public static void SetMouse(Vector3 position, bool leftButton)

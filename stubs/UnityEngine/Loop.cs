@@ -9,7 +9,7 @@ namespace UnityEngine
 	public static class Time
 	{
 		internal const float Step = 1f / 30f;
-		internal static double s_time, s_unscaled, s_levelLoad;
+		internal static double s_time, s_unscaled;
 		static float s_timeScale = 1f;
 
 		public static float time => (float)s_time;
@@ -17,13 +17,7 @@ namespace UnityEngine
 		public static float unscaledTime => (float)s_unscaled;
 		public static float unscaledDeltaTime { get; internal set; }
 		public static float realtimeSinceStartup => (float)s_unscaled;
-		public static float timeSinceLevelLoad => (float)(s_time - s_levelLoad);
-		public static float smoothDeltaTime => deltaTime;
-		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float fixedTime => time;
-		public static float maximumDeltaTime { get; set; } = 0.333333343f;
 		public static int frameCount { get; internal set; }
-		public static int captureFramerate { get; set; }
 		public static float timeScale { get => s_timeScale; set => s_timeScale = Math.Max(0f, value); }
 
 		internal static void Advance()
@@ -37,7 +31,7 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			s_time = s_unscaled = s_levelLoad = 0;
+			s_time = s_unscaled = 0;
 			deltaTime = unscaledDeltaTime = 0f;
 			frameCount = 0;
 			s_timeScale = 1f;
@@ -236,18 +230,6 @@ namespace UnityEngine
 			return any;
 		}
 
-		internal static void BroadcastMessage(GameObject go, string name, object arg, bool hasArg, SendMessageOptions options)
-		{
-			bool any = false;
-			void Walk(GameObject g)
-			{
-				if (!g.IsLive) return;
-				any |= SendMessage(g, name, arg, hasArg, SendMessageOptions.DontRequireReceiver);
-				foreach (Transform t in g.transform._children.ToArray()) Walk(t.gameObject);
-			}
-			Walk(go);
-			if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + name + " has no receiver!");
-		}
 		#endregion
 
 		#region Destruction

@@ -1,6 +1,5 @@
 // Stand-in for Unity 4's UnityEngine (MonoBehaviour: coroutines, Invoke): written from how src/ calls it.
 using System.Collections;
-using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -8,13 +7,9 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool _started;
-		public bool useGUILayout { get; set; } = true;
-
-		public static void print(object message) => Debug.Log(message);
 
 		#region Coroutines
 		public Coroutine StartCoroutine(IEnumerator routine) => Coroutines.Start(this, routine, null);
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) => Coroutines.Start(this, routine, null);
 		public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
@@ -24,18 +19,11 @@ namespace UnityEngine
 			return Coroutines.Start(this, Engine.Invoke(m, this, args) as IEnumerator, methodName);
 		}
 		public void StopCoroutine(string methodName) => Coroutines.Stop(c => c._owner == this && c._methodName == methodName);
-		public void StopCoroutine(IEnumerator routine) => Coroutines.Stop(c => c._owner == this && c._root == routine);
-		public void StopCoroutine(Coroutine routine) => Coroutines.Stop(c => c == routine);
 		public void StopAllCoroutines() => Coroutines.Stop(c => c._owner == this);
 		#endregion
 
 		#region Invoke
-		public void Invoke(string methodName, float time) => Coroutines.Invokes.Add(new Invocation(this, methodName, time, -1f));
-		public void InvokeRepeating(string methodName, float time, float repeatRate) => Coroutines.Invokes.Add(new Invocation(this, methodName, time, repeatRate));
-		public void CancelInvoke() => Coroutines.Invokes.RemoveAll(i => i.Owner == this);
-		public void CancelInvoke(string methodName) => Coroutines.Invokes.RemoveAll(i => i.Owner == this && i.Method == methodName);
-		public bool IsInvoking() => Coroutines.Invokes.Any(i => i.Owner == this);
-		public bool IsInvoking(string methodName) => Coroutines.Invokes.Any(i => i.Owner == this && i.Method == methodName);
+		public void Invoke(string methodName, float time) => Coroutines.Invokes.Add(new Invocation(this, methodName, time));
 		#endregion
 	}
 }

@@ -16,7 +16,6 @@ namespace UnityEngine
 
 		public virtual string name { get => _name; set => _name = value; }
 		public HideFlags hideFlags { get; set; }
-		public int GetInstanceID() => _instanceId;
 
 		static bool IsNull(Object o) => ReferenceEquals(o, null) || o._destroyed;
 		public static bool operator ==(Object a, Object b)
@@ -142,8 +141,6 @@ namespace UnityEngine
 			if (obj == null) return;
 			Engine.DestroyQueue.Add((obj, Time.time + t));
 		}
-		public static void DestroyObject(Object obj) => Destroy(obj, 0f);
-		public static void DestroyObject(Object obj, float t) => Destroy(obj, t);
 		public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
 		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => Engine.DestroyNow(obj);
 

@@ -72,18 +72,6 @@ namespace UnityEngine
 			return type == typeof(GameObject) || type == typeof(Object) ? prefab : prefab.GetComponent(type);
 		}
 
-		public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
-		public static T[] LoadAll<T>(string path) where T : Object => LoadAll(path, typeof(T)).Cast<T>().ToArray();
-		public static Object[] LoadAll(string path, Type systemTypeInstance)
-		{
-			string dir = Root == null ? null : Path.Combine(Root, path);
-			if (dir == null || !Directory.Exists(dir) || !systemTypeInstance.IsAssignableFrom(typeof(TextAsset))) return new Object[0];
-			return Directory.GetFiles(dir)
-				.Where(f => Assets.TextExtensions.Contains(Path.GetExtension(f)))
-				.Select(f => (Object)new TextAsset(Path.GetFileNameWithoutExtension(f), File.ReadAllBytes(f)))
-				.ToArray();
-		}
-
 		public static void UnloadAsset(Object assetToUnload) { }
 		public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { isDone = true, progress = 1f };
 	}
@@ -138,10 +126,6 @@ namespace UnityEngine
 		readonly Dictionary<string, Object> _assets = new Dictionary<string, Object>();
 		Object _main;
 
-		public static AssetBundle CreateFromMemoryImmediate(byte[] binary) => new AssetBundle(binary);
-		public static AssetBundleCreateRequest CreateFromMemory(byte[] binary) => new AssetBundleCreateRequest(new AssetBundle(binary));
-		public static AssetBundle CreateFromFile(string path) => File.Exists(path) ? new AssetBundle(File.ReadAllBytes(path)) : null;
-
 		internal AssetBundle(byte[] bytes)
 		{
 			_bytes = bytes ?? new byte[0];
@@ -167,31 +151,13 @@ namespace UnityEngine
 
 		public Object mainAsset => _main;
 		public bool Contains(string name) => _assets.ContainsKey(name);
-		public Object Load(string name) => Load(name, typeof(Object));
 		public Object Load(string name, Type type) => _assets.TryGetValue(name, out Object o) && type.IsInstanceOfType(o) ? o : null;
-		public T Load<T>(string name) where T : Object => Load(name, typeof(T)) as T;
-		public AssetBundleRequest LoadAsync(string name, Type type) => new AssetBundleRequest(Load(name, type));
 		public Object[] LoadAll() => _assets.Count > 0 ? _assets.Values.ToArray() : new[] { _main };
-		public Object[] LoadAll(Type type) => LoadAll().Where(type.IsInstanceOfType).ToArray();
 		public void Unload(bool unloadAllLoadedObjects) => _destroyed = true;
-	}
-
-	public class AssetBundleCreateRequest : AsyncOperation
-	{
-		internal AssetBundleCreateRequest(AssetBundle bundle) { assetBundle = bundle; isDone = true; progress = 1f; }
-		public AssetBundle assetBundle { get; }
-	}
-
-	public class AssetBundleRequest : AsyncOperation
-	{
-		internal AssetBundleRequest(Object asset) { this.asset = asset; isDone = true; progress = 1f; }
-		public Object asset { get; }
 	}
 
 	public static class Caching
 	{
-		public static bool enabled { get; set; } = true;
 		public static bool CleanCache() => true;
-		public static bool IsVersionCached(string url, int version) => false;
 	}
 }

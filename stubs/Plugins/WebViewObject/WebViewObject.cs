@@ -4,8 +4,6 @@ using UnityEngine;
 
 public class WebViewObject : MonoBehaviour
 {
-	private Action<string> _callback;
-
 	/// <summary>最後に LoadURL された URL</summary>
 	public string Url { get; private set; }
 
@@ -14,7 +12,6 @@ public class WebViewObject : MonoBehaviour
 	/// <summary>callback はページの JavaScript からの呼び出し用。ページが無いので呼ばれない</summary>
 	public void Init(Action<string> callback)
 	{
-		_callback = callback;
 	}
 
 	public void LoadURL(string url)
