@@ -94,19 +94,6 @@ public class HimeWork
 		_originalId = (int)guest.openId;
 	}
 
-	public HimeWork(HimeWork copyClass)
-	{
-		_status = new HimeStatus(copyClass._status);
-		_userHime = copyClass._userHime;
-		_originalId = copyClass._originalId;
-		_exp = copyClass._exp;
-		_totalExp = copyClass._totalExp;
-		_levelupExp = copyClass._levelupExp;
-		_partyIndex = copyClass._partyIndex;
-		_belongPartyIndex = copyClass._belongPartyIndex;
-		_isActiveDeckMember = copyClass._isActiveDeckMember;
-	}
-
 	private void SetUserHime(IUserHimeStatus userHime)
 	{
 		_status = new HimeStatus(userHime.status);

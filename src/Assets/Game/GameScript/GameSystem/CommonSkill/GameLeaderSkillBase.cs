@@ -26,7 +26,6 @@ public class GameLeaderSkillBase : MonoBehaviour
 		get { return skillAmountList; }
 	}
 
-	public virtual void OnInitialize() {}
 	public virtual void OnRun() {}
 	public virtual void OnRunWait() {}
 	public virtual void OnRunPrincessSkill() {}
