@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -16,11 +17,9 @@ namespace Game.Tests
 			Until(() => Tap("TextSpeakController") && Application.loadedLevelName == "Game");
 			Assert.Equal(GameDefine.TutorialState.TUTORIAL_STAGE_1, TutorialManager.GetTutorialState());
 
-			// バトル: Tipsを閉じ、台本の会話を送ると自分の番になる
-			Until(() => Tap("ConfirmWindowButton(Clone)") && Tap("TextSpeakController") && GameCommonStatus.SequenceState == GameCommonStatus.GameSequenceState.PLAYER_TURN && GameCommonStatus.TapState == GameCommonStatus.GameTapState.GAME);
+			// バトル: 台本の会話を送り、自分の番ごとに引っぱって撃ち、2戦とも勝つ
+			FightToTheResult();
 			Assert.NotNull(Object.FindObjectOfType<GameSequenceTutorial>());
-			// 敵を倒しきった後の結果処理から (引っぱって撃つにはバトルの物理が要る)
-			GameCommonStatus.SetSequenceState(GameCommonStatus.GameSequenceState.RESULT);
 
 			// 姫の獲得: クリスタルが落ちて光り、ホームへ
 			UntilScene("Tutorial");
@@ -30,8 +29,10 @@ namespace Game.Tests
 			Do("tap TextSpeakController");
 			UntilScene("MainMenu");
 			Assert.Equal(GameDefine.TutorialState.TUTORIAL_STAGE_SELECT_1, TutorialManager.GetTutorialState());
-			Assert.Equal("1", Player.Program.Find("_levelLabel").GetComponent<UILabel>().text);
-			Assert.Equal("5,000", Player.Program.Find("_gameMoneyLabel").GetComponent<UILabel>().text);
+			// ホームのヘッダーにクエストの報酬を受け取ったユーザーのデータ
+			Assert.True(DataManager.GetGameMoney() > 5000);
+			Assert.Equal(DataManager.GetUserBaseStatus().level.ToString(), Player.Program.Find("_levelLabel").GetComponent<UILabel>().text);
+			Assert.Equal(DataManager.GetGameMoney().ToString("#,0"), Player.Program.Find("_gameMoneyLabel").GetComponent<UILabel>().text);
 		}
 
 		[Fact]
@@ -65,6 +66,26 @@ namespace Game.Tests
 			Do("wait 3");
 			Assert.NotNull(Object.FindObjectOfType<GameSequenceTutorial>());
 			Assert.Equal(GameDefine.TutorialState.TUTORIAL_STAGE_1, TutorialManager.GetTutorialState());
+		}
+
+		/// <summary>Tipsを閉じ台本の会話を送りながら、自分の番ごとに一番手前の敵へ引っぱって撃つ(全滅して結果へ)</summary>
+		static void FightToTheResult()
+		{
+			for (int turn = 0; turn < 30 && GameCommonStatus.SequenceState != GameCommonStatus.GameSequenceState.RESULT; turn++)
+			{
+				Until(() => Tap("ConfirmWindowButton(Clone)") && Tap("TextSpeakController") && (GameCommonStatus.SequenceState == GameCommonStatus.GameSequenceState.RESULT
+					|| (GameCommonStatus.SequenceState == GameCommonStatus.GameSequenceState.PLAYER_TURN && GameCommonStatus.TapState == GameCommonStatus.GameTapState.GAME)));
+				Do("wait 1");
+				GameBattleObjectBase target = Object.FindObjectsOfType<GameBattleObjectBase>().Where(o => o.IsAlive && !(o is GameBattleObjectObstacle)).OrderBy(o => o.transform.position.z).FirstOrDefault();
+				if (target == null || Player.Program.Find("TextSpeakController") != null || GameCommonStatus.TapState != GameCommonStatus.GameTapState.GAME)
+				{
+					continue;
+				}
+				Vector3 away = (GameCommonReference.PlayerTransform.position - target.transform.position).normalized * 300f;
+				Do("drag Player " + (int)away.x + " " + (int)away.z);
+				Until(() => GameCommonStatus.SequenceState != GameCommonStatus.GameSequenceState.PLAYER_TURN, 10f, "the shot");
+			}
+			Assert.Equal(GameCommonStatus.GameSequenceState.RESULT, GameCommonStatus.SequenceState);
 		}
 
 		/// <summary>出ていればタップする(Until の中で毎フレーム: 会話を送り、ウィンドウを閉じる)</summary>
