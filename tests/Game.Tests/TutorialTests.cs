@@ -19,7 +19,6 @@ namespace Game.Tests
 
 			// バトル: 台本の会話を送り、自分の番ごとに引っぱって撃ち、2戦とも勝つ
 			FightToTheResult();
-			Assert.NotNull(Object.FindObjectOfType<GameSequenceTutorial>());
 
 			// 姫の獲得: クリスタルが落ちて光り、ホームへ
 			UntilScene("Tutorial");
@@ -71,6 +70,7 @@ namespace Game.Tests
 		/// <summary>Tipsを閉じ台本の会話を送りながら、自分の番ごとに一番手前の敵へ引っぱって撃つ(全滅して結果へ)</summary>
 		static void FightToTheResult()
 		{
+			Until(() => Tap("ConfirmWindowButton(Clone)") && Object.FindObjectOfType<GameSequenceTutorial>() != null);
 			for (int turn = 0; turn < 30 && GameCommonStatus.SequenceState != GameCommonStatus.GameSequenceState.RESULT; turn++)
 			{
 				Until(() => Tap("ConfirmWindowButton(Clone)") && Tap("TextSpeakController") && (GameCommonStatus.SequenceState == GameCommonStatus.GameSequenceState.RESULT
