@@ -98,6 +98,7 @@ namespace GameServer
 			JObject stage = QuestStage(stageId, areaId) ?? throw new ApiError("no stage " + stageId);
 			JObject layout = (JObject)_data.Game["layouts"][(string)_data.Game["stages"][areaId + "/" + stageId] ?? ""] ?? throw new ApiError("no layout for stage " + areaId + "/" + stageId);
 			var answer = new JObject();
+			var rivals = new List<User>();
 			if (leagueRank != null)
 			{
 				JObject cost = LeagueCost(u);
@@ -107,7 +108,7 @@ namespace GameServer
 				}
 				cost["cost"] = (int)cost["cost"] - 1;
 				cost["costTime"] = Users.Now;
-				var rivals = _users.All.Where(o => o != u).Take(3).ToList();
+				rivals = _users.All.Where(o => o != u).Take(3).ToList();
 				answer["league"] = new JObject { ["leagueCost"] = cost, ["leagueChallangeCount"] = 1, ["novel"] = null };
 				answer["leagueRivals"] = new JArray(rivals.Select(o => _users.Guest(u, o)));
 			}
@@ -142,6 +143,11 @@ namespace GameServer
 					{
 						obj["treasure"]["itemKey"] = itemKey++;
 					}
+				}
+				// LeagueRivalDto: the rivals' scores once this battle is over (level x 100 a battle), shown before the next one
+				if (leagueRank != null)
+				{
+					battle["leagueRivals"] = new JArray(rivals.Select(o => new JObject { ["openId"] = o.Id, ["resultScore"] = o.Level * 100 * (battles.Count + 1), ["isPerfect"] = false }));
 				}
 				battles.Add(battle);
 			}
@@ -257,8 +263,8 @@ namespace GameServer
 				int towerScore = (int?)reward?["resultGetTowerScore"] ?? 0, towerItem = (int?)reward?["resultGetTowerItem"] ?? 0;
 				answer["towerEventResult"] = new JObject
 				{
-					["point"] = towerScore, ["totalPoint"] = AddPoint(u, "t" + tower["towerId"], towerScore),
-					["towerItemCount"] = towerItem, ["totalTowerItemCount"] = TowerItem(u, (int)tower["towerId"], towerItem), ["pointDetail"] = detail,
+					["point"] = towerScore, ["totalPoint"] = TowerItem(u, (int)tower["towerId"], "TOWER_SCORE", towerScore),
+					["towerItemCount"] = towerItem, ["totalTowerItemCount"] = TowerItem(u, (int)tower["towerId"], "TOWER_ITEM", towerItem), ["pointDetail"] = detail,
 				};
 			}
 			else if (leagueRank != null)
@@ -400,13 +406,14 @@ namespace GameServer
 		#endregion
 
 		#region ranking
-		/// <summary>Adds to the user's TOWER_ITEM of that tower (the item the tower's exchange spends); the total held.</summary>
-		int TowerItem(User u, int towerId, int num)
+		/// <summary>Adds to the user's item of that type for that tower (TOWER_ITEM the tower's exchange spends, TOWER_SCORE the tower top shows); the total held.</summary>
+		int TowerItem(User u, int towerId, string type, int num)
 		{
-			JObject item = u.Items.Children<JObject>().FirstOrDefault(i => (string)i["eventType"] == "TOWER" && (int)i["eventId"] == towerId);
+			int id = (int)_data.ItemOfType(type)["id"];
+			JObject item = u.Items.Children<JObject>().FirstOrDefault(i => (int)i["id"] == id && (string)i["eventType"] == "TOWER" && (int)i["eventId"] == towerId);
 			if (item == null)
 			{
-				u.Items.Add(item = new JObject { ["id"] = _data.ItemOfType("TOWER_ITEM")["id"], ["num"] = 0, ["eventId"] = towerId, ["eventType"] = "TOWER" });
+				u.Items.Add(item = new JObject { ["id"] = id, ["num"] = 0, ["eventId"] = towerId, ["eventType"] = "TOWER" });
 			}
 			item["num"] = (int)item["num"] + num;
 			return (int)item["num"];
