@@ -123,6 +123,24 @@ namespace Game.Tests
 			Assert.Null(SaveDataManager.Instance.ContinueLoad());
 		}
 
+		[Fact]
+		public void A_won_quest_whose_result_was_left_unseen_shows_it_after_a_restart()
+		{
+			StartAtHome();
+			bool ended = false;
+			UchihimeGameService.Instance.QuestStart(11, 1, () => UchihimeGameService.Instance.QuestEnd(GameDefine.QuestResult.GAME_CLEAR, () => ended = true, e => { }), e => { });
+			Until(() => ended);
+			// 結果を見ている間にアプリが裏へ回り、そのまま落ちた
+			EngineHost.ApplicationPause(true);
+
+			EngineHost.Reset();
+			Start();
+			Until(() => Object.FindObjectOfType<ConfirmWindow>() != null);
+			Do("wait 1", "tap ConfirmWindowButton(Clone)[1]");
+			UntilScene("MainMenu");
+			Until(() => Object.FindObjectOfType<HomeSceneManager>().currentState == HomeSceneManager.DisplayState.RESULT);
+		}
+
 		static string Label(string path)
 		{
 			return Player.Program.Find(path)?.GetComponent<UILabel>().text;
