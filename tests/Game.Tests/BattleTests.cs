@@ -7,33 +7,15 @@ namespace Game.Tests
 	/// <summary>Jobs 8 (quest select), 9 (battle) and 10 (result): from the quest tab through the battle to the result.</summary>
 	public class BattleTests : GameTestBase
 	{
-		static HomeSceneManager Home => Object.FindObjectOfType<HomeSceneManager>();
-		static string Label(string path) => Player.Program.Find(path).GetComponent<UILabel>().text;
-
-		static void UntilDisplay(HomeSceneManager.DisplayState state)
-		{
-			Until(() => Home != null && Home.currentState == state, 20f, "display " + state);
-			Do("wait 1");
-		}
-
 		static void UntilState(GameCommonStatus.GameSequenceState state, float seconds = 30f)
 		{
 			Until(() => GameCommonStatus.SequenceState == state, seconds, "battle state " + state);
 		}
 
-		/// <summary>A returning player on my page, the login bonus confirmed.</summary>
-		static void AtMyPage()
-		{
-			StartAtHome();
-			Until(() => Player.Program.Find("ConfirmWindowIconTop(Clone)") != null, 10f, "today's login bonus");
-			Do("tap ConfirmWindowButton(Clone)", "wait 1", "send LoginBonusDisplay(Clone) OnConfirmButton");
-			UntilDisplay(HomeSceneManager.DisplayState.MYPAGE_TOP);
-		}
-
 		/// <summary>From my page the quest tab: area 1, its first stage, the first helper.</summary>
 		static void ToQuestConfirm()
 		{
-			AtMyPage();
+			StartAtMyPage();
 			Do("tap HomeFooterGroup/_footerTab/Quest/Base");
 			UntilDisplay(HomeSceneManager.DisplayState.QUEST_AREA);
 			Do("tap 1_1");
@@ -55,19 +37,10 @@ namespace Game.Tests
 			Do("wait 1");
 		}
 
-		/// <summary>The tips shown while the next scene loads, closed once they may be.</summary>
-		static void UntilTips()
-		{
-			Until(() => Player.Program.Find("TipsWindow(Clone)") != null && ScreenManager.TipsNextEnable, 30f, "the tips");
-			Do("tap ConfirmWindowButton(Clone)");
-		}
-
 		/// <summary>Pulls the player straight away from the target (as far as the screen's 300 pixels) and lets go; waits for the turn to end.</summary>
-		static void Shoot(GameBattleObjectBase target)
+		static void ShootAndWait(GameBattleObjectBase target)
 		{
-			Vector3 away = (GameCommonReference.PlayerTransform.position - target.transform.position).normalized * 300f;
-			Do("drag Player " + (int)away.x + " " + (int)away.z);
-			Until(() => GameCommonStatus.SequenceState != GameCommonStatus.GameSequenceState.PLAYER_TURN, 10f, "the shot");
+			Shoot(target);
 			Until(() => GameCommonStatus.SequenceState == GameCommonStatus.GameSequenceState.PLAYER_TURN
 				|| GameCommonStatus.SequenceState == GameCommonStatus.GameSequenceState.RESULT, 30f, "the next turn");
 			Do("wait 1");
@@ -85,11 +58,11 @@ namespace Game.Tests
 
 			// a shot at the obstacle damages it; then the nearest enemy (treasure included) until both battles are won
 			var obstacle = Object.FindObjectOfType<GameBattleObjectObstacle>();
-			Shoot(obstacle);
+			ShootAndWait(obstacle);
 			Assert.True(obstacle.GetTempBattlePlaceStatus().hp < obstacle.GetTempBattlePlaceStatus().maxHp);
 			while (GameCommonStatus.SequenceState == GameCommonStatus.GameSequenceState.PLAYER_TURN)
 			{
-				Shoot(Object.FindObjectsOfType<GameBattleObjectBase>().Where(o => o.IsAlive && !(o is GameBattleObjectObstacle)).OrderBy(o => o.transform.position.z).First());
+				ShootAndWait(NearestEnemy());
 			}
 			ITempQuestStatus quest = DataManager.GetQuestStatus();
 			Assert.Equal(2, quest.log.battles.Count);
@@ -220,7 +193,7 @@ namespace Game.Tests
 		[Fact]
 		public void The_quest_cost_comes_back_with_time_and_when_short_a_moon_piece_refills_it_before_the_helpers()
 		{
-			AtMyPage();
+			StartAtMyPage();
 			// one point each COST_RECOVERY_TIME up to the maximum; more than the maximum stays
 			var user = (UserBaseStatus)DataManager.GetUserBaseStatus();
 			ulong now = DataManager.GetNowUnixTime();

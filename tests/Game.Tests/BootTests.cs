@@ -140,10 +140,5 @@ namespace Game.Tests
 			UntilScene("MainMenu");
 			Until(() => Object.FindObjectOfType<HomeSceneManager>().currentState == HomeSceneManager.DisplayState.RESULT);
 		}
-
-		static string Label(string path)
-		{
-			return Player.Program.Find(path)?.GetComponent<UILabel>().text;
-		}
 	}
 }

@@ -9,25 +9,7 @@ namespace Game.Tests
 	/// <summary>Jobs 17 (ranking event), 18 (league), 19 (tower) and 22 (novel), reached from my page as a player reaches them.</summary>
 	public class EventTests : GameTestBase
 	{
-		static HomeSceneManager Home => Object.FindObjectOfType<HomeSceneManager>();
-
-		static string Label(string path) => Player.Program.Find(path).GetComponent<UILabel>().text;
-
 		static string Sprite(string path) => Player.Program.Find(path).GetComponent<UISprite>().spriteName;
-
-		/// <summary>Home past the day's login bonus (its gift window, then OK), on my page.</summary>
-		static void StartAtMyPage()
-		{
-			StartAtHome();
-			Until(() => Player.Program.Find("LoginBonusDisplay(Clone)/CommonWindowBase(Clone)/Main/ConfirmWindowButton(Clone)") != null, 10f, "the login bonus");
-			Do("tap ConfirmWindowButton(Clone)", "wait 1", "send LoginBonusDisplay(Clone) OnConfirmButton");
-			UntilDisplay(State.MYPAGE_TOP);
-		}
-
-		static void UntilDisplay(State state)
-		{
-			Until(() => Home != null && Home.currentState == state && GameObject.Find("DisplayChanger") == null, 20f, "display " + state);
-		}
 
 		/// <summary>
 		/// The battle won: the tips closed, then each turn a shot at the nearest enemy (pulled straight away from it),
@@ -40,22 +22,14 @@ namespace Game.Tests
 			while (GameCommonStatus.SequenceState == GameCommonStatus.GameSequenceState.PLAYER_TURN)
 			{
 				GameBattleObjectBase target = null;
-				Until(() => (target = Object.FindObjectsOfType<GameBattleObjectBase>().Where(o => o.IsAlive && !(o is GameBattleObjectObstacle)).OrderBy(o => o.transform.position.z).FirstOrDefault()) != null, 10f, "an enemy");
+				Until(() => (target = NearestEnemy()) != null, 10f, "an enemy");
 				Do("wait 1");
-				Vector3 away = (GameCommonReference.PlayerTransform.position - target.transform.position).normalized * 300f;
-				Do("drag Player " + (int)away.x + " " + (int)away.z);
-				Until(() => GameCommonStatus.SequenceState != GameCommonStatus.GameSequenceState.PLAYER_TURN, 10f, "the shot");
+				Shoot(target);
 				Until(() => GameCommonStatus.SequenceState == GameCommonStatus.GameSequenceState.PLAYER_TURN
 					|| GameCommonStatus.SequenceState == GameCommonStatus.GameSequenceState.RESULT, 60f, "the next turn");
 			}
 			UntilTips();
 			UntilScene("MainMenu");
-		}
-
-		static void UntilTips()
-		{
-			Until(() => Player.Program.Find("TipsWindow(Clone)") != null && ScreenManager.TipsNextEnable, 30f, "the tips");
-			Do("tap ConfirmWindowButton(Clone)");
 		}
 
 		/// <summary>The result's rewards (OK twice, the common or the tower's footer), the missions the clear fulfilled, and no follow of the helper, back to the quest's screen.</summary>

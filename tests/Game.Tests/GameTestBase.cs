@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -82,6 +83,46 @@ namespace Game.Tests
 			UntilScene("Title");
 			Do("wait 2", "send TitleScene OnTouchStart");
 			UntilScene("MainMenu", 120f);
+		}
+
+		/// <summary>A returning player on my page: the day's login bonus taken.</summary>
+		protected static void StartAtMyPage()
+		{
+			StartAtHome();
+			Until(() => Player.Program.Find("ConfirmWindowIconTop(Clone)") != null, 10f, "today's login bonus");
+			Do("tap ConfirmWindowButton(Clone)", "wait 1", "send LoginBonusDisplay(Clone) OnConfirmButton");
+			UntilDisplay(HomeSceneManager.DisplayState.MYPAGE_TOP);
+		}
+
+		protected static HomeSceneManager Home => UnityEngine.Object.FindObjectOfType<HomeSceneManager>();
+
+		/// <summary>The text of a label on screen (null when it is not there).</summary>
+		protected static string Label(string path) => Player.Program.Find(path)?.GetComponent<UILabel>().text;
+
+		/// <summary>Runs until the home scene shows that display and its switch is over.</summary>
+		protected static void UntilDisplay(HomeSceneManager.DisplayState state, float maxSeconds = 30f)
+		{
+			Until(() => Home != null && Home.currentState == state && UnityEngine.Object.FindObjectOfType<DisplayChanger>() == null, maxSeconds, "display " + state);
+			Do("wait 1");
+		}
+
+		/// <summary>The tips shown while the next scene loads, closed once they may be.</summary>
+		protected static void UntilTips()
+		{
+			Until(() => Player.Program.Find("TipsWindow(Clone)") != null && ScreenManager.TipsNextEnable, 30f, "the tips");
+			Do("tap ConfirmWindowButton(Clone)");
+		}
+
+		/// <summary>The nearest living enemy of the battle (obstacles aside).</summary>
+		protected static GameBattleObjectBase NearestEnemy() => UnityEngine.Object.FindObjectsOfType<GameBattleObjectBase>()
+			.Where(o => o.IsAlive && !(o is GameBattleObjectObstacle)).OrderBy(o => o.transform.position.z).FirstOrDefault();
+
+		/// <summary>Pulls the player straight away from the target (as far as the screen's 300 pixels) and lets go: the shot is fired.</summary>
+		protected static void Shoot(GameBattleObjectBase target)
+		{
+			Vector3 away = (GameCommonReference.PlayerTransform.position - target.transform.position).normalized * 300f;
+			Do("drag Player " + (int)away.x + " " + (int)away.z);
+			Until(() => GameCommonStatus.SequenceState != GameCommonStatus.GameSequenceState.PLAYER_TURN, 10f, "the shot");
 		}
 
 		protected static void UntilScene(string scene, float maxSeconds = 60f)

@@ -8,34 +8,18 @@ namespace Game.Tests
 	/// <summary>Jobs 11 (gacha), 12 (shop), 13 (exchanges), 14 (party) and 15 (princess growth), from the home screen as a user drives them.</summary>
 	public class GrowthTests : GameTestBase
 	{
-		static HomeSceneManager Home => Object.FindObjectOfType<HomeSceneManager>();
-
-		/// <summary>A returning player on my page, the day's login bonus taken.</summary>
-		static void AtMyPage()
-		{
-			StartAtHome();
-			Until(() => Player.Program.Find("ConfirmWindowButton(Clone)") != null, 30f, "the login bonus");
-			Do("tap ConfirmWindowButton(Clone)", "wait 1", "send LoginBonusDisplay(Clone) OnConfirmButton");
-			UntilState(State.MYPAGE_TOP);
-		}
-
-		static void UntilState(State state)
-		{
-			Until(() => Home != null && Home.currentState == state && Object.FindObjectOfType<DisplayChanger>() == null, 30f, "display " + state);
-		}
-
 		/// <summary>The point gacha ten times: ten princesses join, the points are spent, the result shows them and goes back to the gacha top.</summary>
 		static void DrawPointGacha10()
 		{
 			Do("send _footerTab OnGacha");
-			UntilState(State.GACHA_TOP);
+			UntilDisplay(State.GACHA_TOP);
 			Do("send GachaDisplay2 OnGameMoneyGacha10Button", "wait 1", "tap ConfirmWindowButton(Clone)[1]");
-			UntilState(State.GACHA_EXECUTE);
+			UntilDisplay(State.GACHA_EXECUTE);
 			var result = Object.FindObjectOfType<GachaExecuteDisplay>();
 			Do("send " + result.name + " OnAllButton");
 			Until(() => result.GetComponentsInChildren<PrincessIconController>().Length == 10, 30f, "the ten princesses");
 			Do("send " + result.name + " OnReturnGachaTop");
-			UntilState(State.GACHA_TOP);
+			UntilDisplay(State.GACHA_TOP);
 		}
 
 		static void UntilShown(string path)
@@ -43,12 +27,10 @@ namespace Game.Tests
 			Until(() => Player.Program.Find(path) != null, 10f, path);
 		}
 
-		static string Label(string path) => Player.Program.Find(path).GetComponent<UILabel>().text;
-
 		[Fact]
 		public void A_point_gacha_adds_the_princesses_drawn_and_spends_the_points()
 		{
-			AtMyPage();
+			StartAtMyPage();
 			int princesses = DataManager.GetUserStatus().himeList.Count;
 
 			DrawPointGacha10();
@@ -61,9 +43,9 @@ namespace Game.Tests
 		[Fact]
 		public void Buying_stones_is_cancelled_unpaid_and_adds_them_once_when_paid()
 		{
-			AtMyPage();
+			StartAtMyPage();
 			Do("send _footerTab OnShop");
-			UntilState(State.SHOP_TOP);
+			UntilDisplay(State.SHOP_TOP);
 			Do("tap ShopDisplay/_drag/CommonMenuButton(Clone)");
 			UntilShown("ShopListWindowCommonCellArea(Clone)/0");
 
@@ -87,9 +69,9 @@ namespace Game.Tests
 		[Fact]
 		public void The_princess_box_is_extended_for_a_moon_piece()
 		{
-			AtMyPage();
+			StartAtMyPage();
 			Do("send _footerTab OnShop");
-			UntilState(State.SHOP_TOP);
+			UntilDisplay(State.SHOP_TOP);
 
 			Do("tap ShopDisplay/_drag/CommonMenuButton(Clone)[3]", "wait 1", "tap ConfirmWindowButton(Clone)[1]");
 			UntilShown("ConfirmWindowShopExtendComplete(Clone)/Target");
@@ -103,15 +85,15 @@ namespace Game.Tests
 		[Fact]
 		public void The_tower_exchange_lists_its_offer_and_holds_back_without_the_tower_items()
 		{
-			AtMyPage();
+			StartAtMyPage();
 			// the tower's opening story the first time, then its top
 			Do("send MyPageTopDisplay OnTowerButton");
 			UntilScene("Novel");
 			Do("wait 1", "send MainSystem OnSkip");
 			UntilScene("MainMenu");
-			UntilState(State.QUEST_TOWER_TOP);
+			UntilDisplay(State.QUEST_TOWER_TOP);
 			Do("send QuestTowerTopDisplay OnGotoExchange");
-			UntilState(State.SHOP_EXCHANGE_BIDAMA);
+			UntilDisplay(State.SHOP_EXCHANGE_BIDAMA);
 			UntilShown("BidamaExchangeCell0/_needItemCount");
 
 			Assert.Equal("0", Label("BidamaExchangeDisplay/possessionInfo"));
@@ -124,16 +106,16 @@ namespace Game.Tests
 		[Fact]
 		public void The_auto_deck_is_saved_as_the_active_deck()
 		{
-			AtMyPage();
+			StartAtMyPage();
 			DrawPointGacha10();
 			Do("send _footerTab OnParty");
-			UntilState(State.PARTY_TOP);
+			UntilDisplay(State.PARTY_TOP);
 			Do("tap PartyTopDisplay/CommonMenuButton(Clone)");
-			UntilState(State.PARTY_EDIT);
+			UntilDisplay(State.PARTY_EDIT);
 
 			Do("send PartyEditDisplay OnAutoButton", "wait 1", "send PartyEditDisplay/CommonWindowBase(Clone) OnTotal", "wait 1");
 			Do("send PartyEditDisplay OnBackButton");
-			UntilState(State.PARTY_TOP);
+			UntilDisplay(State.PARTY_TOP);
 
 			// four princesses, the strongest (the HR one) first
 			int[] deck = DataManager.GetUserStatus().GetActiveDeck().orgIds;
@@ -144,24 +126,24 @@ namespace Game.Tests
 		[Fact]
 		public void A_level_up_adds_the_materials_exp_to_the_base_and_uses_them_up()
 		{
-			AtMyPage();
+			StartAtMyPage();
 			DrawPointGacha10();
 			Do("send _footerTab OnParty");
-			UntilState(State.PARTY_TOP);
+			UntilDisplay(State.PARTY_TOP);
 			Do("send PartyManager OnEnhanceButton");
-			UntilState(State.PARTY_ENHANCE_BASE);
+			UntilDisplay(State.PARTY_ENHANCE_BASE);
 			Do("tap _dragObject/0");
-			UntilState(State.PARTY_ENHANCE);
+			UntilDisplay(State.PARTY_ENHANCE);
 			HimeWork baseHime = Object.FindObjectOfType<PartyEnhanceDisplay>().GetBaseHime();
 			Do("send PartyEnhanceDisplay OnMultiSelectButton");
-			UntilState(State.PARTY_ENHANCE_SELECT);
+			UntilDisplay(State.PARTY_ENHANCE_SELECT);
 			Do("tap _dragObject/0", "tap _dragObject/1", "send PartyEnhanceSelectListDisplay OnConfirmButton");
-			UntilState(State.PARTY_ENHANCE);
+			UntilDisplay(State.PARTY_ENHANCE);
 			int[] materials = Object.FindObjectOfType<PartyEnhanceDisplay>().GetSelectedHime().Where(h => h != null).Select(h => h.OriginalId).ToArray();
 			int money = DataManager.GetGameMoney();
 
 			Do("send PartyEnhanceDisplay OnConfirmButton");
-			UntilState(State.HIME_INFO);
+			UntilDisplay(State.HIME_INFO);
 
 			IUserHimeStatus leveled = DataManager.GetUserStatus().GetHimeStatus(baseHime.OriginalId);
 			Assert.Equal(2, materials.Length);
@@ -174,7 +156,7 @@ namespace Game.Tests
 		[Fact]
 		public void A_princess_level_love_and_ability_slots_stay_within_their_limits()
 		{
-			AtMyPage();
+			StartAtMyPage();
 			var hime = new HimeWork(1, HimeWork.IdType.HIME);
 			HimeInfo info = hime.BaseInfo;
 

@@ -13,24 +13,6 @@ namespace Game.Tests
 			base.Dispose();
 		}
 
-		static HomeSceneManager Home => Object.FindObjectOfType<HomeSceneManager>();
-		static string Label(string path) => Player.Program.Find(path).GetComponent<UILabel>().text;
-
-		static void UntilDisplay(HomeSceneManager.DisplayState state)
-		{
-			Until(() => Home.currentState == state, 10f, "display " + state);
-			Do("wait 1");
-		}
-
-		/// <summary>A returning player on my page: the daily check's login bonus seen and confirmed.</summary>
-		static void StartAtMyPage()
-		{
-			StartAtHome();
-			Until(() => Player.Program.Find("ConfirmWindowIconTop(Clone)") != null, 10f, "today's login bonus");
-			Do("tap ConfirmWindowButton(Clone)", "wait 1", "send LoginBonusDisplay(Clone) OnConfirmButton");
-			UntilDisplay(HomeSceneManager.DisplayState.MYPAGE_TOP);
-		}
-
 		[Fact]
 		public void The_daily_check_gives_the_login_bonus_then_my_page_and_the_footer_tabs_switch_screens()
 		{

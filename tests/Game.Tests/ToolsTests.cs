@@ -12,8 +12,6 @@ namespace Game.Tests
 	/// </summary>
 	public class ToolsTests : GameTestBase
 	{
-		static string Label(string path) => Player.Program.Find(path).GetComponent<UILabel>().text;
-
 		/// <summary>Taps whichever of the buttons is on screen, frame by frame, until the scene is reached.</summary>
 		static void TapUntilScene(string scene, params string[] buttons)
 		{

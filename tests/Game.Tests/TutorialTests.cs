@@ -76,14 +76,12 @@ namespace Game.Tests
 				Until(() => Tap("ConfirmWindowButton(Clone)") && Tap("TextSpeakController") && (GameCommonStatus.SequenceState == GameCommonStatus.GameSequenceState.RESULT
 					|| (GameCommonStatus.SequenceState == GameCommonStatus.GameSequenceState.PLAYER_TURN && GameCommonStatus.TapState == GameCommonStatus.GameTapState.GAME)));
 				Do("wait 1");
-				GameBattleObjectBase target = Object.FindObjectsOfType<GameBattleObjectBase>().Where(o => o.IsAlive && !(o is GameBattleObjectObstacle)).OrderBy(o => o.transform.position.z).FirstOrDefault();
+				GameBattleObjectBase target = NearestEnemy();
 				if (target == null || Player.Program.Find("TextSpeakController") != null || GameCommonStatus.TapState != GameCommonStatus.GameTapState.GAME)
 				{
 					continue;
 				}
-				Vector3 away = (GameCommonReference.PlayerTransform.position - target.transform.position).normalized * 300f;
-				Do("drag Player " + (int)away.x + " " + (int)away.z);
-				Until(() => GameCommonStatus.SequenceState != GameCommonStatus.GameSequenceState.PLAYER_TURN, 10f, "the shot");
+				Shoot(target);
 			}
 			Assert.Equal(GameCommonStatus.GameSequenceState.RESULT, GameCommonStatus.SequenceState);
 		}
