@@ -100,6 +100,12 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>OnApplicationPause(paused) to every live behaviour, as when the app goes to the background and back.</summary>
+		public static void ApplicationPause(bool paused)
+		{
+			foreach (MonoBehaviour b in Engine.Behaviours.ToArray())
+				if (!b._destroyed && b._gameObject.IsLive) Engine.CallMessage(b, "OnApplicationPause", paused);
+		}
 		#endregion
 
 		#region Scenes
