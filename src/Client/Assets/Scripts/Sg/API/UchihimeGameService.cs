@@ -95,7 +95,8 @@ public class UchihimeGameService : MonoBehaviour
 			case GameDefine.ErrorActionType.FORCE_UPDATE:
 				OpenErrorWindow(GameDefine.GetLocalString("APP_FORCE_UPDATE"), () =>
 				{
-					Application.OpenURL(GameDefine.GOOGLE_PLAY_URL);
+					// タイトルがストアへ案内する
+					GameManager.SetForceUpdate();
 					GoTitle(errorInfo, onFail);
 				});
 				return;
