@@ -5,10 +5,12 @@ using UnityEngine;
 
 /// <summary>
 /// 端末ネイティブ機能 (流入ID・SNS連携・Twitter) のラッパー
-/// ネイティブプラグインが無い環境では何も連携しない
+/// 端末側は Android プラグインを呼ぶ
 /// </summary>
 public static class UchihimePlugin
 {
+	private const string JAVA_CLASS = "jp.co.welbelia.uchihime.UchihimePlugin";
+
 	/// <summary>
 	/// Twitter アカウント情報
 	/// </summary>
@@ -30,7 +32,10 @@ public static class UchihimePlugin
 	/// </summary>
 	public static string getFrmID()
 	{
-		return string.Empty;
+		using (AndroidJavaClass java = new AndroidJavaClass(JAVA_CLASS))
+		{
+			return java.CallStatic<string>("getFrmID");
+		}
 	}
 
 	/// <summary>
@@ -38,7 +43,10 @@ public static class UchihimePlugin
 	/// </summary>
 	public static string[] getPackageList()
 	{
-		return new string[0];
+		using (AndroidJavaClass java = new AndroidJavaClass(JAVA_CLASS))
+		{
+			return java.CallStatic<string[]>("getPackageList");
+		}
 	}
 
 	public static string getApplicationIcon_FilePath(string dirPath, string packageName)
@@ -53,12 +61,18 @@ public static class UchihimePlugin
 
 	public static void launchIntentSend(string packageName, string activityName, string message)
 	{
-		Debug.Log("UchihimePlugin.launchIntentSend " + packageName + " : " + message);
+		using (AndroidJavaClass java = new AndroidJavaClass(JAVA_CLASS))
+		{
+			java.CallStatic("launchIntentSend", packageName, activityName, message);
+		}
 	}
 
 	public static void sendMessageSNS(string message)
 	{
-		Debug.Log("UchihimePlugin.sendMessageSNS " + message);
+		using (AndroidJavaClass java = new AndroidJavaClass(JAVA_CLASS))
+		{
+			java.CallStatic("sendMessageSNS", message);
+		}
 	}
 
 	public static void sendMessageFacebookFull(string message, string name, string caption, string description, string link, string picture, string to, Action<string, object> onComplete)
