@@ -79,7 +79,7 @@ public class AssetsCheckBGContainer : MonoBehaviour {
 			yield return 0;
 			assetBundleGo = ResourceManager.defaultMapPrefab;
 			_isDefault = true;
-			_define = assetBundleGo.GetComponent<GameBGDefine>();
+			_define = new GameBGDefine();
 			if (_define == null) {
 				AssetsCheckLogger.Log("GameBGDefine component not find!", AssetsCheckLogger.AssetsCheckLogType.Error);
 			}
@@ -117,7 +117,8 @@ public class AssetsCheckBGContainer : MonoBehaviour {
 			AssetBundle asset =  ResourceManager.GetAssetBundle(loadMapName);
 			if(asset != null) {
 				assetBundleGo = asset.mainAsset as GameObject;
-				_define = assetBundleGo.GetComponent<GameBGDefine>();
+				TextAsset defineText = (TextAsset)asset.Load(loadMapName + "_define", typeof(TextAsset));
+				_define = defineText == null ? null : JsonFx.Json.JsonReader.Deserialize<GameBGDefine>(defineText.text);
 				if (_define == null) {
 					AssetsCheckLogger.Log("GameBGDefine component not find!", AssetsCheckLogger.AssetsCheckLogType.Error);
 				}

@@ -9,7 +9,7 @@ namespace UnityEngine
 	/// <summary>
 	/// Blank placeholders for serialized fields: a null GameObject/Component field gets a blank child named after it,
 	/// arrays and lists become empty, strings "" and [Serializable] classes a new instance (filled the same way), as Unity's serializer leaves them.
-	/// An array or list gets the blanks the host says the prefab wires in (EngineHost.PrefabArrays).
+	/// An array or list gets the blanks the host says the prefab wires in (EngineHost.PrefabArrays), a string the text it says the prefab holds (EngineHost.PrefabTexts).
 	/// A field named as a prefab ("...Prefab...") refers to a prefab asset instead: one blank placeholder asset per field, not in the scene.
 	/// </summary>
 	internal static class Placeholders
@@ -81,7 +81,7 @@ namespace UnityEngine
 			{
 				if (f.GetValue(o) != null) continue;
 				Type ft = f.FieldType;
-				if (ft == typeof(string)) f.SetValue(o, "");
+				if (ft == typeof(string)) f.SetValue(o, EngineHost.PrefabTexts.TryGetValue(f.DeclaringType.Name + "." + f.Name, out string text) ? text : "");
 				else if (ft.IsArray || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Elements(f, c, depth));
 				else if (f.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 && (ft == typeof(GameObject) || Engine.CanAdd(ft))) f.SetValue(o, Prefab(f));
 				else if (depth >= MaxDepth) continue;

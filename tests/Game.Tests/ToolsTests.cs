@@ -183,6 +183,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void Assets_check_tool_loads_a_map_not_in_the_bundles_as_the_default_one_and_plays_its_weather()
+		{
+			StartAsNewUser();
+			Start("AssetsCheckManager");
+			Until(() => Label("_form/_objectTypeLabel") == "BG");
+
+			Do("input _form/_input map_2000", "tap _loadBtn", "wait 1");
+			Assert.Equal("[map_2000]:デフォルトアセットを読み込みます", Label("_logGo/Line"));
+			Assert.NotNull(Player.Program.Find("bgContainer/map_2000"));
+			Do("tap effectHighBtn");
+			Assert.Equal("ON", Label("effectHighBtn/_stateLabel"));
+		}
+
+		[Fact]
 		public void Debug_message_box_shows_only_while_the_overlay_is_switched_on()
 		{
 			Start("TestTextureObject");

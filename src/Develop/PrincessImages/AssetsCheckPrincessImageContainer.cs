@@ -33,7 +33,7 @@ public class AssetsCheckPrincessImageContainer : MonoBehaviour
 		}
 		_listDragArea.SetVirtualCellList(virtualCells);
 
-		for (int i = 0; i < Mathf.Min(REAL_CELL_MAX, virtualCells.Count); i++)
+		for (int i = 0; i < Mathf.Min(REAL_CELL_MAX, (virtualCells.Count + 3) / 4 * 4); i++)
 		{
 			AssetsCheckPrincessImageCell cell = (AssetsCheckPrincessImageCell)Instantiate(_cellPrefab);
 			cell.CellClickAction(OnCellClick);
