@@ -11,7 +11,7 @@ namespace Player
 {
 	public static class Program
 	{
-		const string Usage = "commands: frames N | wait SECONDS | tap PATH | drag PATH DX DY | send PATH METHOD [ARG] | input PATH TEXT | tree [PATH] | scene [NAME] | quit";
+		const string Usage = "commands: frames N | wait SECONDS | tap PATH | drag PATH DX DY | send PATH METHOD [ARG] | input PATH TEXT | key NAME | tree [PATH] | scene [NAME] | quit";
 
 		/// <summary>Player [SCENE] [--script FILE]: SCENE defaults to the boot scene CommonScene; commands come from FILE, else stdin.</summary>
 		static int Main(string[] args)
@@ -118,6 +118,15 @@ namespace Player
 					field.value = string.Join(" ", w.GetRange(2, w.Count - 2));
 					field.Submit();
 					break;
+				case "key" when w.Count == 2:
+					// a key press as Unity reports it: down during one frame, up during the next
+					if (!Enum.TryParse(w[1], out KeyCode key)) Console.WriteLine("no key " + w[1]);
+					else
+					{
+						Input.PressKey(key);
+						EngineHost.RunFrames(2);
+					}
+					break;
 				case "tree" when w.Count <= 2:
 					if (w.Count == 2 && (go = Find(w[1])) == null) Console.WriteLine("no active object " + w[1]);
 					else foreach (var (o, depth) in w.Count == 1 ? Roots().SelectMany(r => Active(r, 0)) : Active(go, 0)) Print(o, depth);
@@ -131,6 +140,9 @@ namespace Player
 					EngineHost.Frame();
 					break;
 				case "quit" when w.Count == 1:
+					// what the app gets when the player closes it
+					EngineHost.ApplicationPause(true);
+					EngineHost.ApplicationQuit();
 					return false;
 				default:
 					Console.WriteLine(Usage);
@@ -139,7 +151,7 @@ namespace Player
 			return true;
 		}
 
-		/// <summary>A line of the screen: the object with its components, label text and sprite name.</summary>
+		/// <summary>A line of the screen: the object with its components, label text and sprite name; an object with a collider outside the UI, its point on the screen (main camera, drag's pixels).</summary>
 		static void Print(GameObject go, int depth)
 		{
 			var sb = new StringBuilder(new string(' ', depth * 2)).Append(go.name);
@@ -151,6 +163,11 @@ namespace Player
 				if (c is Behaviour b && !b.enabled) sb.Append("(off)");
 				if (c is UILabel label) sb.Append(" \"").Append(label.text.Replace("\n", "\\n")).Append('"');
 				if (c is UISprite sprite) sb.Append(" [").Append(sprite.spriteName).Append(']');
+			}
+			if (go.GetComponents<Collider>().Length > 0 && go.GetComponentInParent<UIRoot>() == null && Camera.main != null)
+			{
+				Vector3 p = Camera.main.WorldToScreenPoint(go.transform.position);
+				sb.Append(" @").Append(Mathf.RoundToInt(p.x)).Append(',').Append(Mathf.RoundToInt(p.y));
 			}
 			Console.WriteLine(sb);
 		}
@@ -181,10 +198,11 @@ namespace Player
 			}).ElementAtOrDefault(n);
 		}
 
-		/// <summary>send's argument: a number, true/false, an active object's path, else the text.</summary>
+		/// <summary>send's argument: a number (an int, or a float such as 0.4), true/false, an active object's path, else the text.</summary>
 		static object Arg(string s)
 		{
 			if (int.TryParse(s, out int i)) return i;
+			if (float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out float f)) return f;
 			if (bool.TryParse(s, out bool b)) return b;
 			return (object)Find(s) ?? s;
 		}

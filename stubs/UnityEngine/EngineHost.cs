@@ -106,6 +106,13 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in Engine.Behaviours.ToArray())
 				if (!b._destroyed && b._gameObject.IsLive) Engine.CallMessage(b, "OnApplicationPause", paused);
 		}
+
+		/// <summary>OnApplicationQuit to every live behaviour, as when the app is closed.</summary>
+		public static void ApplicationQuit()
+		{
+			foreach (MonoBehaviour b in Engine.Behaviours.ToArray())
+				if (!b._destroyed && b._gameObject.IsLive) Engine.CallMessage(b, "OnApplicationQuit");
+		}
 		#endregion
 
 		#region Scenes

@@ -21,20 +21,22 @@ namespace UnityEngine
 		Mouse0 = 323, Mouse1, Mouse2, Menu = 319,
 	}
 
-	/// <summary>No device: touches and the mouse are what the host sets (SetTouches, SetMouse); keys are never down.</summary>
+	/// <summary>No device: touches and the mouse are what the host sets (SetTouches, SetMouse); a key is what the host presses (PressKey).</summary>
 	public static class Input
 	{
 		static Touch[] s_touches = new Touch[0];
 		static Vector3 s_mouse;
 		static bool s_mouseDown;
 		static int s_mouseChangedFrame = -1;
+		static KeyCode s_key;
+		static int s_keyDownFrame = -1;
 
 		public static Touch[] touches => s_touches;
 		public static bool multiTouchEnabled { get; set; } = true;
 		public static Vector3 mousePosition => s_mouse;
 
-		public static bool GetKeyDown(KeyCode key) => false;
-		public static bool GetKeyUp(KeyCode key) => false;
+		public static bool GetKeyDown(KeyCode key) => key == s_key && Time.frameCount == s_keyDownFrame;
+		public static bool GetKeyUp(KeyCode key) => key == s_key && Time.frameCount == s_keyDownFrame + 1;
 		public static bool GetMouseButton(int button) => button == 0 && s_mouseDown;
 		public static bool GetMouseButtonDown(int button) => button == 0 && s_mouseDown && Time.frameCount == s_mouseChangedFrame;
 		public static bool GetMouseButtonUp(int button) => button == 0 && !s_mouseDown && Time.frameCount == s_mouseChangedFrame;
@@ -46,12 +48,21 @@ namespace UnityEngine
 			if (leftButton != s_mouseDown) { s_mouseDown = leftButton; s_mouseChangedFrame = Time.frameCount + 1; }
 		}
 
+		/// <summary>Host: a key press: Down during the next frame, Up during the one after.</summary>
+		public static void PressKey(KeyCode key)
+		{
+			s_key = key;
+			s_keyDownFrame = Time.frameCount + 1;
+		}
+
 		internal static void Reset()
 		{
 			s_touches = new Touch[0];
 			s_mouse = Vector3.zero;
 			s_mouseDown = false;
 			s_mouseChangedFrame = -1;
+			s_key = KeyCode.None;
+			s_keyDownFrame = -1;
 		}
 	}
 }
