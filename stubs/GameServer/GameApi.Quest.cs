@@ -54,9 +54,9 @@ namespace GameServer
 			// RankingDataDto / RankingSelfDataDto (ranking events) and their league event forms
 			_api["ranking/get"] = (u, p) => new JObject { ["ranking"] = Ranking(u, "r" + p["rankingId"], (int)p["from"], (int)p["to"]) };
 			_api["ranking/get/self"] = (u, p) => RankingSelf(u, "r" + p["rankingId"], (int?)p["rankingId"] ?? 0, (int?)p["limit"] ?? 10);
-			_api["ranking/league/get"] = (u, p) => new JObject { ["ranking"] = Ranking(u, "l" + p["leagueEventId"], (int)p["from"], (int)p["to"]) };
-			// points are kept for the day in progress only: a day before ("before" days back) has an empty ranking
-			_api["ranking/league/get/self"] = (u, p) => RankingSelf(u, "l" + p["leagueEventId"] + ((int?)p["before"] > 0 ? "-" + p["before"] : ""), (int?)p["leagueEventId"] ?? 0, (int?)p["limit"] ?? 10);
+			// the league event ranks each day's points: "before" days back is that day's ranking
+			_api["ranking/league/get"] = (u, p) => new JObject { ["ranking"] = Ranking(u, Users.LeagueDay(p["leagueEventId"], (int?)p["before"] ?? 0), (int)p["from"], (int)p["to"]) };
+			_api["ranking/league/get/self"] = (u, p) => RankingSelf(u, Users.LeagueDay(p["leagueEventId"], (int?)p["before"] ?? 0), (int?)p["leagueEventId"] ?? 0, (int?)p["limit"] ?? 10);
 			// FriendScoreRankingDto: the user and the players they follow, by their high score on the stage
 			_api["quest/ranking"] = (u, p) =>
 			{
@@ -83,7 +83,7 @@ namespace GameServer
 		#region quest
 		/// <summary>
 		/// QuestDataDto: checks the stage and the quest cost (the league life in a league area), spends it and the items used,
-		/// and lays out the stage's battles (game.json "stages" maps "areaId/stageId" to a "layouts" entry; each treasure gets an itemKey); the helper gives their point.
+		/// and lays out the stage's battles (game.json "stages" maps "areaId/stageId" to a "layouts" entry; each treasure gets an itemKey, kept with its battle); the helper gives their point.
 		/// </summary>
 		object QuestStart(User u, JObject p)
 		{
@@ -134,6 +134,7 @@ namespace GameServer
 			}
 			int itemKey = 1;
 			var battles = new JArray();
+			var itemBattles = new JObject();
 			foreach (JObject b in layout["battles"])
 			{
 				var battle = (JObject)b.DeepClone();
@@ -141,6 +142,7 @@ namespace GameServer
 				{
 					if (obj["treasure"]?.Type == JTokenType.Object)
 					{
+						itemBattles[itemKey.ToString()] = battles.Count;
 						obj["treasure"]["itemKey"] = itemKey++;
 					}
 				}
@@ -152,7 +154,7 @@ namespace GameServer
 				battles.Add(battle);
 			}
 			JObject area = QuestArea(areaId);
-			u.Quest = new JObject { ["questKey"] = Guid.NewGuid().ToString("N"), ["areaId"] = areaId, ["stageId"] = stageId };
+			u.Quest = new JObject { ["questKey"] = Guid.NewGuid().ToString("N"), ["areaId"] = areaId, ["stageId"] = stageId, ["itemBattles"] = itemBattles };
 			answer["cost"] = u.Base["cost"];
 			answer["quest"] = new JObject
 			{
@@ -174,7 +176,7 @@ namespace GameServer
 		/// <summary>
 		/// QuestResultDataDto: on a clear pays what the game reports (reward exp, game money, items; a princess becomes a rewardHime),
 		/// raises the party's love by one, clears the stage and opens the next one (next stage of the area, else the first stage of
-		/// the areas that wait for this one), scores the play from the log, and counts the event points and missions.
+		/// the areas that wait for this one), scores the play from the log (as the game's result does), and counts the event points, their rewards and missions.
 		/// </summary>
 		object QuestEnd(User u, JObject p)
 		{
@@ -183,6 +185,7 @@ namespace GameServer
 				throw new ApiError("no such quest", 2, 104);
 			}
 			int areaId = (int)u.Quest["areaId"], stageId = (int)u.Quest["stageId"];
+			JObject itemBattles = (JObject)u.Quest["itemBattles"];
 			u.Quest = null;
 			bool clear = (string)p["questResult"] == "GAME_CLEAR";
 			JToken log = p["log"], reward = p["reward"];
@@ -193,7 +196,7 @@ namespace GameServer
 				["missionHistory"] = new JArray(), ["lastClearDate"] = Users.Now, ["rank"] = "C", ["score"] = 0,
 			};
 			int perfect = (int?)log?["perfect"] ?? 0, great = (int?)log?["great"] ?? 0, maxCombo = (int?)log?["maxCombo"] ?? 0, turn = (int?)log?["turn"] ?? 0;
-			int score = perfect * 100 + great * 50 + maxCombo * 10 + (clear ? 1000 : 0);
+			int score = Score(log, reward, itemBattles);
 			var changed = new List<JObject>();
 			if (clear)
 			{
@@ -247,23 +250,27 @@ namespace GameServer
 
 			var detail = new JObject
 			{
-				["turnCt"] = turn, ["turnBonus"] = 0, ["maxComboCt"] = maxCombo, ["maxComboBonus"] = maxCombo * 10, ["perfectCt"] = perfect, ["perfectBonus"] = perfect * 100,
-				["greatCt"] = great, ["greatBonus"] = great * 50, ["difficultyBonus"] = 0, ["rareBossBonus"] = 0, ["pointUpItemBonus"] = 0, ["specialEffectBonus"] = 0, ["scoreBonus"] = clear ? 1000 : 0,
+				["turnCt"] = turn, ["turnBonus"] = 0, ["maxComboCt"] = maxCombo, ["maxComboBonus"] = 0, ["perfectCt"] = perfect, ["perfectBonus"] = 0,
+				["greatCt"] = great, ["greatBonus"] = 0, ["difficultyBonus"] = 0, ["rareBossBonus"] = 0, ["pointUpItemBonus"] = 0, ["specialEffectBonus"] = 0, ["scoreBonus"] = score,
 			};
 			JObject ranking = DataSet.Find(_data.Daily["questAreaRanking"], "id", areaId);
 			JObject tower = DataSet.Find(_data.Daily["questAreaTower"], "id", areaId);
 			if (ranking != null)
 			{
 				string key = "r" + ranking["rankingId"];
-				int total = AddPoint(u, key, score);
-				answer["rankingEventResult"] = new JObject { ["pointDetail"] = detail, ["point"] = score, ["totalPoint"] = total, ["selfRanking"] = RankingSelf(u, key, (int)ranking["rankingId"], 10) };
+				detail["pointUpItemBonus"] = PointUpBonus(u, score);
+				int point = score + (int)detail["pointUpItemBonus"], total = AddPoint(u, key, point);
+				PayIncentives(u, ranking["pointIncentive"], total - point, total, (string)ranking["name"]);
+				answer["rankingEventResult"] = new JObject { ["pointDetail"] = detail, ["point"] = point, ["totalPoint"] = total, ["selfRanking"] = RankingSelf(u, key, (int)ranking["rankingId"], 10) };
 			}
 			else if (tower != null)
 			{
 				int towerScore = (int?)reward?["resultGetTowerScore"] ?? 0, towerItem = (int?)reward?["resultGetTowerItem"] ?? 0;
+				int towerTotal = TowerItem(u, (int)tower["towerId"], "TOWER_SCORE", towerScore);
+				PayIncentives(u, tower["pointIncentive"], towerTotal - towerScore, towerTotal, (string)tower["name"]);
 				answer["towerEventResult"] = new JObject
 				{
-					["point"] = towerScore, ["totalPoint"] = TowerItem(u, (int)tower["towerId"], "TOWER_SCORE", towerScore),
+					["point"] = towerScore, ["totalPoint"] = towerTotal,
 					["towerItemCount"] = towerItem, ["totalTowerItemCount"] = TowerItem(u, (int)tower["towerId"], "TOWER_ITEM", towerItem), ["pointDetail"] = detail,
 				};
 			}
@@ -275,6 +282,26 @@ namespace GameServer
 		}
 
 		static int GameRank(string rank) => rank switch { "S" => 4, "A" => 3, "B" => 2, "C" => 1, _ => 0 };
+
+		/// <summary>
+		/// The play's score by the game's rule (TempQuestStatus.GetScore), the sum of its battles in the log: the clear score (normal 1000,
+		/// boss and mid boss 3000, rare boss 5000, less 100 a turn after the first) and the QUEST_SCORE items found in that battle,
+		/// times 1 + 0.1 for each perfect battle just before it, rounded up.
+		/// </summary>
+		static int Score(JToken log, JToken reward, JObject itemBattles)
+		{
+			List<JToken> battles = log?["battles"]?.ToList() ?? new List<JToken>();
+			int score = 0;
+			for (int i = 0; i < battles.Count; i++)
+			{
+				string type = (string)battles[i]["battleType"];
+				int one = Math.Max(0, (type == "BOSS" || type == "MID_BOSS" ? 3000 : type == "RARE_BOSS" ? 5000 : 1000) - Math.Max(0, (int)battles[i]["turn"] - 1) * 100);
+				one += (reward?["getItem"] ?? new JArray()).Where(item => (string)item["type"] == "QUEST_SCORE" && (int?)itemBattles?[(string)item["itemKey"]] == i).Sum(item => (int)item["num"]);
+				int perfects = battles.Take(i).Reverse().TakeWhile(b => (bool)b["perfectFlg"]).Count();
+				score += (int)Math.Ceiling(one * (1.0f + 0.1f * perfects));
+			}
+			return score;
+		}
 
 		/// <summary>User exp: level x 100 to the next level; a level up refills the quest cost.</summary>
 		void AddUserExp(User u, int exp)
@@ -365,7 +392,10 @@ namespace GameServer
 			return cost;
 		}
 
-		/// <summary>LeagueResultDto: a win gives 10 league points; reaching the next rank's need moves the user up a rank (with the league items of game.json).</summary>
+		/// <summary>
+		/// LeagueResultDto: a win gives 10 league points; reaching the next rank's need moves the user up a rank (with the league items of game.json);
+		/// the league event held for the rank counts the score as its points.
+		/// </summary>
 		JObject LeagueEnd(User u, bool win, int score)
 		{
 			JObject league = (JObject)u.Status["league"];
@@ -393,11 +423,14 @@ namespace GameServer
 			JObject leagueEvent = _data.Daily["questAreaLeagueEvent"].Children<JObject>().FirstOrDefault(e => (int)e["leagueRankId"] == (int)league["lastLeagueRankId"]);
 			if (leagueEvent != null)
 			{
-				string key = "l" + leagueEvent["leagueEventId"];
-				int total = AddPoint(u, key, score);
+				// the day's points rank the player; the event's total is the user's LEAGUE_EVENT_ITEM, whose points pay the event's rewards
+				string key = Users.LeagueDay(leagueEvent["leagueEventId"], 0);
+				AddPoint(u, key, score);
+				int total = (int)_users.Give(u, "LEAGUE_EVENT_ITEM", score)["num"];
+				JToken incentives = DataSet.Find(_data.Daily["leagueEventPointIncentives"], "leagueEventId", (int)leagueEvent["leagueEventId"])?["pointIncentives"];
 				result["eventResult"] = new JObject
 				{
-					["leagueEventPoint"] = score, ["pointUpItemBonus"] = 0, ["totalLeagueEventPoint"] = total, ["incentives"] = new JArray(),
+					["leagueEventPoint"] = score, ["pointUpItemBonus"] = 0, ["totalLeagueEventPoint"] = total, ["incentives"] = PayIncentives(u, incentives, total - score, total, (string)leagueEvent["name"]),
 					["neighborhood"] = RankingSelf(u, key, (int)leagueEvent["leagueEventId"], 10),
 				};
 			}
@@ -417,6 +450,28 @@ namespace GameServer
 			}
 			item["num"] = (int)item["num"] + num;
 			return (int)item["num"];
+		}
+
+		/// <summary>The bonus of an active RANKING_POINT_UP item: its effectValue percent of the points (the game shows effectValue x 0.01).</summary>
+		int PointUpBonus(User u, int point)
+		{
+			JObject item = u.Status["activeItemEffects"].Where(e => (ulong)e["endTime"] > Users.Now).Select(e => _data.Item((int)e["itemId"])).FirstOrDefault(i => (string)i?["itemType"] == "RANKING_POINT_UP");
+			return item == null ? 0 : point * (int)item["effectValue"] / 100;
+		}
+
+		/// <summary>PointIncentiveInfo list: each incentive whose point the total passed, from before to after, sends its items to the present box.</summary>
+		JArray PayIncentives(User u, JToken incentives, int before, int after, string title)
+		{
+			var paid = new JArray();
+			foreach (JObject incentive in (incentives ?? new JArray()).Where(i => before < (int)i["point"] && (int)i["point"] <= after))
+			{
+				foreach (JObject item in incentive["item"])
+				{
+					_users.AddPost(u, item, title);
+				}
+				paid.Add(incentive);
+			}
+			return paid;
 		}
 
 		static int AddPoint(User u, string key, int point)

@@ -23,9 +23,9 @@ namespace GameServer
 		public readonly List<ulong> Follows = new List<ulong>();
 		/// <summary>When each of those follows began (UNIX ms).</summary>
 		public readonly Dictionary<ulong, ulong> FollowTimes = new Dictionary<ulong, ulong>();
-		/// <summary>The quest started and not ended yet (questKey, areaId, stageId, guest).</summary>
+		/// <summary>The quest started and not ended yet (questKey, areaId, stageId, the battle of each itemKey).</summary>
 		public JObject Quest;
-		/// <summary>Points per ranking ("r" + rankingId) and league event ("l" + id); the serial codes used.</summary>
+		/// <summary>Points per ranking ("r" + rankingId) and league event day (Users.LeagueDay); the serial codes used.</summary>
 		public readonly Dictionary<string, int> RankingPoint = new Dictionary<string, int>();
 		/// <summary>Payment ids given by the credit calls, with what they pay for.</summary>
 		public readonly Dictionary<string, string> Credits = new Dictionary<string, string>();
@@ -73,7 +73,8 @@ namespace GameServer
 				}
 				foreach (JToken e in data.Daily["questAreaLeagueEvent"])
 				{
-					u.RankingPoint["l" + e["leagueEventId"]] = (int)g["point"];
+					// today's and yesterday's league event ranking
+					u.RankingPoint[LeagueDay(e["leagueEventId"], 0)] = u.RankingPoint[LeagueDay(e["leagueEventId"], 1)] = (int)g["point"];
 				}
 			}
 		}
@@ -88,6 +89,9 @@ namespace GameServer
 		public User ByOpenId(ulong openId) => _users.FirstOrDefault(u => u.Id == openId);
 
 		public static ulong Now => (ulong)DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+
+		/// <summary>The key of a league event's points on a day, "before" days back (days by Japan time): each day has its own ranking.</summary>
+		public static string LeagueDay(JToken leagueEventId, int before) => "l" + leagueEventId + "/" + DateTime.UtcNow.AddHours(9).AddDays(-before).ToString("yyyyMMdd");
 
 		/// <summary>A new user with the starting data of game.json "start".</summary>
 		public User Create(string parrotToken)

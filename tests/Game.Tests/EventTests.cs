@@ -65,8 +65,29 @@ namespace Game.Tests
 				Text(cells.Single(c => Plate(c, "_rankBase") == "ranking_top3_1"), "_nameLabel"));
 		}
 
+		/// <summary>The ranking event's quest from its top, won: the score and the point the result gives, back on the quest's stages.</summary>
+		static (int score, int point) RankingQuest()
+		{
+			Do("send QuestRankingTopDisplay OnConfirmBtn");
+			UntilDisplay(State.QUEST_STAGE);
+			Do("tap QuestStageDisplay/CommonDragArea(Clone)/_dragPanel/1");
+			UntilDisplay(State.QUEST_FRIEND);
+			Do("tap friendCellPrefab(Clone)");
+			UntilDisplay(State.QUEST_CONFIRM);
+			Do("send QuestConfirmDisplay OnConfirmOKButton");
+			WinBattle();
+			UntilDisplay(State.RESULT);
+			int score = DataManager.GetQuestResultStatus().score;
+			Until(() => Player.Program.Find("_crownScoreGroup(Clone)/nextBtn") != null, 10f, "the score");
+			Do("send _crownScoreGroup(Clone) OnGoNext", "wait 2");
+			int point = int.Parse(Label("_getPointGroup(Clone)/item_point/lbl_point"));
+			Do("send _getPointGroup(Clone) OnGoNext", "wait 2", "send _totalPointGroup(Clone) OnGoNext", "wait 2");
+			ThroughResult(State.QUEST_STAGE);
+			return (score, point);
+		}
+
 		[Fact]
-		public void Ranking_event_top_uses_the_point_up_item_once_while_it_lasts_and_ranks_the_player_after_a_won_quest()
+		public void Ranking_event_top_uses_the_point_up_item_whose_bonus_adds_to_the_quests_point_and_passing_5000_points_sends_the_reward_to_the_present_box()
 		{
 			StartAtMyPage();
 			Do("send MyPageTopDisplay OnRankingButtom");
@@ -83,25 +104,11 @@ namespace Game.Tests
 			Assert.Equal("quest_ranking_item_confirm_lefttime", Label("ConfirmWindowMain(Clone)/Text"));
 			Do("tap ConfirmWindowButton(Clone)", "wait 1");
 
-			// the event's quest won: its score is the ranking point, and the player takes a place among the others
-			Do("send QuestRankingTopDisplay OnConfirmBtn");
-			UntilDisplay(State.QUEST_STAGE);
-			Do("tap QuestStageDisplay/CommonDragArea(Clone)/_dragPanel/1");
-			UntilDisplay(State.QUEST_FRIEND);
-			Do("tap friendCellPrefab(Clone)");
-			UntilDisplay(State.QUEST_CONFIRM);
-			Do("send QuestConfirmDisplay OnConfirmOKButton");
-			WinBattle();
-			UntilDisplay(State.RESULT);
-			int score = DataManager.GetQuestResultStatus().score;
-			Until(() => Player.Program.Find("_crownScoreGroup(Clone)/nextBtn") != null, 10f, "the score");
-			Do("send _crownScoreGroup(Clone) OnGoNext", "wait 2");
-			Assert.Equal(score.ToString(), Label("_getPointGroup(Clone)/item_point/lbl_point"));
-			Do("send _getPointGroup(Clone) OnGoNext", "wait 2");
-			Assert.Equal(score.ToString(), Label("_totalPointGroup(Clone)/item_point/lbl_point"));
-			Do("send _totalPointGroup(Clone) OnGoNext", "wait 2");
-			ThroughResult(State.QUEST_STAGE);
-
+			// the event's quest won while the item lasts: the ranking point is its score and the item's bonus (effectValue percent),
+			// and the player takes a place among the others
+			(int score, int point) = RankingQuest();
+			Assert.Equal(score + score * (int)DataManager.GetEffectValueRankigPointUp() / 100, point);
+			Assert.True(point > score);
 			Do("tap _footerTab/Home/Base");
 			UntilDisplay(State.MYPAGE_TOP);
 			Do("send MyPageTopDisplay OnRankingButtom");
@@ -110,12 +117,22 @@ namespace Game.Tests
 			Do("send QuestRankingTopDisplay OnRankingPageBtn");
 			UntilDisplay(State.QUEST_RANKING_SELF);
 			var rows = Rows("QuestRankingSelfDisplay").rows;
-			Assert.Equal(score.ToString(), rows.Single(r => r.self).point);
-			Assert.Equal((1 + rows.Count(r => int.Parse(r.point) > score)).ToString(), rank);
+			Assert.Equal(point.ToString(), rows.Single(r => r.self).point);
+			Assert.Equal((1 + rows.Count(r => int.Parse(r.point) > point)).ToString(), rank);
 			Do("send HomeHeaderGroup/_button OnLeftButton");
 			UntilDisplay(State.QUEST_RANKING_TOP);
-			Assert.Equal(score.ToString(), Label("QuestRankingTopDisplay/_pointLabel"));
-			Assert.Equal((5000 - score).ToString(), Label("QuestRankingTopDisplay/_nextBonusPointLabel"));
+			Assert.Equal(point.ToString(), Label("QuestRankingTopDisplay/_pointLabel"));
+			Assert.Equal((5000 - point).ToString(), Label("QuestRankingTopDisplay/_nextBonusPointLabel"));
+
+			// a second quest takes the total past 5000 points: the reward's moon piece goes to the present box, once
+			Assert.True(point + RankingQuest().point >= 5000);
+			Do("tap _footerTab/Home/Base");
+			UntilDisplay(State.MYPAGE_TOP);
+			Do("send MyPageTopDisplay OnClickHeaderPostBtn");
+			UntilDisplay(State.MENU_POST);
+			Until(() => Player.Program.Find("POST_ID_3_Index_2") != null, 5f, "the present list");
+			Assert.Equal("ランキングイベント", Label("POST_ID_3_Index_2/_titleLabel"));
+			Assert.Null(Player.Program.Find("POST_ID_4_Index_3"));
 		}
 
 		[Fact]
@@ -129,7 +146,8 @@ namespace Game.Tests
 			Do("send QuestRankingTopDisplay OnRankingPageBtn");
 			UntilDisplay(State.QUEST_RANKING_SELF);
 			Assert.Superset(server, Rows("QuestRankingSelfDisplay").rows.ToHashSet());
-			Assert.Equal("レン", Rows("QuestRankingSelfDisplay").first);
+			// the first place's plate on the best of them (a player of the ranking event's test may have passed レン's 5000)
+			Assert.Equal(Rows("QuestRankingSelfDisplay").rows.OrderByDescending(r => int.Parse(r.point)).First().name, Rows("QuestRankingSelfDisplay").first);
 			Do("send HomeHeaderGroup/_button OnRightButton");
 			UntilDisplay(State.QUEST_RANKING);
 			Assert.Superset(server, Rows("QuestRankingDisplay").rows.ToHashSet());
