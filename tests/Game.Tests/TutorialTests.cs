@@ -51,6 +51,39 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void The_gacha_step_draws_the_free_princess_replaces_the_party_and_points_to_the_quests()
+		{
+			StartAsNewUser();
+			// 2戦目の結果の後 (ガチャの番) に起動し直した
+			EngineHost.Reset();
+			TutorialManager.SetTutorialState(GameDefine.TutorialState.TUTORIAL_GACHA);
+			Start();
+			UntilScene("Title");
+			Do("wait 2", "send TitleScene OnTouchStart");
+			UntilScene("MainMenu");
+			Until(() => Tap("TextSpeakController") && Player.Program.Find("TutorialCursor(Clone)") != null);
+			int princesses = DataManager.GetUserStatus().himeList.Count;
+
+			// ガチャタブ: 会話の後、星ボタンで無料の1回を引き、姫の紹介からガチャトップへ戻る
+			Do("tap Gacha/Base");
+			Until(() => Tap("TextSpeakController") && Player.Program.Find("GachaDisplay2/TutorialCursor(Clone)") != null);
+			Do("send GachaDisplay2 OnRealMoneyGachaButton");
+			UntilDisplay(HomeSceneManager.DisplayState.GACHA_EXECUTE);
+			Do("send _executeDisplayPrefab(Clone) OnAllButton");
+			UntilDisplay(HomeSceneManager.DisplayState.HIME_INFO);
+			Until(() => Tap("TextSpeakController") && Player.Program.Execute("send HomeHimeInformationDisplay OnBackButton") && Home.currentState == HomeSceneManager.DisplayState.GACHA_TOP);
+			Assert.Equal(princesses + 1, DataManager.GetUserStatus().himeList.Count);
+			Assert.Equal(GameDefine.TutorialState.TUTORIAL_STAGE_SELECT_2, TutorialManager.GetTutorialState());
+
+			// パーティを入れ替えて会話、クエストタブから3つ目のエリアへ
+			Until(() => Label("GachaDisplay2/TextSpeakController/_speakLabel") == "tutorial_stage_select_2a");
+			Until(() => Tap("TextSpeakController") && Player.Program.Find("GachaDisplay2/TutorialCursor(Clone)") != null);
+			Do("tap Quest/Base");
+			UntilDisplay(HomeSceneManager.DisplayState.QUEST_AREA);
+			Assert.Equal(DataManager.GetQuestInformation(3).name, Label("areaCellPrefab(Clone)/_areaNameLabel"));
+		}
+
+		[Fact]
 		public void A_new_player_who_quits_in_the_first_battle_is_put_back_into_it()
 		{
 			StartAsNewUser();

@@ -62,6 +62,7 @@ public class GachaInfo : IGachaInfo
 
 	/// <summary>
 	/// デイリーデータが無いチュートリアル中のガチャ（無料で1回）
+	/// ガチャ画面はどのガチャIDでもこれを読み、値段で割るので値段は1にする
 	/// </summary>
 	public static GachaInfo GachaInfoTutorial()
 	{
@@ -69,6 +70,7 @@ public class GachaInfo : IGachaInfo
 		info.id = TUTORIAL_GACHA_ID;
 		info.gachaType = GameDefine.DailyGachaType.TUTORIAL;
 		info.priceType = GameDefine.ItemType.REAL_MONEY;
+		info.onePrice = 1;
 		info.oneStepDrawNum = 1;
 		info.stepNumber = 1;
 		info.totalStepNumber = 1;
