@@ -117,9 +117,10 @@ namespace Game.Tests
 			Do("send PartyEditDisplay OnBackButton");
 			UntilDisplay(State.PARTY_TOP);
 
-			// four princesses, the strongest (the HR one) first
+			// four different princesses (one of each HimeId), the strongest (the HR one) first
 			int[] deck = DataManager.GetUserStatus().GetActiveDeck().orgIds;
 			Assert.DoesNotContain(0, deck);
+			Assert.Equal(4, deck.Select(o => DataManager.GetUserStatus().GetHimeStatus(o).status.id).Distinct().Count());
 			Assert.Equal(5, DataManager.GetUserStatus().GetHimeStatus(deck[0]).status.id);
 		}
 

@@ -43,6 +43,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void The_present_button_s_badge_counts_the_unread_presents_until_the_box_is_opened()
+		{
+			StartAtMyPage();
+			Assert.Equal("2", Label("_postBtn/CommonBadge(Clone)/_label"));
+			Do("tap _postBtn");
+			UntilDisplay(HomeSceneManager.DisplayState.MENU_POST);
+			Do("send HomeHeaderGroup/_button OnLeftButton");
+			UntilDisplay(HomeSceneManager.DisplayState.MYPAGE_TOP);
+			Assert.Null(Player.Program.Find("_postBtn/CommonBadge(Clone)"));
+		}
+
+		[Fact]
 		public void The_menu_shows_the_moon_fragments_renames_the_player_and_goes_back_to_the_title()
 		{
 			StartAtMyPage();
@@ -65,7 +77,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void A_player_found_by_id_and_followed_is_in_the_follow_list()
+		public void A_player_found_by_id_and_followed_shows_as_followed_and_is_in_the_follow_list()
 		{
 			StartAtMyPage();
 			Do("tap _friendBtn");
@@ -77,8 +89,10 @@ namespace Game.Tests
 			string name = Label("FriendSearchResultDisplay/cellParent/_followCellPrefab(Clone)/_userNameLabel");
 
 			Do("tap FriendSearchResultDisplay/cellParent/_followCellPrefab(Clone)", "wait 1", "send HomeSceneManager/CommonWindowBase(Clone) OnFollow", "wait 1",
-				"tap HomeSceneManager/CommonWindowBase(Clone)/CommonWindowBase(Clone)/Main/ConfirmWindowButton(Clone)", "wait 1",
-				"send HomeSceneManager/CommonWindowBase(Clone) OnClose", "wait 1", "send HomeHeaderGroup/_button OnLeftButton");
+				"tap HomeSceneManager/CommonWindowBase(Clone)/CommonWindowBase(Clone)/Main/ConfirmWindowButton(Clone)", "wait 1");
+			// the detail window shows the new relation
+			Assert.Equal("friend_plate_relation_follow", Player.Program.Find("SpriteFriendRelation").GetComponent<UISprite>().spriteName);
+			Do("send HomeSceneManager/CommonWindowBase(Clone) OnClose", "wait 1", "send HomeHeaderGroup/_button OnLeftButton");
 			UntilDisplay(HomeSceneManager.DisplayState.MENU_FRIEND_SEARCH_AND_CHANGENAME);
 			Do("send HomeHeaderGroup/_button OnLeftButton");
 			UntilDisplay(HomeSceneManager.DisplayState.MENU_FRIEND_TOP);

@@ -42,7 +42,7 @@ public static class HomeSceneDefine
 	}
 
 	/// <summary>
-	/// compareで強い順に並べ、コスト上限に収まるだけ選んだデッキ (空きは空のHimeWork)
+	/// compareで強い順に並べ、コスト上限に収まるだけ選んだデッキ (同じ姫IDは1人まで、空きは空のHimeWork)
 	/// </summary>
 	public static List<HimeWork> AutoDeckAlgorithm(ParameterCompare compare)
 	{
@@ -62,7 +62,7 @@ public static class HomeSceneDefine
 			{
 				break;
 			}
-			if (cost + work.Cost <= maxCost)
+			if (cost + work.Cost <= maxCost && !deck.Exists(obj => obj.HimeId == work.HimeId))
 			{
 				deck.Add(work);
 				cost += work.Cost;

@@ -291,7 +291,7 @@ public class UchihimeGameService : MonoBehaviour
 	}
 
 	/// <summary>
-	/// デイリーデータを取得して保存 (ログインボーナスがあれば渡す)
+	/// デイリーデータを取得して保存し、ポスト一覧でマイページの新着ポスト数も更新する (ログインボーナスがあれば渡す)
 	/// </summary>
 	public void GetDaily(Action<DailyLoginBonusDto> onSuccess, Action<SgApiErrorInfo> onFail)
 	{
@@ -301,7 +301,7 @@ public class UchihimeGameService : MonoBehaviour
 			DataManager.GetDaily(daily);
 			DataManager.GetDailyLoginBonus(daily.loginBonus);
 			DataManager.SaveUserStatus();
-			onSuccess(daily.loginBonus);
+			GetPostList(post => onSuccess(daily.loginBonus), onFail);
 		}, onFail);
 	}
 
@@ -402,6 +402,7 @@ public class UchihimeGameService : MonoBehaviour
 		Request<NextGuestDto>((ok, ng, retry, token) => UchihimeApiClient.Following(guest.openId, ok, ng, retry, token), next =>
 		{
 			DataManager.SetNextGuestFollowing(guest.openId, next, Time.realtimeSinceStartup, guest);
+			((GuestHimeStatus)guest).SetNext(next, Time.realtimeSinceStartup);
 			onSuccess();
 		}, onFail);
 	}
@@ -411,6 +412,7 @@ public class UchihimeGameService : MonoBehaviour
 		Request<NextGuestDto>((ok, ng, retry, token) => UchihimeApiClient.UnFollow(guest.openId, ok, ng, retry, token), next =>
 		{
 			DataManager.SetNextGuest(guest.openId, next);
+			((GuestHimeStatus)guest).SetNext(next);
 			onSuccess();
 		}, onFail);
 	}
@@ -420,6 +422,7 @@ public class UchihimeGameService : MonoBehaviour
 		Request<NextGuestDto>((ok, ng, retry, token) => UchihimeApiClient.ReleaseFollower(guest.openId, ok, ng, retry, token), next =>
 		{
 			DataManager.SetNextGuest(guest.openId, next);
+			((GuestHimeStatus)guest).SetNext(next);
 			onSuccess();
 		}, onFail);
 	}
