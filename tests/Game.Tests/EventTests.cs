@@ -229,13 +229,13 @@ namespace Game.Tests
 			Until(() => Label("MainSystem/_mainLabel") == "ここがハニメタワー。いっしょにてっぺんを目指しましょう！", 10f, "the first line");
 			Assert.Equal("ユキ", Label("MainSystem/_nameLabel"));
 
-			Do("send MainSystem OnWindow");
+			Do("wait 1", "send MainSystem OnWindow");
 			Until(() => Player.Program.Find("MainSystem/1") != null, 5f, "the choices");
 			Assert.Equal(new[] { "登ってみる", "ようすを見る" }, new[] { Label("MainSystem/0/Label"), Label("MainSystem/1/Label") });
-			Do("send MainSystem OnSelectCell MainSystem/1");
+			Do("send MainSystem OnWindow", "send MainSystem OnSelectCell MainSystem/1");
 			Until(() => Label("MainSystem/_mainLabel") == "まずは準備をととのえてからね。", 5f, "the chosen branch");
 			Do("wait 1");
-			Assert.Equal("Novel", Application.loadedLevelName);
+			Assert.True(Application.loadedLevelName == "Novel" && !GameManager.IsChangeScene(), "the branch's line waits for its tap");
 
 			Do("send MainSystem OnWindow");
 			UntilScene("MainMenu");
@@ -280,7 +280,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void Stage_novel_plays_before_the_quest_and_skip_goes_on_to_the_battle()
+		public void Stage_novel_plays_before_the_quest_waits_for_each_page_and_skip_goes_on_to_the_battle()
 		{
 			StartAtMyPage();
 			Do("tap _footerTab/Quest/Base");
@@ -294,6 +294,10 @@ namespace Game.Tests
 			Do("send QuestConfirmDisplay OnConfirmOKButton");
 			UntilScene("Novel");
 			Until(() => Label("MainSystem/_mainLabel").StartsWith("はじめまして"), 10f, "the story");
+			// a tap while the line types shows it whole, and the page still waits for its own tap
+			Do("send MainSystem OnWindow", "wait 2");
+			Assert.Equal("はじめまして、わたしはユキ。この森を抜けるのを手伝ってくれる？", Label("MainSystem/_mainLabel"));
+			Assert.Null(Player.Program.Find("MainSystem/0"));
 
 			Do("send MainSystem OnSkip");
 			Until(() => Application.loadedLevelName == "Game", 20f, "the battle");
