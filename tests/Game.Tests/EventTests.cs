@@ -32,7 +32,7 @@ namespace Game.Tests
 			UntilScene("MainMenu");
 		}
 
-		/// <summary>The result's rewards (OK twice, the common or the tower's footer), the missions the clear fulfilled, and no follow of the helper, back to the quest's screen.</summary>
+		/// <summary>The result's rewards (OK twice, the common or the tower's footer), the missions the clear fulfilled, no follow of the helper and the ranking unlocked if it was, back to the quest's screen.</summary>
 		static void ThroughResult(State back)
 		{
 			for (int i = 0; i < 2; i++)
@@ -46,6 +46,10 @@ namespace Game.Tests
 			}
 			Until(() => Object.FindObjectOfType<ConfirmWindowResultGuest2>() != null, 10f, "the helper's window");
 			Do("tap ConfirmWindowButton(Clone)", "wait 1");
+			if (Object.FindObjectOfType<ConfirmWindowTitle>() != null)
+			{
+				Do("tap ConfirmWindowButton(Clone)", "wait 1");
+			}
 			UntilDisplay(back);
 		}
 
@@ -65,8 +69,8 @@ namespace Game.Tests
 				Text(cells.Single(c => Plate(c, "_rankBase") == "ranking_top3_1"), "_nameLabel"));
 		}
 
-		/// <summary>The ranking event's quest from its top, won: the score and the point the result gives, back on the quest's stages.</summary>
-		static (int score, int point) RankingQuest()
+		/// <summary>The ranking event's quest from its top, won: the score and the point the result gives, back on the given display.</summary>
+		static (int score, int point) RankingQuest(State back)
 		{
 			Do("send QuestRankingTopDisplay OnConfirmBtn");
 			UntilDisplay(State.QUEST_STAGE);
@@ -82,7 +86,7 @@ namespace Game.Tests
 			Do("send _crownScoreGroup(Clone) OnGoNext", "wait 2");
 			int point = int.Parse(Label("_getPointGroup(Clone)/item_point/lbl_point"));
 			Do("send _getPointGroup(Clone) OnGoNext", "wait 2", "send _totalPointGroup(Clone) OnGoNext", "wait 2");
-			ThroughResult(State.QUEST_STAGE);
+			ThroughResult(back);
 			return (score, point);
 		}
 
@@ -105,14 +109,10 @@ namespace Game.Tests
 			Do("tap ConfirmWindowButton(Clone)", "wait 1");
 
 			// the event's quest won while the item lasts: the ranking point is its score and the item's bonus (effectValue percent),
-			// and the player takes a place among the others
-			(int score, int point) = RankingQuest();
+			// and the player takes a place among the others: the ranking unlocked (200 points), the result goes to its top
+			(int score, int point) = RankingQuest(State.QUEST_RANKING_TOP);
 			Assert.Equal(score + score * (int)DataManager.GetEffectValueRankigPointUp() / 100, point);
 			Assert.True(point > score);
-			Do("tap _footerTab/Home/Base");
-			UntilDisplay(State.MYPAGE_TOP);
-			Do("send MyPageTopDisplay OnRankingButtom");
-			UntilDisplay(State.QUEST_RANKING_TOP);
 			string rank = Label("QuestRankingTopDisplay/_rankingLabel");
 			Do("send QuestRankingTopDisplay OnRankingPageBtn");
 			UntilDisplay(State.QUEST_RANKING_SELF);
@@ -125,7 +125,7 @@ namespace Game.Tests
 			Assert.Equal((5000 - point).ToString(), Label("QuestRankingTopDisplay/_nextBonusPointLabel"));
 
 			// a second quest takes the total past 5000 points: the reward's moon piece goes to the present box, once
-			Assert.True(point + RankingQuest().point >= 5000);
+			Assert.True(point + RankingQuest(State.QUEST_STAGE).point >= 5000);
 			Do("tap _footerTab/Home/Base");
 			UntilDisplay(State.MYPAGE_TOP);
 			Do("send MyPageTopDisplay OnClickHeaderPostBtn");
