@@ -103,11 +103,14 @@ namespace Game.Tests
 			UchihimeGameService.Instance.QuestStart(11, 1, () => started = true, e => { });
 			Until(() => started);
 
-			// 落ちたアプリを起動し直すと再開を確認され、はいでバトルへ(読み込みを待ってから表示)
+			// 落ちたアプリを起動し直すと再開を確認され、はいでステージのストーリーからバトルへ(読み込みを待ってから表示)
 			EngineHost.Reset();
 			Start();
 			Until(() => Object.FindObjectOfType<ConfirmWindow>() != null);
 			Do("wait 1", "tap ConfirmWindowButton(Clone)[1]");
+			UntilScene("Novel");
+			Do("wait 1", "send MainSystem OnSkip");
+			UntilTips();
 			UntilScene("Game");
 			Assert.True(GameBattleObjectContainer.IsLoaded);
 			Do("wait 1");
@@ -128,7 +131,7 @@ namespace Game.Tests
 		{
 			StartAtHome();
 			bool ended = false;
-			UchihimeGameService.Instance.QuestStart(11, 1, () => UchihimeGameService.Instance.QuestEnd(GameDefine.QuestResult.GAME_CLEAR, () => ended = true, e => { }), e => { });
+			UchihimeGameService.Instance.QuestStart(11, 2, () => UchihimeGameService.Instance.QuestEnd(GameDefine.QuestResult.GAME_CLEAR, () => ended = true, e => { }), e => { });
 			Until(() => ended);
 			// 結果を見ている間にアプリが裏へ回り、そのまま落ちた
 			EngineHost.ApplicationPause(true);
