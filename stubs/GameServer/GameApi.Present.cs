@@ -170,7 +170,8 @@ namespace GameServer
 
 		/// <summary>
 		/// Counts toward the missions of a condition (missionConditionType): adds value, or with absolute keeps the highest value seen
-		/// (levels, login days); a mission naming an area or stage counts only there. Returns the histories that changed.
+		/// (levels, login days); a mission naming an area or stage counts only there, and only while it is OPENED. Returns the histories
+		/// this newly cleared that the client knows: the daily and special missions once it has the daily data (daily/get counts a login).
 		/// </summary>
 		List<JObject> Mission(User u, string condition, int value, bool absolute = false, int areaId = 0, int stageId = 0)
 		{
@@ -180,15 +181,19 @@ namespace GameServer
 				&& ((int?)m["areaId"] ?? 0) is int a && (a == 0 || a == areaId) && ((int?)m["stageId"] ?? 0) is int s && (s == 0 || s == stageId)))
 			{
 				JObject h = DataSet.Find(list, "id", (int)m["id"]);
+				if ((string)h["status"] != "OPENED")
+				{
+					continue;
+				}
 				int before = (int)h["stateValue"];
 				h["stateValue"] = absolute ? System.Math.Max(before, value) : before + value;
-				if ((int)h["stateValue"] != before)
+				if ((int)h["stateValue"] != before && (u.TotalLogin > 0 || DataSet.Find(_data.Master["normalMission"], "id", (int)m["id"]) != null))
 				{
 					changed.Add(h);
 				}
 			}
 			MissionHistory(u);
-			return changed;
+			return changed.Where(h => (string)h["status"] == "CLEARED").ToList();
 		}
 		#endregion
 	}

@@ -77,7 +77,7 @@ namespace GameServer
 		JObject NextGuest(User u, User other)
 		{
 			JObject g = _users.Guest(u, other);
-			return new JObject { ["point"] = g["point"], ["followState"] = g["followState"], ["aliveTime"] = 0, ["startFollowTime"] = g["startFollowTime"], ["limitFollowTime"] = g["limitFollowTime"], ["stampGetFlg"] = false };
+			return new JObject { ["point"] = g["point"], ["followState"] = g["followState"], ["aliveTime"] = g["aliveTime"], ["startFollowTime"] = g["startFollowTime"], ["limitFollowTime"] = g["limitFollowTime"], ["stampGetFlg"] = false };
 		}
 
 		#region quest

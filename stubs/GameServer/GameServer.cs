@@ -112,15 +112,39 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>Runs alone: dotnet run --project stubs/GameServer -- --port 5080</summary>
+		/// <summary>Runs alone: dotnet run --project stubs/GameServer -- --port 5080; lines on stdin switch maintenance and the campaign.</summary>
 		public static void Main(string[] args)
 		{
 			int i = Array.IndexOf(args, "--port");
 			using (GameServer server = Start(i >= 0 ? int.Parse(args[i + 1]) : 5080))
 			{
 				Console.WriteLine("GameServer listening on " + server.Url + " (set UCHIHIME_SERVER=" + server.Url + "); Ctrl+C stops it");
+				Console.WriteLine("switches (a line each): maintenance on|off, campaign on|off");
 				var stop = new TaskCompletionSource<bool>();
 				Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.TrySetResult(true); };
+				Task.Run(() =>
+				{
+					string line;
+					while ((line = Console.ReadLine()) != null)
+					{
+						string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+						bool on = w.Length == 2 && w[1] == "on", known = w.Length == 2 && (on || w[1] == "off");
+						if (known && w[0] == "maintenance")
+						{
+							server.Maintenance = on;
+							Console.WriteLine("maintenance " + (server.Maintenance ? "on" : "off"));
+						}
+						else if (known && w[0] == "campaign")
+						{
+							server.Campaign = on;
+							Console.WriteLine("campaign " + (server.Campaign ? "on" : "off"));
+						}
+						else
+						{
+							Console.WriteLine("switches: maintenance on|off, campaign on|off");
+						}
+					}
+				});
 				stop.Task.Wait();
 			}
 		}

@@ -121,7 +121,7 @@ namespace GameServer
 					string code = (string)data["migration"]?["token"] ?? "";
 					if (!_migrations.Remove(code, out string userToken))
 					{
-						throw Error(400, "migration.invalid", "unknown migration code");
+						throw Error(400, "api.notFound", "unknown migration code");
 					}
 					return new { user = new { token = userToken } };
 				case "migration.lanrorio.create":

@@ -348,6 +348,10 @@ namespace GameServer
 			bool follow = me.Follows.Contains(other.Id), follower = other.Follows.Contains(me.Id);
 			// a one-way follow lasts FollowDays from its start; a mutual one has no end
 			ulong start = follow ? me.FollowTimes[other.Id] : follower ? other.FollowTimes[me.Id] : 0;
+			ulong limit = start == 0 ? 0 : start + FollowDays * 86400000UL;
+			// the seconds the follow has left: a friend helps in quests only while GetAliveTime (expireSeconds less the client's
+			// Time.realtimeSinceStartup) is above 0; the client's clock unknown here, expireSeconds is the same count
+			ulong alive = limit > Now ? (limit - Now) / 1000 : 0;
 			return new JObject
 			{
 				["openId"] = other.Id,
@@ -359,11 +363,11 @@ namespace GameServer
 				["followState"] = follow && follower ? "FOLLOW_MUTUAL" : follow ? "FOLLOW" : follower ? "FOLLOWER" : "NONE",
 				["status"] = leader["status"].DeepClone(),
 				["lastLoginDate"] = other.LastLogin,
-				["aliveTime"] = 0,
-				["expireSeconds"] = 0,
+				["aliveTime"] = alive,
+				["expireSeconds"] = alive,
 				["crownCount"] = 0,
 				["startFollowTime"] = start,
-				["limitFollowTime"] = start == 0 ? 0 : start + FollowDays * 86400000UL,
+				["limitFollowTime"] = limit,
 				["leagueRankId"] = other.Status["league"]["leagueRankId"],
 			};
 		}

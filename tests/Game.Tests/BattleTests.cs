@@ -100,6 +100,25 @@ namespace Game.Tests
 			Assert.Equal(GameDefine.FollowHimeState.FOLLOW, follows.GetFriend(helper).followState);
 		}
 
+		[Fact]
+		public void A_followed_player_is_offered_as_a_helper()
+		{
+			ToQuestConfirm();
+			// the helper chosen is followed (as the result's follow window does); back at the stage, its helpers offer the followed player
+			IGuestHimeStatus helper = Home.GetQuestManager().FriendStatus;
+			bool followed = false;
+			UchihimeGameService.Instance.Following(helper, () => followed = true, e => { });
+			Until(() => followed, 5f, "the follow");
+			Do("send HomeHeaderGroup/_button OnLeftButton");
+			UntilDisplay(HomeSceneManager.DisplayState.QUEST_FRIEND);
+			Do("send HomeHeaderGroup/_button OnLeftButton");
+			UntilDisplay(HomeSceneManager.DisplayState.QUEST_STAGE);
+			Do("tap QuestStageDisplay/CommonDragArea(Clone)/_dragPanel/1");
+			UntilDisplay(HomeSceneManager.DisplayState.QUEST_FRIEND);
+			FriendInfoCell offered = Assert.Single(Object.FindObjectsOfType<FriendInfoCell>(), c => c.Status.openId == helper.openId);
+			Assert.Equal(GameDefine.FollowHimeState.FOLLOW, offered.Status.followState);
+		}
+
 		/// <summary>The player's HP spent at once (as the enemies' attacks would); the game over's continue window opens.</summary>
 		static void Lose()
 		{

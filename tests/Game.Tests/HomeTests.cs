@@ -117,6 +117,35 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void A_mission_counts_once_so_only_the_first_won_quest_s_result_shows_it_cleared()
+		{
+			StartAtMyPage();
+			// two quests on stage 1-1 reported won as the battle ends them, then the home scene the battle goes back to, its result to the missions
+			foreach (string[] cleared in new[] { new[] { "クエストを1回クリア" }, new string[0] })
+			{
+				bool won = false;
+				UchihimeGameService.Instance.QuestStart(1, 1, () => UchihimeGameService.Instance.QuestEnd(GameDefine.QuestResult.GAME_CLEAR, () => won = true, e => { }), e => { });
+				Until(() => won, 5f, "a quest");
+				Do("scene MainMenu");
+				UntilDisplay(HomeSceneManager.DisplayState.RESULT);
+				Until(() => Player.Program.Find("_crownScoreGroup(Clone)/nextBtn") != null, 10f, "the score");
+				Do("send _crownScoreGroup(Clone) OnGoNext", "wait 3");
+				for (int i = 0; i < 2; i++)
+				{
+					Until(() => Player.Program.Find("ResultDisplay/_footerGroup_Common") != null, 20f, "the result's OK");
+					Do("send ResultDisplay OnConfirmButton", "wait 2");
+				}
+				var shown = new System.Collections.Generic.List<string>();
+				while (Player.Program.Find("ConfirmWindowMissionDetail(Clone)") != null)
+				{
+					shown.Add(Label("ConfirmWindowMissionDetail(Clone)/Title"));
+					Do("send CommonWindowBase(Clone) OnClose", "wait 1");
+				}
+				Assert.Equal(cleared, shown);
+			}
+		}
+
+		[Fact]
 		public void A_serial_code_puts_its_gift_in_the_present_box_and_receiving_a_present_pays_it()
 		{
 			StartAtMyPage();
