@@ -691,10 +691,10 @@ public class GamePlayerController : MonoBehaviourExtendSingleton<GamePlayerContr
 			Vector3 position = currentPlayerTransform.localPosition;
 			if (position.z < MIN_Z) {
 				// 打つ
-				if (GameCommonStatus.SlashMode == GameCommonStatus.GameSlashMode.BULLET) {
+				if (GameCommonStatus.SlashMode == GameCommonStatus.GameSlashMode.NORMAL) {
 					Slash ();
 					CountStart ();
-				} else if(GameCommonStatus.SlashMode != GameCommonStatus.GameSlashMode.BULLET){
+				} else if(GameCommonStatus.SlashMode != GameCommonStatus.GameSlashMode.NORMAL){
                     GameObject fxGameObject = null;
                     
                     switch (GameCommonStatus.SlashMode)
@@ -943,7 +943,7 @@ public class GamePlayerController : MonoBehaviourExtendSingleton<GamePlayerContr
 			if (GameCommonReference.BattleObjectController.EnemyZeroCheck()) {
 			
 				// スラッシュモードが切り替わっていなかったらCook
-				if (GameCommonStatus.SlashMode == GameCommonStatus.GameSlashMode.BULLET) {	
+				if (GameCommonStatus.SlashMode == GameCommonStatus.GameSlashMode.NORMAL) {	
 					GetPlayerAttackSequence().BossComp();
 				} else {
 					GetPlayerAttackSequence().NormalComp();

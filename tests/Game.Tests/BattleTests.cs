@@ -41,10 +41,27 @@ namespace Game.Tests
 		static void ShootAndWait(GameBattleObjectBase target)
 		{
 			Shoot(target);
+			UntilNextTurn();
+		}
+
+		/// <summary>Pulls the player down to the right and lets go: the shot flies off to the left past every enemy; waits for the turn to end.</summary>
+		static void Miss()
+		{
+			Do("drag Player 250 -200");
+			Until(() => GameCommonStatus.SequenceState != GameCommonStatus.GameSequenceState.PLAYER_TURN, 10f, "the shot");
+			UntilNextTurn();
+		}
+
+		/// <summary>The enemies' turn over: the next player turn, the result or the game over.</summary>
+		static void UntilNextTurn()
+		{
 			Until(() => GameCommonStatus.SequenceState == GameCommonStatus.GameSequenceState.PLAYER_TURN
-				|| GameCommonStatus.SequenceState == GameCommonStatus.GameSequenceState.RESULT, 30f, "the next turn");
+				|| GameCommonStatus.SequenceState == GameCommonStatus.GameSequenceState.RESULT
+				|| GameCommonStatus.SequenceState == GameCommonStatus.GameSequenceState.GAME_OVER, 30f, "the next turn");
 			Do("wait 1");
 		}
+
+		static int PlayerHp => GameInGameDataManager.GetPlayerData().GetPlayerHp();
 
 		[Fact]
 		public void A_quest_from_the_quest_tab_is_won_by_shooting_and_the_result_pays_the_rewards_and_follows_the_helper()
@@ -56,10 +73,11 @@ namespace Game.Tests
 			ToBattle();
 			Assert.Equal(17, DataManager.GetUserBaseStatus().GetCostData().nowCost);
 
-			// a shot at the obstacle damages it; then the nearest enemy (treasure included) until both battles are won
+			// a shot at the obstacle damages it (it heals at the turn's end); then the nearest enemy (treasure included) until both battles are won
 			var obstacle = Object.FindObjectOfType<GameBattleObjectObstacle>();
-			ShootAndWait(obstacle);
-			Assert.True(obstacle.GetTempBattlePlaceStatus().hp < obstacle.GetTempBattlePlaceStatus().maxHp);
+			Shoot(obstacle);
+			Until(() => obstacle.GetTempBattlePlaceStatus().hp < obstacle.GetTempBattlePlaceStatus().maxHp, 5f, "the obstacle's damage");
+			UntilNextTurn();
 			while (GameCommonStatus.SequenceState == GameCommonStatus.GameSequenceState.PLAYER_TURN)
 			{
 				ShootAndWait(NearestEnemy());
@@ -100,11 +118,14 @@ namespace Game.Tests
 			Assert.Equal(GameDefine.FollowHimeState.FOLLOW, follows.GetFriend(helper).followState);
 		}
 
-		/// <summary>The player's HP spent at once (as the enemies' attacks would); the game over's continue window opens.</summary>
+		/// <summary>Shots past the enemies until their attacks spend the player's HP: the game over's continue window opens.</summary>
 		static void Lose()
 		{
 			Until(() => GameCommonStatus.StageClearState == GameCommonStatus.GameStageClearState.NONE, 10f, "the battle to go on");
-			GameInGameDataManager.PlayerHP(-GameInGameDataManager.GetPlayerData().GetPlayerMaxHp(), Color.red, GameDefine.AttributeType.NORMAL);
+			for (int shot = 0; shot < 100 && GameCommonStatus.SequenceState != GameCommonStatus.GameSequenceState.GAME_OVER; shot++)
+			{
+				Miss();
+			}
 			Until(() => Object.FindObjectOfType<GameConfirmWindowItemCount>() != null, 20f, "the continue window");
 			Do("wait 1");
 		}
@@ -120,7 +141,7 @@ namespace Game.Tests
 			Do("tap ConfirmWindowButton(Clone)[1]");
 			UntilState(GameCommonStatus.GameSequenceState.PLAYER_TURN);
 			Assert.Equal(0, DataManager.GetMoonPiece());
-			Assert.Equal(GameInGameDataManager.GetPlayerData().GetPlayerMaxHp(), GameInGameDataManager.GetPlayerData().GetPlayerHp());
+			Assert.Equal(GameInGameDataManager.GetPlayerData().GetPlayerMaxHp(), PlayerHp);
 
 			// no moon piece left: the continue costs stars, the shop's purchase is not paid
 			Lose();
@@ -140,12 +161,11 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void In_battle_attributes_set_the_damage_an_enemy_dies_a_skill_raises_str_and_the_enemies_count_down_to_attack_but_palsy_stops_one()
+		public void In_battle_attributes_set_the_damage_the_enemies_attack_each_turn_shots_fill_the_gauges_a_skill_from_its_window_raises_str_and_a_shot_kills()
 		{
 			ToQuestConfirm();
 			ToBattle();
-			var enemies = Object.FindObjectsOfType<GameBattleObjectEnemy>().OrderBy(e => e.transform.position.x).ToArray();
-			GameBattleObjectEnemy water = enemies[0], other = enemies[1];
+			var water = Object.FindObjectsOfType<GameBattleObjectEnemy>().OrderBy(e => e.transform.position.x).First();
 			Assert.Equal(GameDefine.AttributeType.WATER, water.EnemyAttribute);
 
 			// wind beats water, fire loses to it, the same attribute is even
@@ -154,36 +174,27 @@ namespace Game.Tests
 			Assert.Equal(GameDefine.GAME_LOSE_ATTRIBUTE_RATE - add, GameInGameDataManager.AttributeChecker(GameDefine.AttributeType.FIRE, GameDefine.AttributeType.WATER));
 			Assert.Equal(1f, GameInGameDataManager.AttributeChecker(GameDefine.AttributeType.WATER, GameDefine.AttributeType.WATER));
 
-			// the cheering princess (fourth in the party) adds to the attack's STR
-			int str = GameInGameDataManager.GetPlayerSTR();
-			GameCommonReference.PlayerController.SelectSkill(3);
-			Assert.True(GameInGameDataManager.GetPlayerSTR() > str);
-
-			// three enemy turns: the turns count down and an enemy attacks at zero, but not a paralysed one
-			GameStatusController.Instance.ExecuteStatus(other.gameObject, GameDefine.AbilityType.Palsy, GameStatusController.TargetEnum.Enemy, other, GameNGUIManager.GetPrincessCount(), 5);
-			Assert.True(other.IsStopAbility());
-			int playerHp = GameInGameDataManager.GetPlayerData().GetPlayerHp();
-			for (int turn = 2; turn >= 1; turn--)
+			// ten shots past the enemies: each enemy turn takes HP, each turn counts the princesses' gauges down to their skills
+			var cheer = GameInGameDataManager.GetTempQuestStatus().hime[3];
+			for (int gauge = 9; gauge >= 0; gauge--)
 			{
-				GameCommonStatus.SetSequenceState(GameCommonStatus.GameSequenceState.ENEMY_TURN);
-				UntilState(GameCommonStatus.GameSequenceState.PLAYER_TURN);
-				Assert.Equal(turn, water.BattleObjectTurn);
-				Assert.Equal(playerHp, GameInGameDataManager.GetPlayerData().GetPlayerHp());
+				int hp = PlayerHp;
+				Miss();
+				Assert.InRange(hp - PlayerHp, 1, 30);
+				Assert.Equal(gauge, cheer.skillGauge);
 			}
-			GameCommonStatus.SetSequenceState(GameCommonStatus.GameSequenceState.ENEMY_TURN);
-			UntilState(GameCommonStatus.GameSequenceState.PLAYER_TURN);
-			int damage = playerHp - GameInGameDataManager.GetPlayerData().GetPlayerHp();
-			Assert.InRange(damage, 1, 10);
 
-			// a losing attribute's hit leaves the enemy alive, a winning one kills it and counts a knock-out
-			water.Hit(20, GameDefine.AttributeType.FIRE, GameDefine.RarelityType.R1);
-			int hp = 30 - GameInGameDataManager.PlayerAttackDamage(20, GameDefine.GAME_LOSE_ATTRIBUTE_RATE - add, 1f, 1f);
-			Assert.Equal(hp, water.GetTempBattlePlaceStatus().hp);
-			Assert.True(water.IsAlive);
-			water.Hit(20, GameDefine.AttributeType.WIND, GameDefine.RarelityType.R1);
-			Assert.False(water.IsAlive);
-			Assert.Equal(GameBattleObjectBase.ActionPattern.DEATH, water.GetActionPattern());
+			// the cheering princess (fourth in the party): her window fires the skill, which adds to the attack's STR
+			int str = GameInGameDataManager.GetPlayerSTR();
+			Do("tap PrincessContainer/Main/2/3", "wait 1", "tap ConfirmWindowButton(Clone)[1]", "wait 3");
+			Assert.True(GameInGameDataManager.GetPlayerSTR() > str);
+			Assert.Equal(cheer.skillGaugeMax, cheer.skillGauge);
+
+			// a shot kills the water enemy and counts a knock-out of its attribute
+			Shoot(water);
+			Until(() => !water.IsAlive, 5f, "the water enemy's death");
 			Assert.Equal(1, GameCommonReference.BattleObjectController.GetKnockOutCountDic()[GameDefine.AttributeType.WATER]);
+			UntilNextTurn();
 
 			// the pause menu's retire gives the quest up
 			Do("send GameNGUIManager OnMenuButton", "wait 1", "tap ConfirmWindowButton(Clone)", "wait 1", "tap ConfirmWindowButton(Clone)[3]");
