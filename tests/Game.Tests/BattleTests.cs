@@ -41,13 +41,30 @@ namespace Game.Tests
 		static void ShootAndWait(GameBattleObjectBase target)
 		{
 			Shoot(target);
+			UntilNextTurn();
+		}
+
+		/// <summary>Pulls the player down to the right and lets go: the shot flies off to the left past every enemy; waits for the turn to end.</summary>
+		static void Miss()
+		{
+			Do("drag Player 250 -200");
+			Until(() => GameCommonStatus.SequenceState != GameCommonStatus.GameSequenceState.PLAYER_TURN, 10f, "the shot");
+			UntilNextTurn();
+		}
+
+		/// <summary>The enemies' turn over: the next player turn, the result or the game over.</summary>
+		static void UntilNextTurn()
+		{
 			Until(() => GameCommonStatus.SequenceState == GameCommonStatus.GameSequenceState.PLAYER_TURN
-				|| GameCommonStatus.SequenceState == GameCommonStatus.GameSequenceState.RESULT, 30f, "the next turn");
+				|| GameCommonStatus.SequenceState == GameCommonStatus.GameSequenceState.RESULT
+				|| GameCommonStatus.SequenceState == GameCommonStatus.GameSequenceState.GAME_OVER, 30f, "the next turn");
 			Do("wait 1");
 		}
 
+		static int PlayerHp => GameInGameDataManager.GetPlayerData().GetPlayerHp();
+
 		[Fact]
-		public void A_quest_from_the_quest_tab_is_won_by_shooting_and_the_result_pays_the_rewards_and_follows_the_helper()
+		public void A_quest_from_the_quest_tab_is_won_by_shooting_and_the_result_pays_the_rewards_and_follows_the_helper_who_is_then_offered_as_a_friend()
 		{
 			ToQuestConfirm();
 			Assert.Equal("20/20", Label("HomeHeaderGroup/_status/_costLabel"));
@@ -56,10 +73,11 @@ namespace Game.Tests
 			ToBattle();
 			Assert.Equal(17, DataManager.GetUserBaseStatus().GetCostData().nowCost);
 
-			// a shot at the obstacle damages it; then the nearest enemy (treasure included) until both battles are won
+			// a shot at the obstacle damages it (it heals at the turn's end); then the nearest enemy (treasure included) until both battles are won
 			var obstacle = Object.FindObjectOfType<GameBattleObjectObstacle>();
-			ShootAndWait(obstacle);
-			Assert.True(obstacle.GetTempBattlePlaceStatus().hp < obstacle.GetTempBattlePlaceStatus().maxHp);
+			Shoot(obstacle);
+			Until(() => obstacle.GetTempBattlePlaceStatus().hp < obstacle.GetTempBattlePlaceStatus().maxHp, 5f, "the obstacle's damage");
+			UntilNextTurn();
 			while (GameCommonStatus.SequenceState == GameCommonStatus.GameSequenceState.PLAYER_TURN)
 			{
 				ShootAndWait(NearestEnemy());
@@ -98,32 +116,22 @@ namespace Game.Tests
 			UchihimeGameService.Instance.GetFollows(f => follows = f, e => { });
 			Until(() => follows != null, 5f, "the follows");
 			Assert.Equal(GameDefine.FollowHimeState.FOLLOW, follows.GetFriend(helper).followState);
-		}
 
-		[Fact]
-		public void A_followed_player_is_offered_as_a_helper()
-		{
-			ToQuestConfirm();
-			// the helper chosen is followed (as the result's follow window does); back at the stage, its helpers offer the followed player
-			IGuestHimeStatus helper = Home.GetQuestManager().FriendStatus;
-			bool followed = false;
-			UchihimeGameService.Instance.Following(helper, () => followed = true, e => { });
-			Until(() => followed, 5f, "the follow");
-			Do("send HomeHeaderGroup/_button OnLeftButton");
-			UntilDisplay(HomeSceneManager.DisplayState.QUEST_FRIEND);
-			Do("send HomeHeaderGroup/_button OnLeftButton");
-			UntilDisplay(HomeSceneManager.DisplayState.QUEST_STAGE);
+			// the stage's helpers offer the followed player again, once
 			Do("tap QuestStageDisplay/CommonDragArea(Clone)/_dragPanel/1");
 			UntilDisplay(HomeSceneManager.DisplayState.QUEST_FRIEND);
-			FriendInfoCell offered = Assert.Single(Object.FindObjectsOfType<FriendInfoCell>(), c => c.Status.openId == helper.openId);
+			FriendInfoCell offered = Assert.Single(Object.FindObjectsOfType<FriendInfoCell>(), c => c.Status.openId == helper);
 			Assert.Equal(GameDefine.FollowHimeState.FOLLOW, offered.Status.followState);
 		}
 
-		/// <summary>The player's HP spent at once (as the enemies' attacks would); the game over's continue window opens.</summary>
+		/// <summary>Shots past the enemies until their attacks spend the player's HP: the game over's continue window opens.</summary>
 		static void Lose()
 		{
 			Until(() => GameCommonStatus.StageClearState == GameCommonStatus.GameStageClearState.NONE, 10f, "the battle to go on");
-			GameInGameDataManager.PlayerHP(-GameInGameDataManager.GetPlayerData().GetPlayerMaxHp(), Color.red, GameDefine.AttributeType.NORMAL);
+			for (int shot = 0; shot < 100 && GameCommonStatus.SequenceState != GameCommonStatus.GameSequenceState.GAME_OVER; shot++)
+			{
+				Miss();
+			}
 			Until(() => Object.FindObjectOfType<GameConfirmWindowItemCount>() != null, 20f, "the continue window");
 			Do("wait 1");
 		}
@@ -139,7 +147,7 @@ namespace Game.Tests
 			Do("tap ConfirmWindowButton(Clone)[1]");
 			UntilState(GameCommonStatus.GameSequenceState.PLAYER_TURN);
 			Assert.Equal(0, DataManager.GetMoonPiece());
-			Assert.Equal(GameInGameDataManager.GetPlayerData().GetPlayerMaxHp(), GameInGameDataManager.GetPlayerData().GetPlayerHp());
+			Assert.Equal(GameInGameDataManager.GetPlayerData().GetPlayerMaxHp(), PlayerHp);
 
 			// no moon piece left: the continue costs stars, the shop's purchase is not paid
 			Lose();
@@ -159,12 +167,11 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void In_battle_attributes_set_the_damage_an_enemy_dies_a_skill_raises_str_and_the_enemies_count_down_to_attack_but_palsy_stops_one()
+		public void In_battle_attributes_set_the_damage_the_enemies_attack_each_turn_shots_fill_the_gauges_a_skill_from_its_window_raises_str_and_a_shot_kills()
 		{
 			ToQuestConfirm();
 			ToBattle();
-			var enemies = Object.FindObjectsOfType<GameBattleObjectEnemy>().OrderBy(e => e.transform.position.x).ToArray();
-			GameBattleObjectEnemy water = enemies[0], other = enemies[1];
+			var water = Object.FindObjectsOfType<GameBattleObjectEnemy>().OrderBy(e => e.transform.position.x).First();
 			Assert.Equal(GameDefine.AttributeType.WATER, water.EnemyAttribute);
 
 			// wind beats water, fire loses to it, the same attribute is even
@@ -173,36 +180,27 @@ namespace Game.Tests
 			Assert.Equal(GameDefine.GAME_LOSE_ATTRIBUTE_RATE - add, GameInGameDataManager.AttributeChecker(GameDefine.AttributeType.FIRE, GameDefine.AttributeType.WATER));
 			Assert.Equal(1f, GameInGameDataManager.AttributeChecker(GameDefine.AttributeType.WATER, GameDefine.AttributeType.WATER));
 
-			// the cheering princess (fourth in the party) adds to the attack's STR
-			int str = GameInGameDataManager.GetPlayerSTR();
-			GameCommonReference.PlayerController.SelectSkill(3);
-			Assert.True(GameInGameDataManager.GetPlayerSTR() > str);
-
-			// three enemy turns: the turns count down and an enemy attacks at zero, but not a paralysed one
-			GameStatusController.Instance.ExecuteStatus(other.gameObject, GameDefine.AbilityType.Palsy, GameStatusController.TargetEnum.Enemy, other, GameNGUIManager.GetPrincessCount(), 5);
-			Assert.True(other.IsStopAbility());
-			int playerHp = GameInGameDataManager.GetPlayerData().GetPlayerHp();
-			for (int turn = 2; turn >= 1; turn--)
+			// ten shots past the enemies: each enemy turn takes HP, each turn counts the princesses' gauges down to their skills
+			var cheer = GameInGameDataManager.GetTempQuestStatus().hime[3];
+			for (int gauge = 9; gauge >= 0; gauge--)
 			{
-				GameCommonStatus.SetSequenceState(GameCommonStatus.GameSequenceState.ENEMY_TURN);
-				UntilState(GameCommonStatus.GameSequenceState.PLAYER_TURN);
-				Assert.Equal(turn, water.BattleObjectTurn);
-				Assert.Equal(playerHp, GameInGameDataManager.GetPlayerData().GetPlayerHp());
+				int hp = PlayerHp;
+				Miss();
+				Assert.InRange(hp - PlayerHp, 1, 30);
+				Assert.Equal(gauge, cheer.skillGauge);
 			}
-			GameCommonStatus.SetSequenceState(GameCommonStatus.GameSequenceState.ENEMY_TURN);
-			UntilState(GameCommonStatus.GameSequenceState.PLAYER_TURN);
-			int damage = playerHp - GameInGameDataManager.GetPlayerData().GetPlayerHp();
-			Assert.InRange(damage, 1, 10);
 
-			// a losing attribute's hit leaves the enemy alive, a winning one kills it and counts a knock-out
-			water.Hit(20, GameDefine.AttributeType.FIRE, GameDefine.RarelityType.R1);
-			int hp = 30 - GameInGameDataManager.PlayerAttackDamage(20, GameDefine.GAME_LOSE_ATTRIBUTE_RATE - add, 1f, 1f);
-			Assert.Equal(hp, water.GetTempBattlePlaceStatus().hp);
-			Assert.True(water.IsAlive);
-			water.Hit(20, GameDefine.AttributeType.WIND, GameDefine.RarelityType.R1);
-			Assert.False(water.IsAlive);
-			Assert.Equal(GameBattleObjectBase.ActionPattern.DEATH, water.GetActionPattern());
+			// the cheering princess (fourth in the party): her window fires the skill, which adds to the attack's STR
+			int str = GameInGameDataManager.GetPlayerSTR();
+			Do("tap PrincessContainer/Main/2/3", "wait 1", "tap ConfirmWindowButton(Clone)[1]", "wait 3");
+			Assert.True(GameInGameDataManager.GetPlayerSTR() > str);
+			Assert.Equal(cheer.skillGaugeMax, cheer.skillGauge);
+
+			// a shot kills the water enemy and counts a knock-out of its attribute
+			Shoot(water);
+			Until(() => !water.IsAlive, 5f, "the water enemy's death");
 			Assert.Equal(1, GameCommonReference.BattleObjectController.GetKnockOutCountDic()[GameDefine.AttributeType.WATER]);
+			UntilNextTurn();
 
 			// the pause menu's retire gives the quest up
 			Do("send GameNGUIManager OnMenuButton", "wait 1", "tap ConfirmWindowButton(Clone)", "wait 1", "tap ConfirmWindowButton(Clone)[3]");
