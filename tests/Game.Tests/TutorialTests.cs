@@ -84,6 +84,41 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void The_third_stage_teaches_the_skill_then_the_third_princess_all_attack_ends_the_battle()
+		{
+			StartAsNewUser();
+			// ガチャの後 (3つ目のステージを選ぶ番) に起動し直した: クエストタブから炎の渓谷、そのステージ、助っ人
+			EngineHost.Reset();
+			TutorialManager.SetTutorialState(GameDefine.TutorialState.TUTORIAL_STAGE_SELECT_2);
+			Start();
+			UntilScene("Title");
+			Do("wait 2", "send TitleScene OnTouchStart");
+			UntilScene("MainMenu");
+			Until(() => Tap("TextSpeakController") && Player.Program.Find("GachaDisplay2/TutorialCursor(Clone)") != null);
+			Do("tap Quest/Base");
+			UntilDisplay(HomeSceneManager.DisplayState.QUEST_AREA);
+			Until(() => Tap("TextSpeakController") && Player.Program.Find("QuestAreaDisplay/TutorialCursor(Clone)") != null);
+			Do("tap areaCellPrefab(Clone)");
+			UntilDisplay(HomeSceneManager.DisplayState.QUEST_STAGE);
+			Until(() => Tap("TextSpeakController") && Player.Program.Find("QuestStageDisplay/TutorialCursor(Clone)") != null);
+			Do("tap QuestStageDisplay/CommonDragArea(Clone)/_dragPanel/1");
+			UntilDisplay(HomeSceneManager.DisplayState.QUEST_FRIEND);
+			Until(() => Tap("TextSpeakController") && Player.Program.Find("TextSpeakController") == null);
+			Do("tap friendCellPrefab(Clone)");
+			UntilDisplay(HomeSceneManager.DisplayState.QUEST_CONFIRM);
+			Until(() => Tap("TextSpeakController") && Player.Program.Find("QuestConfirmDisplay/TutorialCursor(Clone)") != null);
+			Do("send QuestManager OnConfirmOKButton");
+			UntilTips();
+			Assert.Equal(GameDefine.TutorialState.TUTORIAL_STAGE_3, TutorialManager.GetTutorialState());
+
+			// 撃って、2回目の番に回復スキル (2D)、3回目の番に3人目の全体攻撃 (2F) で敵が全滅し、結果へ
+			Assert.Equal(2, FightToTheResult());
+			UntilScene("MainMenu");
+			UntilDisplay(HomeSceneManager.DisplayState.RESULT);
+			Assert.Equal(GameDefine.TutorialState.TUTORIAL_HIME_GET_3, TutorialManager.GetTutorialState());
+		}
+
+		[Fact]
 		public void A_new_player_who_quits_in_the_first_battle_is_put_back_into_it()
 		{
 			StartAsNewUser();
@@ -100,15 +135,26 @@ namespace Game.Tests
 			Assert.Equal(GameDefine.TutorialState.TUTORIAL_STAGE_1, TutorialManager.GetTutorialState());
 		}
 
-		/// <summary>Tipsを閉じ台本の会話を送りながら、自分の番ごとに一番手前の敵へ引っぱって撃つ(全滅して結果へ)</summary>
-		static void FightToTheResult()
+		/// <summary>Tipsを閉じ台本の会話を送りながら、自分の番ごとに一番手前の敵へ引っぱって撃つ(全滅して結果へ); 台本のスキルボタンが出れば押して発動する (その数を返す)</summary>
+		static int FightToTheResult()
 		{
+			int skills = 0;
 			Until(() => Tap("ConfirmWindowButton(Clone)") && Object.FindObjectOfType<GameSequenceTutorial>() != null);
 			for (int turn = 0; turn < 30 && GameCommonStatus.SequenceState != GameCommonStatus.GameSequenceState.RESULT; turn++)
 			{
 				Until(() => Tap("ConfirmWindowButton(Clone)") && Tap("TextSpeakController") && (GameCommonStatus.SequenceState == GameCommonStatus.GameSequenceState.RESULT
+					|| Player.Program.Find("ClearButton") != null
 					|| (GameCommonStatus.SequenceState == GameCommonStatus.GameSequenceState.PLAYER_TURN && GameCommonStatus.TapState == GameCommonStatus.GameTapState.GAME)));
 				Do("wait 1");
+				if (Player.Program.Find("ClearButton") != null)
+				{
+					// スキルの確認ウィンドウで発動し、カットインが終わるまで (回復は解説の会話へ、全体攻撃は敵へのダメージへ)
+					Do("tap ClearButton", "wait 1", "tap ConfirmWindowButton(Clone)[1]");
+					Until(() => GameCommonStatus.TapState != GameCommonStatus.GameTapState.GAME
+						|| GameCommonStatus.SequenceState != GameCommonStatus.GameSequenceState.PLAYER_TURN, 10f, "the skill's cut-in");
+					skills++;
+					continue;
+				}
 				GameBattleObjectBase target = NearestEnemy();
 				if (target == null || Player.Program.Find("TextSpeakController") != null || GameCommonStatus.TapState != GameCommonStatus.GameTapState.GAME)
 				{
@@ -117,6 +163,7 @@ namespace Game.Tests
 				Shoot(target);
 			}
 			Assert.Equal(GameCommonStatus.GameSequenceState.RESULT, GameCommonStatus.SequenceState);
+			return skills;
 		}
 
 		/// <summary>出ていればタップする(Until の中で毎フレーム: 会話を送り、ウィンドウを閉じる)</summary>
