@@ -99,15 +99,7 @@ namespace Game.Tests
 			Assert.All(DataManager.GetUserStatus().GetPartyHime(), h => Assert.Equal(1, h.status.love));
 
 			// love, crystals, the missions the clear fulfilled, then following the helper
-			for (int i = 0; i < 2; i++)
-			{
-				Until(() => Player.Program.Find("ResultDisplay/_footerGroup_Common") != null, 20f, "the result's OK");
-				Do("send ResultDisplay OnConfirmButton", "wait 2");
-			}
-			while (Player.Program.Find("ConfirmWindowMissionDetail(Clone)") != null)
-			{
-				Do("send CommonWindowBase(Clone) OnClose", "wait 1");
-			}
+			ThroughRewards();
 			Until(() => Object.FindObjectOfType<ConfirmWindowResultGuest2>() != null, 10f, "the helper's window");
 			Do("tap ConfirmWindowButton(Clone)[1]", "wait 2", "tap ConfirmWindowButton(Clone)");
 			UntilDisplay(HomeSceneManager.DisplayState.QUEST_STAGE);

@@ -35,15 +35,7 @@ namespace Game.Tests
 		/// <summary>The result's rewards (OK twice, the common or the tower's footer), the missions the clear fulfilled, no follow of the helper and the ranking unlocked if it was, back to the quest's screen.</summary>
 		static void ThroughResult(State back)
 		{
-			for (int i = 0; i < 2; i++)
-			{
-				Until(() => Player.Program.Find("ResultDisplay/_footerGroup_Common") != null || Player.Program.Find("ResultDisplay/_footerGroup_Tower") != null, 20f, "the result's OK");
-				Do("send ResultDisplay OnConfirmButton", "wait 2");
-			}
-			while (Player.Program.Find("ConfirmWindowMissionDetail(Clone)") != null)
-			{
-				Do("send CommonWindowBase(Clone) OnClose", "wait 1");
-			}
+			ThroughRewards(tower: true);
 			Until(() => Object.FindObjectOfType<ConfirmWindowResultGuest2>() != null, 10f, "the helper's window");
 			Do("tap ConfirmWindowButton(Clone)", "wait 1");
 			if (Object.FindObjectOfType<ConfirmWindowTitle>() != null)

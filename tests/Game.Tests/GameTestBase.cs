@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -123,6 +124,23 @@ namespace Game.Tests
 			Vector3 away = (GameCommonReference.PlayerTransform.position - target.transform.position).normalized * 300f;
 			Do("drag Player " + (int)away.x + " " + (int)away.z);
 			Until(() => GameCommonStatus.SequenceState != GameCommonStatus.GameSequenceState.PLAYER_TURN, 10f, "the shot");
+		}
+
+		/// <summary>The result's two OKs (its common footer, with tower also the tower's), then the windows of the missions the clear fulfilled, closed: their titles.</summary>
+		protected static List<string> ThroughRewards(bool tower = false)
+		{
+			for (int i = 0; i < 2; i++)
+			{
+				Until(() => Player.Program.Find("ResultDisplay/_footerGroup_Common") != null || tower && Player.Program.Find("ResultDisplay/_footerGroup_Tower") != null, 20f, "the result's OK");
+				Do("send ResultDisplay OnConfirmButton", "wait 2");
+			}
+			var titles = new List<string>();
+			while (Player.Program.Find("ConfirmWindowMissionDetail(Clone)") != null)
+			{
+				titles.Add(Label("ConfirmWindowMissionDetail(Clone)/Title"));
+				Do("send CommonWindowBase(Clone) OnClose", "wait 1");
+			}
+			return titles;
 		}
 
 		protected static void UntilScene(string scene, float maxSeconds = 60f)

@@ -144,18 +144,7 @@ namespace Game.Tests
 				UntilDisplay(HomeSceneManager.DisplayState.RESULT);
 				Until(() => Player.Program.Find("_crownScoreGroup(Clone)/nextBtn") != null, 10f, "the score");
 				Do("send _crownScoreGroup(Clone) OnGoNext", "wait 3");
-				for (int i = 0; i < 2; i++)
-				{
-					Until(() => Player.Program.Find("ResultDisplay/_footerGroup_Common") != null, 20f, "the result's OK");
-					Do("send ResultDisplay OnConfirmButton", "wait 2");
-				}
-				var shown = new System.Collections.Generic.List<string>();
-				while (Player.Program.Find("ConfirmWindowMissionDetail(Clone)") != null)
-				{
-					shown.Add(Label("ConfirmWindowMissionDetail(Clone)/Title"));
-					Do("send CommonWindowBase(Clone) OnClose", "wait 1");
-				}
-				Assert.Equal(cleared, shown);
+				Assert.Equal(cleared, ThroughRewards());
 			}
 		}
 
