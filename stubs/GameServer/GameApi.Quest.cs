@@ -13,10 +13,10 @@ namespace GameServer
 			_api["quest/start"] = QuestStart;
 			_api["quest/end"] = QuestEnd;
 
-			// GuestHimeListDto: followed players first, then the others, up to 12 (QUEST_FRIEND_LIST_MAX)
+			// GuestHimeListDto: the players this user does not follow (those come as friends), up to 12 (QUEST_FRIEND_LIST_MAX)
 			_api["follow/get/guest"] = (u, p) => new JObject
 			{
-				["guests"] = new JArray(_users.All.Where(o => o != u).OrderBy(o => u.Follows.Contains(o.Id) ? 0 : 1).Take(12).Select(o => _users.Guest(u, o))),
+				["guests"] = new JArray(_users.All.Where(o => o != u && !u.Follows.Contains(o.Id)).Take(12).Select(o => _users.Guest(u, o))),
 			};
 			// FriendsStatus: everyone this user follows or is followed by
 			_api["follow/get/friends"] = (u, p) => new JObject

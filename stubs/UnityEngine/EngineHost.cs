@@ -21,6 +21,8 @@ namespace UnityEngine
 
 		/// <summary>How many elements prefabs wire into an array field ("Type.field"): such a field gets that many blanks. Set by the host.</summary>
 		public static readonly System.Collections.Generic.Dictionary<string, int> PrefabArrays = new System.Collections.Generic.Dictionary<string, int>();
+		/// <summary>The objects a prefab wires into a list field ("Type.field" -> the fields that also hold them): such a field gets those fields' blanks. Set by the host.</summary>
+		public static readonly System.Collections.Generic.Dictionary<string, string[]> PrefabLists = new System.Collections.Generic.Dictionary<string, string[]>();
 		/// <summary>The text prefabs hold in a string field ("Type.field"): such a field of a blank gets it (else ""). Set by the host.</summary>
 		public static readonly System.Collections.Generic.Dictionary<string, string> PrefabTexts = new System.Collections.Generic.Dictionary<string, string>();
 		/// <summary>Puts into a new blank prefab (Resources path, prefab) the children and components the host knows it holds.</summary>

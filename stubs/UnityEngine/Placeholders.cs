@@ -45,17 +45,19 @@ namespace UnityEngine
 
 		/// <summary>
 		/// An array or list field: empty, or as many blanks as the host says the prefab wires in (EngineHost.PrefabArrays):
-		/// children field0, field1 ..., or [Serializable] classes whose blanks go under such a child.
+		/// children field0, field1 ..., or [Serializable] classes whose blanks go under such a child; or the blanks of the
+		/// other fields the host names for it (EngineHost.PrefabLists).
 		/// </summary>
 		static System.Collections.IList Elements(FieldInfo f, Component c, int depth)
 		{
 			Type ft = f.FieldType, et = ft.IsArray ? ft.GetElementType() : ft.GetGenericArguments()[0];
 			EngineHost.PrefabArrays.TryGetValue(f.DeclaringType.Name + "." + f.Name, out int n);
+			if (EngineHost.PrefabLists.TryGetValue(f.DeclaringType.Name + "." + f.Name, out string[] fields)) n = fields.Length;
 			if (depth >= MaxDepth || !(et == typeof(GameObject) || et == typeof(Transform) || Engine.CanAdd(et) || IsSerializableClass(et))) n = 0;
 			var a = ft.IsArray ? Array.CreateInstance(et, n) : (System.Collections.IList)Activator.CreateInstance(ft);
 			for (int i = 0; i < n; i++)
 			{
-				var child = new GameObject(f.Name + i, c.transform, false);
+				var child = fields != null ? Child(c, fields[i]) : new GameObject(f.Name + i, c.transform, false);
 				object e = et == typeof(GameObject) ? child : IsSerializableClass(et) ? Filled(et, child.transform, depth + 1) : (object)child.AddComponentInternal(et, depth + 1);
 				if (ft.IsArray) a[i] = e;
 				else a.Add(e);

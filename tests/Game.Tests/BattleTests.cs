@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -116,7 +117,7 @@ namespace Game.Tests
 			Assert.Equal(GameDefine.FollowHimeState.FOLLOW, offered.Status.followState);
 		}
 
-		/// <summary>Shots past the enemies until their attacks spend the player's HP: the game over's continue window opens.</summary>
+		/// <summary>Shots past the enemies (those of a normal battle escape after a few turns; a boss battle's attack every turn) until their attacks spend the player's HP: the game over's continue window opens.</summary>
 		static void Lose()
 		{
 			Until(() => GameCommonStatus.StageClearState == GameCommonStatus.GameStageClearState.NONE, 10f, "the battle to go on");
@@ -131,8 +132,14 @@ namespace Game.Tests
 		[Fact]
 		public void A_lost_battle_continues_with_a_moon_piece_then_asks_for_stars_the_unpaid_shop_gives_none_and_the_quest_ends_lost()
 		{
-			ToQuestConfirm();
-			ToBattle();
+			// the tower's quest: its second battle is a boss battle
+			StartAtMyPage();
+			ToTowerTop(first: true);
+			Do("send QuestTowerTopDisplay OnConfirmBtn");
+			UntilDisplay(HomeSceneManager.DisplayState.QUEST_STAGE);
+			ToTowerBattle();
+			UntilTips();
+			UntilState(GameCommonStatus.GameSequenceState.PLAYER_TURN);
 			Lose();
 			Assert.Equal(GameCommonStatus.GameSequenceState.GAME_OVER, GameCommonStatus.SequenceState);
 			Assert.Equal("shop_icon_moon", Player.Program.Find("GameConfirmWindowItemCount(Clone)/Icon").GetComponent<UISprite>().spriteName);
@@ -151,15 +158,19 @@ namespace Game.Tests
 			Do("send ShopListWindow(Clone) OnBack", "wait 2");
 			Assert.Equal(GameCommonStatus.GameSequenceState.GAME_OVER, GameCommonStatus.SequenceState);
 
-			// give up: the quest ends lost and the stage stays uncleared
+			// give up: the quest ends lost, the tower not climbed
 			Do("tap ConfirmWindowButton(Clone)", "wait 2", "tap ConfirmWindowButton(Clone)[1]");
 			UntilTips();
 			UntilScene("MainMenu");
-			Assert.NotEqual(GameDefine.QuestBaseState.CLEAR, DataManager.GetUserStatus().GetUserQuestAreaByID(1).stage[0].questState);
+			UntilDisplay(HomeSceneManager.DisplayState.QUEST_AREA);
+			Do("tap _footerTab/Home/Base");
+			UntilDisplay(HomeSceneManager.DisplayState.MYPAGE_TOP);
+			ToTowerTop(first: false);
+			Assert.Equal("0", Label("QuestTowerTopDisplay/_pointLabel"));
 		}
 
 		[Fact]
-		public void In_battle_attributes_set_the_damage_the_enemies_attack_each_turn_shots_fill_the_gauges_a_skill_from_its_window_raises_str_and_a_shot_kills()
+		public void In_battle_attributes_set_the_damage_a_shot_kills_the_other_enemy_attacks_when_its_turns_run_out_shots_fill_the_gauges_and_a_skill_raises_str()
 		{
 			ToQuestConfirm();
 			ToBattle();
@@ -172,27 +183,30 @@ namespace Game.Tests
 			Assert.Equal(GameDefine.GAME_LOSE_ATTRIBUTE_RATE - add, GameInGameDataManager.AttributeChecker(GameDefine.AttributeType.FIRE, GameDefine.AttributeType.WATER));
 			Assert.Equal(1f, GameInGameDataManager.AttributeChecker(GameDefine.AttributeType.WATER, GameDefine.AttributeType.WATER));
 
-			// ten shots past the enemies: each enemy turn takes HP, each turn counts the princesses' gauges down to their skills
+			// a shot kills the water enemy and counts a knock-out of its attribute
+			Shoot(water);
+			Until(() => !water.IsAlive, 5f, "the water enemy's death");
+			Assert.Equal(1, GameCommonReference.BattleObjectController.GetKnockOutCountDic()[GameDefine.AttributeType.WATER]);
+			UntilNextTurn();
+
+			// shots past the other enemy: it attacks when its turn counter (3) runs out, not before; each turn counts the
+			// princesses' gauges down to their skills (on into the next battle once the enemy has escaped)
 			var cheer = GameInGameDataManager.GetTempQuestStatus().hime[3];
-			for (int gauge = 9; gauge >= 0; gauge--)
+			var hp = new List<int> { PlayerHp };
+			for (int gauge = 8; gauge >= 0; gauge--)
 			{
-				int hp = PlayerHp;
 				Miss();
-				Assert.InRange(hp - PlayerHp, 1, 30);
+				hp.Add(PlayerHp);
 				Assert.Equal(gauge, cheer.skillGauge);
 			}
+			Assert.Equal(hp[0], hp[1]);
+			Assert.InRange(hp[1] - hp[2], 1, 30);
 
 			// the cheering princess (fourth in the party): her window fires the skill, which adds to the attack's STR
 			int str = GameInGameDataManager.GetPlayerSTR();
 			Do("tap PrincessContainer/Main/2/3", "wait 1", "tap ConfirmWindowButton(Clone)[1]", "wait 3");
 			Assert.True(GameInGameDataManager.GetPlayerSTR() > str);
 			Assert.Equal(cheer.skillGaugeMax, cheer.skillGauge);
-
-			// a shot kills the water enemy and counts a knock-out of its attribute
-			Shoot(water);
-			Until(() => !water.IsAlive, 5f, "the water enemy's death");
-			Assert.Equal(1, GameCommonReference.BattleObjectController.GetKnockOutCountDic()[GameDefine.AttributeType.WATER]);
-			UntilNextTurn();
 
 			// the pause menu's retire gives the quest up
 			Do("send GameNGUIManager OnMenuButton", "wait 1", "tap ConfirmWindowButton(Clone)", "wait 1", "tap ConfirmWindowButton(Clone)[3]");

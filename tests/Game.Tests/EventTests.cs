@@ -11,39 +11,6 @@ namespace Game.Tests
 	{
 		static string Sprite(string path) => Player.Program.Find(path).GetComponent<UISprite>().spriteName;
 
-		/// <summary>
-		/// The battle won: the tips closed, then each turn a shot at the nearest enemy (pulled straight away from it),
-		/// until the result's tips and the way home.
-		/// </summary>
-		static void WinBattle()
-		{
-			UntilTips();
-			Until(() => GameCommonStatus.SequenceState == GameCommonStatus.GameSequenceState.PLAYER_TURN, 30f, "the first turn");
-			while (GameCommonStatus.SequenceState == GameCommonStatus.GameSequenceState.PLAYER_TURN)
-			{
-				GameBattleObjectBase target = null;
-				Until(() => (target = NearestEnemy()) != null, 10f, "an enemy");
-				Do("wait 1");
-				Shoot(target);
-				Until(() => GameCommonStatus.SequenceState == GameCommonStatus.GameSequenceState.PLAYER_TURN
-					|| GameCommonStatus.SequenceState == GameCommonStatus.GameSequenceState.RESULT, 60f, "the next turn");
-			}
-			UntilTips();
-			UntilScene("MainMenu");
-		}
-
-		/// <summary>The result's rewards (OK twice, the common or the tower's footer), the missions the clear fulfilled, no follow of the helper and the ranking unlocked if it was, back to the quest's screen.</summary>
-		static void ThroughResult(State back)
-		{
-			ThroughRewards(tower: true);
-			Until(() => Object.FindObjectOfType<ConfirmWindowResultGuest2>() != null, 10f, "the helper's window");
-			Do("tap ConfirmWindowButton(Clone)", "wait 1");
-			if (Object.FindObjectOfType<ConfirmWindowTitle>() != null)
-			{
-				Do("tap ConfirmWindowButton(Clone)", "wait 1");
-			}
-			UntilDisplay(back);
-		}
 
 		/// <summary>The league opens at level 10: the player is taken to be that far (the client's own check).</summary>
 		static void AtLeagueLevel()
@@ -251,7 +218,7 @@ namespace Game.Tests
 			UntilScene("MainMenu");
 			UntilDisplay(State.QUEST_TOWER_TOP);
 			Assert.Equal("0", Label("QuestTowerTopDisplay/_pointLabel"));
-			Assert.Equal("100", Label("QuestTowerTopDisplay/_nextBonusPointLabel"));
+			Assert.Equal("15", Label("QuestTowerTopDisplay/_nextBonusPointLabel"));
 
 			// read once: the next visit goes straight to the tower top
 			Do("tap _footerTab/Home/Base");
@@ -263,30 +230,16 @@ namespace Game.Tests
 			Do("send QuestTowerTopDisplay OnConfirmBtn");
 			UntilDisplay(State.QUEST_STAGE);
 			Assert.Equal("タワー1階", Label("QuestStageDisplay/CommonDragArea(Clone)/_dragPanel/1/_stageNameLabel"));
-			Do("tap QuestStageDisplay/CommonDragArea(Clone)/_dragPanel/1");
-			UntilDisplay(State.QUEST_FRIEND);
-			Do("tap friendCellPrefab(Clone)");
-			UntilDisplay(State.QUEST_CONFIRM);
-			Do("send QuestConfirmDisplay OnConfirmOKButton");
-			Until(() => Application.loadedLevelName == "Game", 20f, "the battle");
-			Assert.Equal(41, DataManager.GetQuestBaseAreaStageInfo().areaId);
 
 			// won: the climb is the tower's point, kept by the server and shown on the tower top with the next bonus
-			WinBattle();
-			UntilDisplay(State.RESULT);
-			TowerQuestResultStatus tower = DataManager.GetQuestResultStatus().tower;
-			Until(() => Player.Program.Find("_crownScoreGroup(Clone)/nextBtn") != null, 10f, "the score");
-			Do("send _crownScoreGroup(Clone) OnGoNext", "wait 2");
-			Assert.Equal(tower.GetPoint().ToString(), Label("_towerGetClimbHeightGroup(Clone)/item_point/lbl_point"));
-			Do("send _towerGetClimbHeightGroup(Clone) OnGoNext", "wait 3", "send _towerGetMarbleGroup(Clone) OnGoNext", "wait 2");
-			ThroughResult(State.QUEST_STAGE);
+			TowerQuestResultStatus tower = TowerQuest();
 			Do("tap _footerTab/Home/Base");
 			UntilDisplay(State.MYPAGE_TOP);
 			Do("send MyPageTopDisplay OnTowerButton");
 			UntilDisplay(State.QUEST_TOWER_TOP);
 			Assert.True(tower.GetPoint() > 0);
 			Assert.Equal(tower.GetTotalPoint().ToString(), Label("QuestTowerTopDisplay/_pointLabel"));
-			Assert.Equal((100 - tower.GetTotalPoint()).ToString(), Label("QuestTowerTopDisplay/_nextBonusPointLabel"));
+			Assert.Equal((15 - tower.GetTotalPoint()).ToString(), Label("QuestTowerTopDisplay/_nextBonusPointLabel"));
 		}
 
 		[Fact]

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using State = HomeSceneManager.DisplayState;
 
 namespace Game.Tests
 {
@@ -141,6 +142,84 @@ namespace Game.Tests
 				Do("send CommonWindowBase(Clone) OnClose", "wait 1");
 			}
 			return titles;
+		}
+
+		/// <summary>
+		/// The battle won: the tips closed, then each turn a shot at the nearest monster, else the nearest enemy (pulled straight
+		/// away from it), until the result's tips and the way home.
+		/// </summary>
+		protected static void WinBattle()
+		{
+			UntilTips();
+			Until(() => GameCommonStatus.SequenceState == GameCommonStatus.GameSequenceState.PLAYER_TURN, 30f, "the first turn");
+			while (GameCommonStatus.SequenceState == GameCommonStatus.GameSequenceState.PLAYER_TURN)
+			{
+				GameBattleObjectBase target = null;
+				Until(() => (target = UnityEngine.Object.FindObjectsOfType<GameBattleObjectBase>().Where(o => o.IsAlive && o.IsMonster())
+					.OrderBy(o => o.transform.position.z).FirstOrDefault() ?? NearestEnemy()) != null, 10f, "an enemy");
+				Do("wait 1");
+				Shoot(target);
+				Until(() => GameCommonStatus.SequenceState == GameCommonStatus.GameSequenceState.PLAYER_TURN
+					|| GameCommonStatus.SequenceState == GameCommonStatus.GameSequenceState.RESULT, 60f, "the next turn");
+			}
+			UntilTips();
+			UntilScene("MainMenu");
+		}
+
+		/// <summary>The result's rewards (OK twice, the common or the tower's footer), the missions the clear fulfilled, no follow of the helper and the ranking unlocked if it was, back to the quest's screen.</summary>
+		protected static void ThroughResult(State back)
+		{
+			ThroughRewards(tower: true);
+			Until(() => UnityEngine.Object.FindObjectOfType<ConfirmWindowResultGuest2>() != null, 10f, "the helper's window");
+			Do("tap ConfirmWindowButton(Clone)", "wait 1");
+			if (UnityEngine.Object.FindObjectOfType<ConfirmWindowTitle>() != null)
+			{
+				Do("tap ConfirmWindowButton(Clone)", "wait 1");
+			}
+			UntilDisplay(back);
+		}
+
+		/// <summary>From my page the tower's top, past its opening story the first time.</summary>
+		protected static void ToTowerTop(bool first)
+		{
+			Do("send MyPageTopDisplay OnTowerButton");
+			if (first)
+			{
+				UntilScene("Novel");
+				Do("wait 1", "send MainSystem OnSkip");
+				UntilScene("MainMenu");
+			}
+			UntilDisplay(State.QUEST_TOWER_TOP);
+		}
+
+		/// <summary>A tower quest started from the tower's stage display (its floor, the first helper): a normal battle, then a boss battle.</summary>
+		protected static void ToTowerBattle()
+		{
+			Do("tap QuestStageDisplay/CommonDragArea(Clone)/_dragPanel/1");
+			UntilDisplay(State.QUEST_FRIEND);
+			Do("tap friendCellPrefab(Clone)");
+			UntilDisplay(State.QUEST_CONFIRM);
+			Do("send QuestConfirmDisplay OnConfirmOKButton");
+		}
+
+		/// <summary>
+		/// A tower quest from the tower's stage display, won by shots: the result's climb and tower items as it shows them,
+		/// then back to the stage display.
+		/// </summary>
+		protected static TowerQuestResultStatus TowerQuest()
+		{
+			ToTowerBattle();
+			WinBattle();
+			UntilDisplay(State.RESULT);
+			TowerQuestResultStatus tower = DataManager.GetQuestResultStatus().tower;
+			Until(() => Player.Program.Find("_crownScoreGroup(Clone)/nextBtn") != null, 10f, "the score");
+			Do("send _crownScoreGroup(Clone) OnGoNext", "wait 2");
+			Assert.Equal(tower.GetTotalPoint().ToString(), Label("_towerGetClimbHeightGroup(Clone)/item_point/lbl_point"));
+			Do("send _towerGetClimbHeightGroup(Clone) OnGoNext", "wait 3");
+			Assert.Equal(tower.towerItemCount.ToString(), Label("_towerGetMarbleGroup(Clone)/item_currentPoint/lbl_point"));
+			Do("send _towerGetMarbleGroup(Clone) OnGoNext", "wait 2");
+			ThroughResult(State.QUEST_STAGE);
+			return tower;
 		}
 
 		protected static void UntilScene(string scene, float maxSeconds = 60f)

@@ -82,25 +82,49 @@ namespace Game.Tests
 			Assert.Equal("55", Label("ConfirmWindowShopExtendComplete(Clone)/Target"));
 		}
 
-		[Fact]
-		public void The_tower_exchange_lists_its_offer_and_holds_back_without_the_tower_items()
+		/// <summary>From my page the tower's exchange (past the tower's opening story the first time): the tower items held, then the first offer's cell.</summary>
+		static void ToTowerExchange(bool first)
 		{
-			StartAtMyPage();
-			// the tower's opening story the first time, then its top
-			Do("send MyPageTopDisplay OnTowerButton");
-			UntilScene("Novel");
-			Do("wait 1", "send MainSystem OnSkip");
-			UntilScene("MainMenu");
-			UntilDisplay(State.QUEST_TOWER_TOP);
+			ToTowerTop(first);
 			Do("send QuestTowerTopDisplay OnGotoExchange");
 			UntilDisplay(State.SHOP_EXCHANGE_BIDAMA);
 			UntilShown("BidamaExchangeCell0/_needItemCount");
+		}
 
+		[Fact]
+		public void The_tower_exchange_holds_back_without_the_tower_items_and_trades_those_won_in_tower_quests()
+		{
+			StartAtMyPage();
+			ToTowerExchange(true);
 			Assert.Equal("0", Label("BidamaExchangeDisplay/possessionInfo"));
-			Assert.Equal("10", Label("BidamaExchangeCell0/_needItemCount"));
+			Assert.Equal("3", Label("BidamaExchangeCell0/_needItemCount"));
 			Assert.Equal("5", Label("BidamaExchangeCell0/_exchangeRemainCount"));
 			Do("tap BidamaExchangeCell0", "wait 1");
 			Assert.Null(Object.FindObjectOfType<ConfirmWindow>());
+
+			// tower quests won by shots (a normal battle won on its 1st or 2nd turn pays a tower item) until three are held
+			Do("send BidamaExchangeDisplay OnBackButton");
+			UntilDisplay(State.QUEST_TOWER_TOP);
+			Do("send QuestTowerTopDisplay OnConfirmBtn");
+			UntilDisplay(State.QUEST_STAGE);
+			int items = 0;
+			for (int quest = 0; quest < 6 && items < 3; quest++)
+			{
+				items = TowerQuest().totalTowerItemCount;
+			}
+			Do("tap _footerTab/Home/Base");
+			UntilDisplay(State.MYPAGE_TOP);
+			ToTowerExchange(false);
+			Assert.Equal(items.ToString(), Label("BidamaExchangeDisplay/possessionInfo"));
+
+			// traded: the offer's moon piece for three of them
+			int moonPieces = DataManager.GetMoonPiece();
+			Do("tap BidamaExchangeCell0", "wait 1", "tap ConfirmWindowButton(Clone)[1]");
+			Until(() => Object.FindObjectOfType<ConfirmWindow>() != null, 10f, "the exchange's result");
+			Do("wait 1", "tap ConfirmWindowButton(Clone)", "wait 2");
+			Assert.Equal(moonPieces + 1, DataManager.GetMoonPiece());
+			Assert.Equal((items - 3).ToString(), Label("BidamaExchangeDisplay/possessionInfo"));
+			Assert.Equal("4", Label("BidamaExchangeCell0/_exchangeRemainCount"));
 		}
 
 		[Fact]
@@ -122,6 +146,34 @@ namespace Game.Tests
 			Assert.DoesNotContain(0, deck);
 			Assert.Equal(4, deck.Select(o => DataManager.GetUserStatus().GetHimeStatus(o).status.id).Distinct().Count());
 			Assert.Equal(5, DataManager.GetUserStatus().GetHimeStatus(deck[0]).status.id);
+		}
+
+		[Fact]
+		public void The_sort_window_over_the_princess_list_shows_its_buttons_and_sorts_the_list_by_the_one_pressed()
+		{
+			StartAtMyPage();
+			Do("send _footerTab OnParty");
+			UntilDisplay(State.PARTY_TOP);
+			Do("send PartyManager OnEnhanceButton");
+			UntilDisplay(State.PARTY_ENHANCE_BASE);
+
+			// the header's sort button: the princess list's sort window, its eight buttons (not the helpers' three) laid out under its title
+			Do("send HomeHeaderGroup/_button OnRightButton", "wait 1");
+			UntilShown("SortWindow(Clone)/_strBtnLabel");
+			var window = Object.FindObjectOfType<SortWindowObject>();
+			var shown = window.btnList.Where(b => b.activeSelf).Select(b => b.transform.localPosition).ToList();
+			Assert.Null(Player.Program.Find("SortWindow(Clone)/_friendButton"));
+			Assert.Equal(8, shown.Distinct().Count());
+			Assert.True(window.titleObj.transform.localPosition.y > shown.Max(p => p.y));
+			Do("send SortWindow(Clone) OnStrButton", "wait 2");
+			Assert.Null(Object.FindObjectOfType<SortWindow>());
+
+			// the icons show the STR, the strongest first
+			var cells = Player.Program.Find("PartyEnhanceBaseListDisplay").GetComponentsInChildren<PartyPrincessRealCell>().OrderBy(c => int.Parse(c.name)).ToList();
+			var strs = cells.Select(c => c.GetHimeWork().Str).ToList();
+			Assert.Equal(strs.OrderByDescending(s => s), strs);
+			Assert.NotEqual(strs.Min(), strs.Max());
+			Assert.Equal(strs.Select(s => s.ToString()), cells.Select(c => c.transform.Find("PrincessIcon(Clone)/_label").GetComponent<UILabel>().text));
 		}
 
 		[Fact]
