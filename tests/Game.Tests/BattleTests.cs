@@ -137,7 +137,7 @@ namespace Game.Tests
 			ToTowerTop(first: true);
 			Do("send QuestTowerTopDisplay OnConfirmBtn");
 			UntilDisplay(HomeSceneManager.DisplayState.QUEST_STAGE);
-			ToTowerBattle();
+			StartFirstStage();
 			UntilTips();
 			UntilState(GameCommonStatus.GameSequenceState.PLAYER_TURN);
 			Lose();

@@ -33,16 +33,8 @@ namespace Game.Tests
 		{
 			Do("send QuestRankingTopDisplay OnConfirmBtn");
 			UntilDisplay(State.QUEST_STAGE);
-			Do("tap QuestStageDisplay/CommonDragArea(Clone)/_dragPanel/1");
-			UntilDisplay(State.QUEST_FRIEND);
-			Do("tap friendCellPrefab(Clone)");
-			UntilDisplay(State.QUEST_CONFIRM);
-			Do("send QuestConfirmDisplay OnConfirmOKButton");
-			WinBattle();
-			UntilDisplay(State.RESULT);
+			WinFirstStage();
 			int score = DataManager.GetQuestResultStatus().score;
-			Until(() => Player.Program.Find("_crownScoreGroup(Clone)/nextBtn") != null, 10f, "the score");
-			Do("send _crownScoreGroup(Clone) OnGoNext", "wait 2");
 			int point = int.Parse(Label("_getPointGroup(Clone)/item_point/lbl_point"));
 			Do("send _getPointGroup(Clone) OnGoNext", "wait 2", "send _totalPointGroup(Clone) OnGoNext", "wait 2");
 			ThroughResult(back);
@@ -250,11 +242,7 @@ namespace Game.Tests
 			UntilDisplay(State.QUEST_AREA);
 			Do("tap 1_1");
 			UntilDisplay(State.QUEST_STAGE);
-			Do("tap QuestStageDisplay/CommonDragArea(Clone)/_dragPanel/1");
-			UntilDisplay(State.QUEST_FRIEND);
-			Do("tap friendCellPrefab(Clone)");
-			UntilDisplay(State.QUEST_CONFIRM);
-			Do("send QuestConfirmDisplay OnConfirmOKButton");
+			StartFirstStage();
 			UntilScene("Novel");
 			Until(() => Label("MainSystem/_mainLabel").StartsWith("はじめまして"), 10f, "the story");
 			// a tap while the line types shows it whole, and the page still waits for its own tap

@@ -192,8 +192,8 @@ namespace Game.Tests
 			UntilDisplay(State.QUEST_TOWER_TOP);
 		}
 
-		/// <summary>A tower quest started from the tower's stage display (its floor, the first helper): a normal battle, then a boss battle.</summary>
-		protected static void ToTowerBattle()
+		/// <summary>The quest of the stage display's first stage started with the first helper.</summary>
+		protected static void StartFirstStage()
 		{
 			Do("tap QuestStageDisplay/CommonDragArea(Clone)/_dragPanel/1");
 			UntilDisplay(State.QUEST_FRIEND);
@@ -202,18 +202,24 @@ namespace Game.Tests
 			Do("send QuestConfirmDisplay OnConfirmOKButton");
 		}
 
+		/// <summary>The stage display's first stage started and won by shots: the result, past its score.</summary>
+		protected static void WinFirstStage()
+		{
+			StartFirstStage();
+			WinBattle();
+			UntilDisplay(State.RESULT);
+			Until(() => Player.Program.Find("_crownScoreGroup(Clone)/nextBtn") != null, 10f, "the score");
+			Do("send _crownScoreGroup(Clone) OnGoNext", "wait 2");
+		}
+
 		/// <summary>
 		/// A tower quest from the tower's stage display, won by shots: the result's climb and tower items as it shows them,
 		/// then back to the stage display.
 		/// </summary>
 		protected static TowerQuestResultStatus TowerQuest()
 		{
-			ToTowerBattle();
-			WinBattle();
-			UntilDisplay(State.RESULT);
+			WinFirstStage();
 			TowerQuestResultStatus tower = DataManager.GetQuestResultStatus().tower;
-			Until(() => Player.Program.Find("_crownScoreGroup(Clone)/nextBtn") != null, 10f, "the score");
-			Do("send _crownScoreGroup(Clone) OnGoNext", "wait 2");
 			Assert.Equal(tower.GetTotalPoint().ToString(), Label("_towerGetClimbHeightGroup(Clone)/item_point/lbl_point"));
 			Do("send _towerGetClimbHeightGroup(Clone) OnGoNext", "wait 3");
 			Assert.Equal(tower.towerItemCount.ToString(), Label("_towerGetMarbleGroup(Clone)/item_currentPoint/lbl_point"));

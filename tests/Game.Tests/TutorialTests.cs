@@ -39,12 +39,7 @@ namespace Game.Tests
 		{
 			StartAsNewUser();
 			// 3戦目の結果の後 (ResultDisplay) に起動し直した
-			EngineHost.Reset();
-			TutorialManager.SetTutorialState(GameDefine.TutorialState.TUTORIAL_ED);
-			Start();
-			UntilScene("Title");
-			Do("wait 2", "send TitleScene OnTouchStart");
-			UntilScene("Tutorial");
+			RestartAt(GameDefine.TutorialState.TUTORIAL_ED, "Tutorial");
 			Until(() => Tap("TextSpeakController") && Application.loadedLevelName == "Download");
 			Assert.True(TutorialManager.IsTutorialEnd);
 			UntilScene("MainMenu");
@@ -55,12 +50,7 @@ namespace Game.Tests
 		{
 			StartAsNewUser();
 			// 2戦目の結果の後 (ガチャの番) に起動し直した
-			EngineHost.Reset();
-			TutorialManager.SetTutorialState(GameDefine.TutorialState.TUTORIAL_GACHA);
-			Start();
-			UntilScene("Title");
-			Do("wait 2", "send TitleScene OnTouchStart");
-			UntilScene("MainMenu");
+			RestartAt(GameDefine.TutorialState.TUTORIAL_GACHA, "MainMenu");
 			Until(() => Tap("TextSpeakController") && Player.Program.Find("TutorialCursor(Clone)") != null);
 			int princesses = DataManager.GetUserStatus().himeList.Count;
 
@@ -88,12 +78,7 @@ namespace Game.Tests
 		{
 			StartAsNewUser();
 			// ガチャの後 (3つ目のステージを選ぶ番) に起動し直した: クエストタブから炎の渓谷、そのステージ、助っ人
-			EngineHost.Reset();
-			TutorialManager.SetTutorialState(GameDefine.TutorialState.TUTORIAL_STAGE_SELECT_2);
-			Start();
-			UntilScene("Title");
-			Do("wait 2", "send TitleScene OnTouchStart");
-			UntilScene("MainMenu");
+			RestartAt(GameDefine.TutorialState.TUTORIAL_STAGE_SELECT_2, "MainMenu");
 			Until(() => Tap("TextSpeakController") && Player.Program.Find("GachaDisplay2/TutorialCursor(Clone)") != null);
 			Do("tap Quest/Base");
 			UntilDisplay(HomeSceneManager.DisplayState.QUEST_AREA);
@@ -164,6 +149,17 @@ namespace Game.Tests
 			}
 			Assert.Equal(GameCommonStatus.GameSequenceState.RESULT, GameCommonStatus.SequenceState);
 			return skills;
+		}
+
+		/// <summary>新しいプレイヤーがそのチュートリアルの段階で起動し直した: タイトルからその段階の開くシーンまで</summary>
+		static void RestartAt(GameDefine.TutorialState state, string scene)
+		{
+			EngineHost.Reset();
+			TutorialManager.SetTutorialState(state);
+			Start();
+			UntilScene("Title");
+			Do("wait 2", "send TitleScene OnTouchStart");
+			UntilScene(scene);
 		}
 
 		/// <summary>出ていればタップする(Until の中で毎フレーム: 会話を送り、ウィンドウを閉じる)</summary>
