@@ -15,6 +15,7 @@ public class InGameNumberCounter : MonoBehaviour
 
 	List<UIDrawNumber> drawNumbers;
 	int count;
+	Dictionary<int, int> setVersions = new Dictionary<int, int>();
 
 	public void Generate(int cnt)
 	{
@@ -44,10 +45,18 @@ public class InGameNumberCounter : MonoBehaviour
 	public void SetDrawNumber(int numValue, int index, bool isZeroDisplay = true)
 	{
 		drawNumbers [index].Number = numValue;
+		int version;
+		setVersions.TryGetValue (index, out version);
+		version++;
+		setVersions [index] = version;
 
 		if (numValue == 0) {
 			if (isZeroDisplay) {
-				Delayed.Execute(() => drawNumbers [index].gameObject.SetActive (false), 0.15f);
+				Delayed.Execute(() => {
+					if (setVersions [index] == version) {
+						drawNumbers [index].gameObject.SetActive (false);
+					}
+				}, 0.15f);
 
 			} else {
 				drawNumbers [index].gameObject.SetActive (false);
