@@ -331,6 +331,16 @@ public class GachaExecuteDisplay : DisplayBase
                         }
                         
                         yield return StartCoroutine(CrystalAndHimeListAnimeCoroutine());
+
+                        if (!showBackButton)
+                        {
+                            while (!clickedNextBtn)
+                            {
+                                yield return 0;
+                            }
+                            clickedNextBtn = false;
+                            ClearHimeIcons();
+                        }
                     }
                     else
                     {
@@ -680,7 +690,10 @@ public class GachaExecuteDisplay : DisplayBase
         _bonusHimeOfSheetGacha = new List<UserHimeStatus>();
         foreach (GachaSheetResultDto sheetGachaResult in sheetGachaResults)
         {
-            _bonusHimeOfSheetGacha.AddRange(sheetGachaResult.princess);
+            if (sheetGachaResult.princess != null)
+            {
+                _bonusHimeOfSheetGacha.AddRange(sheetGachaResult.princess);
+            }
         }
 
         if(hasBonusHimeOfSheet)
