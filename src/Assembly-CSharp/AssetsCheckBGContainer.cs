@@ -140,6 +140,12 @@ public class AssetsCheckBGContainer : MonoBehaviour {
 	private void LoadWeatherEffect() {
 		// 子供のtransform使うので一回mapのGameobjectからtransform取る
 		Transform tr = bgScroll.GetFieldTrans();
+		efx_low = null;
+		efx_middle = null;
+		efx_high = null;
+		if (_define == null) {
+			return;
+		}
 		if (_isDefault) {
 			if (_define.effect_low != null) {
 				List<ParticleSystem> p = new List<ParticleSystem>();
