@@ -60,6 +60,7 @@ public class AssetsCheckBattleObjectContainer : MonoBehaviour {
 		// アセット確認
 		if(!AssetDataBaseManager.Instance.IsAssetExist(loadObjectName)) {
 			AssetsCheckLogger.Log("[" + loadObjectName + "]:アセットが見つかりません", AssetsCheckLogger.AssetsCheckLogType.Error);
+			assetBundleGo = null;
 			yield break;
 		}
 

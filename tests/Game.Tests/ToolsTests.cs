@@ -180,6 +180,7 @@ namespace Game.Tests
 
 			Do("input _form/_input mon_9", "tap _loadBtn", "wait 1");
 			Assert.Equal("[mon_9]:アセットが見つかりません", Label("_logGo/Line"));
+			Assert.Null(Player.Program.Find("battleObjectContainer/mon_9"));
 		}
 
 		[Fact]
