@@ -379,6 +379,7 @@ public class TempBattlePlaceStatus : ITempBattlePlaceStatus
 	{
 		str = baseStr;
 		addStr = 0;
+		subStr = 0;
 		chargeStr = 0;
 	}
 
