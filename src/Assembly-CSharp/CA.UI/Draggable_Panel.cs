@@ -265,11 +265,11 @@ public class UISimpleDraggablePanel : MonoBehaviour {
 		Debug.Log("pos =" + moveTo + " | posRate = " + pos);
 
 		// 超えた先は短くする
-		if (scrollRate < 0.0f) {
+		if (scrollBar != null && scrollRate < 0.0f) {
 			// 短くするスクロールバー
 			barScale *= 1.0f - Mathf.Abs(edgeStart - moveTo) / scrollBar.scrollBaseLength;
 
-		} else if (scrollRate > 1.0f) {
+		} else if (scrollBar != null && scrollRate > 1.0f) {
 			barScale *= 1.0f - Mathf.Abs(edgeEnd - moveTo) / scrollBar.scrollBaseLength;
 			pos = 1.0f;
 		}
