@@ -274,7 +274,7 @@ public class GameBattleObjectObstacleBarrier : GameBattleObjectObstacle
 
 	private void ShrinkCollider()
 	{
-		BoxCollider component = base.gameObject.GetComponent<BoxCollider>();
+		BoxCollider component = barrierCollider.collider as BoxCollider;
 		component.size = originalSize;
 		component.center = originalCenter;
 	}
