@@ -11,6 +11,7 @@ public class GameBattleObjectObstacleDamageAttribute : GameBattleObjectObstacleD
             receiveDamagePoint = GameInGameDataManager.GetInGameDataRatio().SubObstaclePoint;
             HPMeter(receiveDamagePoint);
             HitChangeState();
+            return;
         }
         else if (GameCommonStatus.IsPlayerSlip || !targetObject.CompareTag("Player"))
         {
