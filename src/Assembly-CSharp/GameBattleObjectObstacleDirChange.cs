@@ -40,7 +40,7 @@ public class GameBattleObjectObstacleDirChange : GameBattleObjectObstacle
 		{
 			float magnitude = player.rigidbody.velocity.magnitude;
 			player.rigidbody.velocity = base.transform.forward.normalized * magnitude;
-			player.LookAt(player.rigidbody.velocity, Vector3.up);
+			player.LookAt(player.position + player.rigidbody.velocity, Vector3.up);
 		}
 	}
 
