@@ -865,6 +865,7 @@ public class GameSequenceCommon : GameSequenceBase
 			ScreenManager.TipsNextEnable = true;
 			ScreenManager.HideTips();
 			_isRequesting = false;
+			_isResultRequest = false;
 		});
 	}
 
