@@ -103,13 +103,13 @@ public class GameFooterPanel : MonoBehaviour
 		}
 		
 		if (isDelayLabel) {
-			perfectMiniBadgeLabel.text = oldscore.ToString("C1");
+			perfectMiniBadgeLabel.text = oldscore.ToString("F1");
 			Delayed.Execute( () => {
 				HOTween.To(perfectMiniBadgeLabel.transform, 0.15f, new TweenParms().Prop("localScale", new PlugVector3X(3.0f, EaseType.EaseInOutSine, true)).Prop("localScale", new PlugVector3Y(3.0f, EaseType.EaseInOutSine, true)).Loops(2, LoopType.Yoyo)); 
-				perfectMiniBadgeLabel.text = score.ToString("C1"); 
+				perfectMiniBadgeLabel.text = score.ToString("F1"); 
 			}, 1.315f);
 		} else {
-			perfectMiniBadgeLabel.text = score.ToString("C1");
+			perfectMiniBadgeLabel.text = score.ToString("F1");
 		}
 		
 		if (perfectMiniBadge.alpha < 1) {
