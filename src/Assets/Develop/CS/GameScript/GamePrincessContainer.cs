@@ -980,15 +980,15 @@ public class GamePrincessContainer : MonoBehaviour
 		Debug.LogWarning("isTutorialSkillTap: " + isTutorialSkillTap);
 		if (isTutorialSkillTap)
 		{
-			this.SetPrincessTapNumber(index);
+			this.SetPrincessTapNumber(this.tutorialSkillIndex);
 		}
 		GameCommonStatus.SetTapState(GameCommonStatus.GameTapState.UI);
 		this.confirmSkill = CommonWindowBase.Create<GameConfirmWindow>(GameNGUIManager.Instance.gameObject);
 		this.confirmSkill.SetWindowAtlasName("ingame_popupwindow");
 		this.pullCursor = TutorialCursor.Create(this.confirmSkill.gameObject, new Vector3(163f, 38f, -150f), 135f);
 		GameConfirmWindow gameConfirmWindow = this.confirmSkill;
-		gameConfirmWindow.TitleText = this.GetSelectedSkillData(index).SkillName;
-		gameConfirmWindow.MainText = this.GetSelectedSkillData(index).SkillMessage;
+		gameConfirmWindow.TitleText = this.GetSelectedSkillData(this.tutorialSkillIndex).SkillName;
+		gameConfirmWindow.MainText = this.GetSelectedSkillData(this.tutorialSkillIndex).SkillMessage;
 		this.confirmSkill.AddButtonData(ConfirmWindow.ButtonData.ButtonType.CLOSE_RED, base.gameObject, "TutorialSkillNO");
 		this.confirmSkill.AddButtonData(ConfirmWindow.ButtonData.ButtonType.ON_SKILL, base.gameObject, "TutorialSkillYES");
 		this.confirmSkill.OpenWindow();
