@@ -71,7 +71,10 @@ public class PluginManager : MonoBehaviour
                 selectorString = result.requestId;
             }
 
-            requestId = int.Parse(result.requestId);
+            if(string.IsNullOrEmpty(selectorString))
+            {
+                requestId = int.Parse(result.requestId);
+            }
             resultMessage = result.result.ToString();
         }
         catch(System.FormatException)
