@@ -240,6 +240,7 @@ public class GameSkillAllAttackThunder : GameSkillAllAttack
                 item.particleSystem.Stop();
                 UnityEngine.Object.Destroy(item);
             }
+            effects.Clear();
             
             GameCommonAnimation.PlayerAnimation("appeal", true);
             DataManager.QuestGenericSave(); //スキルを使用したタイミングで自動保存
