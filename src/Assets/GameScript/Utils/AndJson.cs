@@ -88,14 +88,14 @@ public static class AndJson
 
 	static object ReadList(Type type, AndJsonDeserializer.JsonReader jsonReader)
 	{
-		IList list = (IList)Activator.CreateInstance(type);
-		Type itemType = type.GetGenericArguments()[0];
+		IList list = type.IsArray ? new ArrayList() : (IList)Activator.CreateInstance(type);
+		Type itemType = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
 		AndJsonDeserializer.JsonArray jsonArray = new AndJsonDeserializer.JsonArray(jsonReader);
 		while (jsonArray.Read())
 		{
 			list.Add(ReadValue(itemType, jsonArray.GetToken(), jsonArray.GetValue(), jsonReader));
 		}
-		return list;
+		return type.IsArray ? ((ArrayList)list).ToArray(itemType) : list;
 	}
 
 	static string KeyOf(MemberInfo member)
