@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.Text;
 
 public class AndJsonDeserializer
@@ -50,7 +51,7 @@ public class AndJsonDeserializer
         {
             Value = value.Value;
             Start = value.Start + start;
-            Length = (length <= value.Length - Start) ? length : (value.Length - Start);
+            Length = (length <= value.Length - start) ? length : (value.Length - start);
             CacheString = null;
             _isError = false;
         }
@@ -1198,7 +1199,7 @@ public class AndJsonDeserializer
         value = 0.0f;
         if (jsonValue.IsNullOrEmpty() == false)
         {
-            if (float.TryParse(jsonValue.ToString(), out value) == false)
+            if (float.TryParse(jsonValue.ToString(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value) == false)
             {
             }
         }
@@ -1209,7 +1210,7 @@ public class AndJsonDeserializer
         value = 0.0;
         if (jsonValue.IsNullOrEmpty() == false)
         {
-            if (double.TryParse(jsonValue.ToString(), out value) == false)
+            if (double.TryParse(jsonValue.ToString(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value) == false)
             {
             }
         }
