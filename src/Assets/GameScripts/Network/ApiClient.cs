@@ -235,8 +235,8 @@ public abstract class SgApiClient : MonoBehaviour
                     AndJsonDeserializer.JsonReader reader = new AndJsonDeserializer.JsonReader(json);
                     if ( MasterDataDto.Deselialize(ref dto, reader))
                     {
+                        retValue = dto as T;
                     }
-                    retValue = dto as T;
                     sw.Stop();
                 }
                 else if (protocolType == ResponseProtocolType.AndJson && typeof(T).Name.Equals(typeof(AssetNewDto).Name))
@@ -246,8 +246,8 @@ public abstract class SgApiClient : MonoBehaviour
                     if (AssetNewDto.Deselialize(ref dto, reader))
                     {
                         UnityEngine.Debug.Log("-----------------------------" + typeof(T) + " :Success");
+                        retValue = dto as T;
                     }
-                    retValue = dto as T;
                     sw.Stop();
                 }
                 else if (protocolType == ResponseProtocolType.ProtocolBuffer)
@@ -472,8 +472,18 @@ public abstract class SgApiClient : MonoBehaviour
         float timeoutSec, int timeoutRetry, int retry, Action<HTTPClient> onEnd)
     {
         ++_activeRequestCount;
-        yield return StartCoroutine(_Send(url, reqBody, header, timeoutSec, timeoutRetry, retry, onEnd));
-        --_activeRequestCount;
+        IEnumerator send = _Send(url, reqBody, header, timeoutSec, timeoutRetry, retry, onEnd);
+        try
+        {
+            while (send.MoveNext())
+            {
+                yield return send.Current;
+            }
+        }
+        finally
+        {
+            --_activeRequestCount;
+        }
     }
 
     /// <summary>
