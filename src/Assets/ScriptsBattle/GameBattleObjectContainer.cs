@@ -99,7 +99,6 @@ public partial class GameBattleObjectContainer : MonoBehaviour
             {
                 List<int> battleObjectIDs = battleStatus.GetObjectIds();
                 unusedBattleIDs.AddRange(battleObjectIDs);
-                unusedObjectIDs.AddRange(battleObjectIDs);
             }
             else
             {
