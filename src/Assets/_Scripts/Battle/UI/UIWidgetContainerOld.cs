@@ -57,11 +57,11 @@ public class UIWidgetContainerOld : MonoBehaviour
 		else if(pivot == ContainerPivot.CenterX)
 			moveToPivot = new Vector3(-widgetsSize.x*0.5f, 0, 0);
 		else if(pivot == ContainerPivot.CenterY)
-			moveToPivot = new Vector3(0, -widgetsSize.y*0.5f, 0);
+			moveToPivot = new Vector3(0, widgetsSize.y*0.5f, 0);
 		else if(pivot == ContainerPivot.Right)
 			moveToPivot = new Vector3(-widgetsSize.x, 0, 0);
 		else 
-			moveToPivot = new Vector3(0, -widgetsSize.y, 0);
+			moveToPivot = new Vector3(0, widgetsSize.y, 0);
 		
 		for(int i = 0; i < containerWidgets.Count; i++)
 		{
