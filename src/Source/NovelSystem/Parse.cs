@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace NovelSystem
 {
@@ -44,10 +45,10 @@ namespace NovelSystem
 				_resource.AddImage(vals[0].Trim(), int.Parse(vals[1]), int.Parse(vals[2]));
 				break;
 			case "#anim":
-				_resource.AddAnimation(vals[0].Trim(), float.Parse(vals[1]), false);
+				_resource.AddAnimation(vals[0].Trim(), float.Parse(vals[1], CultureInfo.InvariantCulture), false);
 				break;
 			case "#common":
-				_resource.AddAnimation(vals[0].Trim(), float.Parse(vals[1]), true);
+				_resource.AddAnimation(vals[0].Trim(), float.Parse(vals[1], CultureInfo.InvariantCulture), true);
 				break;
 			default:
 				throw new System.FormatException("Unknown resource : " + line);

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Globalization;
 using UnityEngine;
 
 namespace NovelSystem
@@ -24,8 +25,8 @@ namespace NovelSystem
             this._drawIndex = int.Parse(strArray[0]);
             this._fileName = strArray[1];
             this._depth = int.Parse(strArray[2]);
-            this._pos = new Vector2(float.Parse(strArray[3]), float.Parse(strArray[4]));
-            this._scale = new Vector2(float.Parse(strArray[5]), float.Parse(strArray[6]));
+            this._pos = new Vector2(float.Parse(strArray[3], CultureInfo.InvariantCulture), float.Parse(strArray[4], CultureInfo.InvariantCulture));
+            this._scale = new Vector2(float.Parse(strArray[5], CultureInfo.InvariantCulture), float.Parse(strArray[6], CultureInfo.InvariantCulture));
             this._assetName = ResourceManager.FILE_NOVEL_BG + this._fileName;
         }
 

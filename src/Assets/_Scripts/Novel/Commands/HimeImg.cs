@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 
 namespace NovelSystem
 {
@@ -22,8 +23,8 @@ namespace NovelSystem
 			var vals = SplitCommand (val, 6);
 			_drawIndex = int.Parse(vals[0]);
             _himeId = vals[1].Equals("leader") ? MainSystem.GetLeaderID() : int.Parse(vals[1]);
-			_pos = new Vector2(float.Parse(vals[2]), float.Parse(vals[3]));
-			_scale = new Vector2(float.Parse(vals[4]), float.Parse(vals[5]));
+			_pos = new Vector2(float.Parse(vals[2], CultureInfo.InvariantCulture), float.Parse(vals[3], CultureInfo.InvariantCulture));
+			_scale = new Vector2(float.Parse(vals[4], CultureInfo.InvariantCulture), float.Parse(vals[5], CultureInfo.InvariantCulture));
             _assetName = ResourceManager.FILE_NOVEL_PRINCESS + _himeId;
 		}
 

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 
 namespace NovelSystem
 {
@@ -18,7 +19,7 @@ namespace NovelSystem
 			string[] vals = SplitCommand(val, 3);
 			_enabled = ParseStartOption(vals[0]);
 			_position = ParseDepthOption(vals[1]);
-			float.TryParse(vals[2], out _time);
+			float.TryParse(vals[2], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out _time);
 		}
 
 		public override IEnumerator Execute(MainSystem system)

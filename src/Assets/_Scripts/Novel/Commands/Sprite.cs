@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 
 namespace NovelSystem
 {
@@ -16,7 +17,7 @@ namespace NovelSystem
 			_drawIndex = int.Parse(vals[0]);
 			_depth = int.Parse(vals[1]);
 			_resourceIndex = int.Parse(vals[2]);
-			_pos = new Vector2(float.Parse(vals[3]), float.Parse(vals[4]));
+			_pos = new Vector2(float.Parse(vals[3], CultureInfo.InvariantCulture), float.Parse(vals[4], CultureInfo.InvariantCulture));
 		}
 
 		public override IEnumerator Execute (MainSystem system)

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace NovelSystem
 {
@@ -19,7 +20,7 @@ namespace NovelSystem
 		{
 			var vals = SplitCommand(val);
 		    int length = vals.Length;
-		    _time = float.Parse(vals[length - 1]);
+		    _time = float.Parse(vals[length - 1], CultureInfo.InvariantCulture);
 			_animIndex = int.Parse(vals[length - 2]);
 		    _drawIndex = new List<int>();
 		    for (int i = 0; i < length - 2; i++)
