@@ -392,6 +392,7 @@ public class GachaRecommandDisplay : DisplayBase {
 		}
 			, () =>
 		{
+			ScreenManager.HideLoading();
 		});
 		w.Close();
 
@@ -456,6 +457,7 @@ public class GachaRecommandDisplay : DisplayBase {
 		}
 			, () =>
 		{
+			ScreenManager.HideLoading();
 		});
 		w.Close();
 	}
