@@ -229,7 +229,16 @@ public class ListDragObject : MonoBehaviourExtend
 	{
 		if (CheckEnableDrag())
 		{
-			SetLocalPositionY(edgeStart + (edgeEnd - edgeStart) * scrollRate);
+			if (_dragArea.ScrollDirection == ScrollDirection.VERTICAL)
+			{
+				SetLocalPositionY(edgeStart + (edgeEnd - edgeStart) * scrollRate);
+			}
+			else
+			{
+				Vector3 lp = transform.localPosition;
+				lp.x = edgeStart + (edgeEnd - edgeStart) * scrollRate;
+				transform.localPosition = lp;
+			}
 		}
 	}
 
@@ -237,7 +246,7 @@ public class ListDragObject : MonoBehaviourExtend
 	{
         if (CheckEnableDrag())
 		{
-			float pos = transform.localPosition.y;
+			float pos = (_dragArea.ScrollDirection == ScrollDirection.VERTICAL)? transform.localPosition.y : transform.localPosition.x;
 			return (pos - edgeStart) / (edgeEnd - edgeStart);
 		}
 		else
