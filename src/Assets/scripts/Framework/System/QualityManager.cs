@@ -40,7 +40,20 @@ namespace TalsaRa
 	    {
 	        string str = UnityEngine.SystemInfo.operatingSystem;
 	        int index = str.IndexOf("API-");
-	        int ver = int.Parse(str.Substring(index + 4,2));
+	        if(index < 0)
+	        {
+	            return Quality.HIGH;
+	        }
+	        int ver = 0;
+	        int i = index + 4;
+	        for(; i < str.Length && i < index + 6 && char.IsDigit(str[i]); i++)
+	        {
+	            ver = ver * 10 + (str[i] - '0');
+	        }
+	        if(i == index + 4)
+	        {
+	            return Quality.HIGH;
+	        }
 	        
 	        if(ver < 11)
 	        {
