@@ -141,7 +141,7 @@ public class GamePlayerBase : TalsaRa.MonoBehaviourExtend
 			}
 			FixedSpeed( velo );
 		}
-		playerBodyTransform.LookAt( velo, Vector3.up );
+		playerBodyTransform.LookAt( playerBodyTransform.position + velo, Vector3.up );
 		
 		OnHit(collision.collider.gameObject);
 	}
@@ -421,7 +421,7 @@ public class GamePlayerBase : TalsaRa.MonoBehaviourExtend
 			Vector3 vel = GetPlayerVelo( );
 			Vector3 nolVec = vel.normalized;
 			this.rigidbody.velocity = nolVec * ShotSpeed * -1.0f;
-			playerBodyTransform.LookAt( this.rigidbody.velocity, Vector3.up );
+			playerBodyTransform.LookAt( playerBodyTransform.position + this.rigidbody.velocity, Vector3.up );
 			
 			Vector3 pos = GameCommonReference.PlayerTransform.position;
 			GameCommonAnimation.GetEffectPool( "FxSmoke" , GameCommonReference.FxStagePath ).PlayEffect( pos );
