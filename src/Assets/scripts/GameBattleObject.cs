@@ -96,6 +96,7 @@ public class ColliderDataSet
 	public CapsuleCollider Get(CapsuleCollider col)
 	{
 		col.isTrigger = isTrigger;
+		col.center = new Vector3(cx, cy, cz);
 		col.radius = r;
 		col.height = h;
 		return col;
