@@ -187,8 +187,10 @@ public class QuestRankingTopDisplay : QuestDisplayBase {
 		
 		QuestAreaInfo area;
 		UserQuestAreaStatus status;
-		DataManager.GetQuestInformation(_area.id, out area, out status);
-		Status = new QuestManagerData.AreaData(status, _area, null);
+		if (_area != null) {
+			DataManager.GetQuestInformation(_area.id, out area, out status);
+			Status = new QuestManagerData.AreaData(status, _area, null);
+		}
 		
 		var sceneManager = questManager.GetHomeSceneManager();
 		if (sceneManager != null) {
@@ -202,7 +204,9 @@ public class QuestRankingTopDisplay : QuestDisplayBase {
 		isFirstUnlock = false;
 		SelfRankUpdate( selfInfo );
 
-		openStatus = _area.GetRankingState ();
+		if (_area != null) {
+			openStatus = _area.GetRankingState ();
+		}
 
 		if ((_area != null) && (_area.ranking != null)) {
 			IncentiveUpdate( selfInfo );
@@ -505,6 +509,7 @@ public class QuestRankingTopDisplay : QuestDisplayBase {
 			if (_bonusPrincessIcon != null) {
 				_bonusPrincessIcon.gameObject.SetActive (false);
 			}
+			_nextBonusSprite.enabled = true;
 			
 			switch (bonusData.item [0].type) {
 				case GameDefine.ItemType.GAME_MONEY:
