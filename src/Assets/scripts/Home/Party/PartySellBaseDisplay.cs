@@ -133,7 +133,7 @@ public class PartySellBaseDisplay : PartyDisplayBase
 		if (cell.IsCellTypeFlag(PartyPrincessCell.CellType.SELECT))
 		{
 			this._himeObject.RemoveSelect(cell);
-			base.partyManager.TmpHimeList.Remove(cell.GetHimeWork());
+			base.partyManager.TmpHimeList.RemoveAll((HimeWork o) => o != null && o.OriginalId == cell.GetHimeWork().OriginalId);
 			flag = true;
 			removed = true;
 		}
