@@ -159,9 +159,12 @@ public class MyPageTopDisplay : DisplayBase
     {
         _banner.SetBanner(DataManager.GetBannerAddressList(DataManager.Banner.HOME));
 
-        int _index = UnityEngine.Random.Range(0, 1000) % _deckHimeList.Count;
-        HimeWork hime = _deckHimeList[_index];
-        _roomHimeGroup.SetRoom(hime);
+        if (_deckHimeList.Count > 0)
+        {
+            int _index = UnityEngine.Random.Range(0, 1000) % _deckHimeList.Count;
+            HimeWork hime = _deckHimeList[_index];
+            _roomHimeGroup.SetRoom(hime);
+        }
     }
 
     private void OnMenu()
