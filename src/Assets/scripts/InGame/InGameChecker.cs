@@ -224,7 +224,7 @@ public class InGameChecker {
     
     public bool IsBackAttack () {
         return GameInGameDataManager.GetAbilityData ().GetBackAttackRatio () > 1.0f &&
-            GameCommonStatus.PlayerActionState == GameCommonStatus.GamePlayerActionState.BACK;
+            GameCommonStatus.PlayerAttackDirection == GameCommonStatus.GamePlayerAttackDirection.BACK;
     }
 
     public bool IsFirstAttack () {
