@@ -498,8 +498,8 @@ public class QuestAreaInfo : IQuestAreaInfo
 			}
 		}
 
-		if (DataManager.GetUserBaseStatus() != null && DataManager.GetUserBaseStatus().level < startLv
-			|| endLv > 0 && DataManager.GetUserBaseStatus().level > endLv)
+		if (DataManager.GetUserBaseStatus() != null && (DataManager.GetUserBaseStatus().level < startLv
+			|| endLv > 0 && DataManager.GetUserBaseStatus().level > endLv))
 		{
 			return false;
 		}
@@ -1054,7 +1054,7 @@ public class QuestAreaInfo : IQuestAreaInfo
 
 			if (time == null || time.Count <= 0)
 			{
-				return UInt64.MinValue;
+				return (endTime <= now) ? UInt64.MinValue : endTime - now;
 			}
 
 			foreach (QuestAreaTimes obj in time)
