@@ -329,13 +329,13 @@ public partial class CommonTextSpeak : MonoBehaviour
 		SpeakTextData data = _speakText.GetNext();
 		while (data != null)
 		{
-			SetSpeakData(data);
 			foreach (KeyValuePair<int, SpeakTextData.HimeData> pair in data.himeDataList)
 			{
 				PrincessFullController full;
 				_fullController.TryGetValue(pair.Key, out full);
 				UpdatePrincess(full, pair, data.activeKey);
 			}
+			SetSpeakData(data);
 			if (!string.IsNullOrEmpty(data.seName))
 			{
 				StartCoroutine(delayedSE(data.waitTime, data.seGroup, data.seName));
@@ -1181,7 +1181,7 @@ public partial class CommonTextSpeak : MonoBehaviour
 					}
 				}
 				
-				_parseString += "?)[,]*(?<name>[a-z0-9_]*?)[,]*(?<wait>[0-9.]*?)";
+				_parseString += "?)[,]*(?<name>[a-z0-9_]*)[,]*(?<wait>[0-9.]*)";
 			}
 			
 			return _parseString;
