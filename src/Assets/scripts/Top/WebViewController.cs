@@ -130,6 +130,10 @@ public class WebViewController : MonoBehaviour
 		{
 			_webViewObject.LoadURL(_url);
 		}
+		else if(!string.IsNullOrEmpty(_htmlString))
+		{
+			_webViewObject.LoadURL("data:text/html;charset=utf-8," + Uri.EscapeDataString(_htmlString));
+		}
 		_webViewObject.SetVisibility(false);
 
 		yield return 0;

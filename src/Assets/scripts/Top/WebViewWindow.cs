@@ -53,6 +53,8 @@ public class WebViewWindow : MonoBehaviour
 
 		if (!string.IsNullOrEmpty(url))
 			_web._url = url;
+		if (!string.IsNullOrEmpty(htmlString))
+			_web._htmlString = htmlString;
 
 		_web.margin = new Vector4(_side, (float)Screen.height - 1f, _side, 0f);
 		_web.callFromJSAction = (obj, str) => 
