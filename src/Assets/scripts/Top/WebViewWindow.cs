@@ -89,7 +89,7 @@ public class WebViewWindow : MonoBehaviour
 						voiceregPattern+= "|";
 					}
 				}
-				voiceregPattern += "?)[,]*(?<name>[a-z0-9_]*?)";
+				voiceregPattern += "?)[,]*(?<name>[a-z0-9_]*)";
 
 				var reg = new Regex(voiceregPattern);
 				var m = reg.Match(str);
