@@ -156,6 +156,7 @@ public class PrincessFullController : MonoBehaviour
 		if (assetName != GetAssetName(_isHighRes))
 		{
 			// 読み込み中に差し替えを頼まれた
+			ResourceManager.UnLoadAssetBundle(assetName);
 			yield break;
 		}
 		AssetBundle bundle = ResourceManager.GetAssetBundle(assetName);
