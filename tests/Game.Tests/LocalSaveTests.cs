@@ -33,5 +33,19 @@ namespace Game.Tests
 			Assert.Equal(uukey, UniqueDataWork.Instance.GetUnique().uukey);
 			Assert.Equal(uukey, Keychain.GetItem("TEAMID0000." + Keychain.GetCFBundleVersion(), service, service));
 		}
+
+		[Fact]
+		public void An_emptied_asset_list_file_does_not_stop_the_next_start()
+		{
+			StartAtHome();
+			File.WriteAllBytes(GameDefine.ASSET_DATA_PATH, new byte[0]);
+
+			EngineHost.Reset();
+			Start();
+			UntilScene("Title");
+			Do("wait 2", "send TitleScene OnTouchStart");
+			UntilScene("MainMenu", 120f);
+			Assert.NotNull(MonoBehaviourSingleton<AssetDataBaseManager>.Instance.GetInfo());
+		}
 	}
 }

@@ -63,6 +63,7 @@ public class AssetSaveWork : SaveWorkBase {
 						MonoBehaviourSingleton<UchihimeLogger>.Instance.ErrorLog( "SaveDataManager#Save_Serialize Error:{0}", e.GetType().ToString() );
 						MonoBehaviourSingleton<UchihimeLogger>.Instance.ErrorLog( "SaveDataManager#Save_Serialize StackTrace:{0}", e.StackTrace );
 					}
+					return;
 				}
 			}
 			requestBody = mem.ToArray();
@@ -113,6 +114,11 @@ public class AssetSaveWork : SaveWorkBase {
 			if ( MonoBehaviourSingleton<UchihimeLogger>.Instance != null ) {
 				MonoBehaviourSingleton<UchihimeLogger>.Instance.ErrorLog( "SaveData#Load:AssetSaveWork - Error:{0}", e.GetType().ToString() );
 			}
+		}
+
+		if ( body == null )
+		{
+			return null;
 		}
 
 		AssetDataBaseDto saveData = new AssetDataBaseDto();
