@@ -366,15 +366,15 @@ public class UIDrawNumber : MonoBehaviour
 
 			motionSeq.Append(HOTween.To(n.transform, 0.2f,
 			new TweenParms()
-			.Prop("localPosition", new Vector3(n_pos.x, moveBottom, n_pos.z), true)));
+			.Prop("localPosition", new Vector3(n_pos.x, moveBottom, n_pos.z))));
 
 			motionSeq.Append(HOTween.To(n.transform, 0.15f,
 			new TweenParms()
-			.Prop("localPosition", new Vector3(n_pos.x, moveHeight, n_pos.z), true)));
+			.Prop("localPosition", new Vector3(n_pos.x, moveHeight, n_pos.z))));
 
 			motionSeq.Append(HOTween.To(n.transform, 0.1f,
 			new TweenParms()
-			.Prop("localPosition", new Vector3(n_pos.x, 0, n_pos.z), true)));
+			.Prop("localPosition", new Vector3(n_pos.x, 0, n_pos.z))));
 
 			motionSeq.Play();
 		}
