@@ -40,12 +40,15 @@ public class UIImagePreview : MonoBehaviour
 		if (imageTrans == null)
 			return;
 
-		GameObject parent = new GameObject("Scale");
-		parent.layer = imageTrans.gameObject.layer;
-		imageScaleTrans = parent.transform;
-		GameUtility.InitializeLocalTransform(imageTrans.parent.gameObject, parent);
+		if (imageScaleTrans == null)
+		{
+			GameObject parent = new GameObject("Scale");
+			parent.layer = imageTrans.gameObject.layer;
+			imageScaleTrans = parent.transform;
+			GameUtility.InitializeLocalTransform(imageTrans.parent.gameObject, parent);
 
-		imageTrans.parent = imageScaleTrans;
+			imageTrans.parent = imageScaleTrans;
+		}
 		_move = Vector2.zero;
 		_scale = 1.0f;
 		IsTapPress = true;
@@ -57,11 +60,16 @@ public class UIImagePreview : MonoBehaviour
 		if (imageTrans == null || imageScaleTrans == null)
 			return;
 
+		if (imageTrans.parent == imageScaleTrans
+			&& !(imageTrans.gameObject.activeInHierarchy && imageScaleTrans.gameObject.activeInHierarchy))
+			return;
+
 		if (imageTrans.parent != null && imageScaleTrans.parent != null 
 			&& imageTrans.gameObject.activeInHierarchy && imageScaleTrans.gameObject.activeInHierarchy)
 			imageTrans.parent = imageScaleTrans.parent;
 
 		Destroy(imageScaleTrans.gameObject);
+		imageScaleTrans = null;
 	}
 
 	void Update()
