@@ -68,7 +68,9 @@ public class QuestStageDisplay : QuestDisplayBase
 		if (TutorialManager.IsTutorialEnd == true 
 			&& DataManager.Instance.IsNewStageBlockOpen)
 		{
-			foreach (StageSelectCell cell in _dragArea.GetCellList()) {
+			foreach (var cellBase in _dragArea.GetCellList()) {
+				StageSelectCell cell = cellBase as StageSelectCell;
+				if (cell == null) continue;
 				if(cell.Status.StageId == DataManager.Instance.NewOpenStageID 
 					&& cell.Status.AreaId == DataManager.Instance.NewOpenAreaID)
 				{
@@ -86,7 +88,9 @@ public class QuestStageDisplay : QuestDisplayBase
 	{
 		List<StageSelectCell> animationCellList = new List<StageSelectCell>(QuestBlockCount);
 		
-		foreach (StageSelectCell cell in _dragArea.GetCellList()) {
+		foreach (var cellBase in _dragArea.GetCellList()) {
+			StageSelectCell cell = cellBase as StageSelectCell;
+			if (cell == null) continue;
 				
 			Debug.Log("Cell  ========= Stage ID = "+cell.Status.StageId);
 			if (cell.Status.StageId >= DataManager.Instance.NewOpenStageID && cell.Status.StageId < DataManager.Instance.NewOpenStageID + QuestBlockCount) {
@@ -111,7 +115,9 @@ public class QuestStageDisplay : QuestDisplayBase
 			}
 		}
 		// 새로운 스테이지 이펙트
-		foreach (StageSelectCell cell in _dragArea.GetCellList()) {
+		foreach (var cellBase in _dragArea.GetCellList()) {
+			StageSelectCell cell = cellBase as StageSelectCell;
+			if (cell == null) continue;
 			if(cell.Status.StageId == DataManager.Instance.NewOpenStageID)
 			{
 				StartCoroutine(cell.ShowUnlockStageEffect(()=>{
