@@ -86,6 +86,7 @@ public class GameComboSpawner : MonoBehaviour
 			count++;
 			if (count > maxCount) {
 				Destroy (child.gameObject);
+				_comboContainers.Remove (child.GetComponent<GameComboContainer> ());
 			}
 		}
 		
