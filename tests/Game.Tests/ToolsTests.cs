@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -181,6 +182,18 @@ namespace Game.Tests
 			Do("input _form/_input mon_9", "tap _loadBtn", "wait 1");
 			Assert.Equal("[mon_9]:アセットが見つかりません", Label("_logGo/Line"));
 			Assert.Null(Player.Program.Find("battleObjectContainer/mon_9"));
+		}
+
+		[Fact]
+		public void Assets_check_tool_opened_before_the_players_data_is_loaded_loads_it_then_the_list()
+		{
+			StartAsNewUser();
+			File.Delete(GameDefine.USER_DATA_PATH);
+			EngineHost.Reset();
+			Start();
+			UntilScene("Title");
+			Start("AssetsCheckManager");
+			Until(() => Label("_form/_objectTypeLabel") == "BG");
 		}
 
 		[Fact]

@@ -33,7 +33,7 @@ public class AssetsCheckManager : MonoBehaviour
 		if(IsUserdata() == false){
 			ScreenManager.ShowLoading();
 			UchihimeGameService.Instance.LoadUserStatus(
-				() => { ScreenManager.HideLoading();	},
+				() => { ScreenManager.HideLoading();	LoadAssetNew();	if(IsUserdata()) StartCoroutine(LoadShared());	},
 				( errorInfo ) =>{ ScreenManager.HideLoading();			});
 		}
 	}
