@@ -106,6 +106,9 @@ public class AssetsCheckPrincessImageCell : TalsaRa.ListRealCellBase
 				AssetsCheckLogger.Log(iconName + " is not Exist in AssetBundle", AssetsCheckLogger.AssetsCheckLogType.Error);
 				return;
 			}
+			if(iconName != _cell.assetName){
+				return;
+			}
 
 			if(success){
 				AssetBundle assetBundle = ResourceManager.GetAssetBundle (iconName);
