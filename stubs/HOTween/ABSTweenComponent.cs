@@ -17,6 +17,8 @@ namespace Holoville.HOTween
 		internal bool _killed;
 		internal bool _paused;
 		internal bool _started;
+		/// <summary>終わったら HOTween から外す</summary>
+		internal bool _autoKill = true;
 		bool _complete;
 		/// <summary>遅延を含む開始からの時間</summary>
 		float _time;
@@ -48,6 +50,7 @@ namespace Holoville.HOTween
 			loopType = parms.loopType;
 			_onStart = parms.onStart;
 			_onComplete = parms.onComplete;
+			_autoKill = parms.autoKill;
 		}
 
 		public void Play()
@@ -63,6 +66,19 @@ namespace Holoville.HOTween
 		public void Pause()
 		{
 			_paused = true;
+		}
+
+		/// <summary>はじめに戻して再生する</summary>
+		public void Restart()
+		{
+			if (_killed)
+			{
+				return;
+			}
+			HOTween.Remove(this);
+			HOTween.Add(this);
+			GoTo(0f);
+			Play();
 		}
 
 		public void Kill()
@@ -158,7 +174,7 @@ namespace Holoville.HOTween
 			if (complete && !_complete)
 			{
 				_complete = true;
-				if (!_sequenced)
+				if (!_sequenced && _autoKill)
 				{
 					HOTween.Remove(this);
 				}

@@ -11,11 +11,19 @@ namespace Holoville.HOTween
 		internal LoopType loopType = LoopType.Restart;
 		internal Action onStart;
 		internal Action onComplete;
+		internal bool autoKill = true;
 
 		public T Loops(int p_loops, LoopType p_loopType = LoopType.Restart)
 		{
 			loops = p_loops;
 			loopType = p_loopType;
+			return (T)this;
+		}
+
+		/// <summary>false なら終わっても残り、Restart で再生できる</summary>
+		public T AutoKill(bool p_active)
+		{
+			autoKill = p_active;
 			return (T)this;
 		}
 

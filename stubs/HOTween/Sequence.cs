@@ -86,7 +86,7 @@ namespace Holoville.HOTween
 				for (int i = _items.Count - 1; i >= 0; i--)
 				{
 					Item item = _items[i];
-					if (item.start > time)
+					if (item.start > time || time <= 0f)
 					{
 						item.called = false;
 						if (item.tween != null && item.tween._started)

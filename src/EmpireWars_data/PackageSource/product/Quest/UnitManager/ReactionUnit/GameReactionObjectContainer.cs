@@ -1051,12 +1051,12 @@ public class GameReactionObjectContainer : MonoBehaviour
 			bossSkillTextAppear = _BossSkillTextAppearMotion();
 		}
 		_textBossSkillAppearInner.enabled = true;
-		bossSkillTextAppear.Play();
+		bossSkillTextAppear.Restart();
 	}
 
 	private Sequence _BossSkillTextAppearMotion()
 	{
-		Sequence sequence = new Sequence();
+		Sequence sequence = new Sequence(new SequenceParms().AutoKill(false));
 		sequence.AppendCallback((TweenDelegate.TweenCallback)delegate
 		{
 			HOTween.To(_textBossSkillAppearInner.transform, 0.2f, new TweenParms().Prop("localScale", _textBossSkillAppearInnerDefaultSca).Ease(EaseType.EaseOutSine));
@@ -1091,7 +1091,7 @@ public class GameReactionObjectContainer : MonoBehaviour
 					num *= -1f;
 					Debug.LogWarning("GUUSUU!!!!!!!!!");
 				}
-				_TextBGLine(txt, textBossSkills[i], textBossSkillLabels[i], textBossSkillSprites[i], new Vector3(num, -320f));
+				_TextBGLine(txt, textBossSkills[i], textBossSkillLabels[i], textBossSkillSprites[i], new Vector3(num, -320f), callBack);
 				break;
 			}
 		}
