@@ -168,9 +168,12 @@ public class QuestTowerTopDisplay : QuestDisplayBase
 		QuestAreaInfo	pArea;
 		UserQuestAreaStatus	pStatus;
 
-		DataManager.GetQuestInformation( _area.id, out pArea, out pStatus );
+		if( _area != null )
+		{
+			DataManager.GetQuestInformation( _area.id, out pArea, out pStatus );
 
-		Status						= new QuestManagerData.AreaData( pStatus, _area, null );
+			Status						= new QuestManagerData.AreaData( pStatus, _area, null );
+		}
 
 		// HomeSceneManagerの状態変更
 		HomeSceneManager	pheador = questManager.GetHomeSceneManager();
