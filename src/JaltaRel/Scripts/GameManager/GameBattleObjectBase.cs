@@ -332,8 +332,8 @@ public class GameBattleObjectBase : MonoBehaviour
         Vector3 targetForward = target.forward;
         Vector3 hitDirection = t.position - point;
         float angle = Vector3.Angle(targetForward, hitDirection);
-        FrontHit = !(angle > frontAngleRange && angle > backAngleRange);
-        BackHit = !(angle < backAngleRange && angle < frontAngleRange);
+        FrontHit = !(angle > frontAngleRange || angle > backAngleRange);
+        BackHit = !(angle < backAngleRange || angle < frontAngleRange);
         if (FrontHit) {
             GameCommonStatus.SetPlayerAttackDirection(GameCommonStatus.GamePlayerAttackDirection.FRONT);
         }
@@ -467,7 +467,7 @@ public class GameBattleObjectBase : MonoBehaviour
             return;
         }
         WeakPointRatio = damageRatio;
-        playerTag = collider.gameObject.tag;
+        playerTag = hitObj.tag;
         damageCount = Mathf.FloorToInt(GetInGameDataRatio().GetPluralAttackCount());
         StartCoroutine(_Attack());
     }
