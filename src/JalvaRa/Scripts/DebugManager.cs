@@ -182,8 +182,8 @@ public class DebugManager : MonoBehaviour
             Instance._debugString.Append("<color=black>" + msg + "</color>\n");
         }
 
-        count++;
-        if(count>30)
+        if (Instance.IsDrawDebugInfo) count++;
+        if(Instance.IsDrawDebugInfo && count>30)
         Instance._debugString.Remove(0, Instance._debugString.ToString().IndexOf("\n") + 1);
 	}
 
@@ -192,6 +192,7 @@ public class DebugManager : MonoBehaviour
     public static void ResetDebugText()
     {
         Instance._debugString.Remove(0, Instance._debugString.ToString().Length);
+        count = 0;
     }
 
 	private GUIStyle SetupDebugTextGUIStyle()
