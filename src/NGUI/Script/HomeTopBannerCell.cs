@@ -440,6 +440,10 @@ public class HomeTopBannerCell : CommonCellBase
 						}
 						retryTime++;
 					}
+					if (_banners != null && _banners.Count <= i) {
+						_banners.Add(null);
+						isLoadfaied = true;
+					}
 				}
 			}
 
@@ -498,11 +502,11 @@ public class HomeTopBannerCell : CommonCellBase
 				}
 				else 
 				{
-					if(GameDefine.BannerDrawWithString(this._bannerAddressList[_bannerIndex].drawType) == GameDefine.BannerDrawType.QUEST_STAGE_SELECT)
+					if(GameDefine.BannerDrawWithString(this._bannerDisplayList[_bannerIndex].drawType) == GameDefine.BannerDrawType.QUEST_STAGE_SELECT)
                     {
                         SoundManager.PlaySE("Common", "tap", false );
                         var questStageDisplay = NGUITools.FindInParents<QuestStageDisplay>(gameObject);
-                        WebViewWindow webViewWindow = WebViewWindow.Create(questStageDisplay.gameObject , GameDefine.GetEventQuestURL(this._bannerAddressList[_bannerIndex].optParam), Localize.Get("web_view_title_event"));
+                        WebViewWindow webViewWindow = WebViewWindow.Create(questStageDisplay.gameObject , GameDefine.GetEventQuestURL(this._bannerDisplayList[_bannerIndex].optParam), Localize.Get("web_view_title_event"));
 						webViewWindow.Open();
 					}
 				}
