@@ -177,6 +177,38 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void A_sale_sells_only_the_princesses_still_chosen_after_going_back_to_the_list()
+		{
+			StartAtMyPage();
+			DrawPointGacha10();
+			Do("send _footerTab OnParty");
+			UntilDisplay(State.PARTY_TOP);
+			Do("send PartyManager OnSellButton");
+			UntilDisplay(State.PARTY_SELL_BASE);
+			int kept = Player.Program.Find("_dragObject/0").GetComponent<PartyPrincessRealCell>().GetHimeWork().OriginalId;
+			int sold = Player.Program.Find("_dragObject/1").GetComponent<PartyPrincessRealCell>().GetHimeWork().OriginalId;
+			Do("tap _dragObject/0", "tap _dragObject/1", "send PartySellBaseDisplay OnConfirmButton");
+			UntilDisplay(State.PARTY_SELL);
+
+			// back to the list: both are still chosen, and one is let go
+			Do("send HomeHeaderGroup/_button OnLeftButton");
+			UntilDisplay(State.PARTY_SELL_BASE);
+			var list = Object.FindObjectOfType<HomeHimeListObject>();
+			int cells = list.GetComponentsInChildren<PartyPrincessRealCell>(true).Length;
+			Do("tap _dragObject/0", "send PartySellBaseDisplay OnConfirmButton");
+			UntilDisplay(State.PARTY_SELL);
+			Do("send PartySellDisplay OnConfirmButton", "wait 1", "tap ConfirmWindowButton(Clone)[1]", "wait 2");
+
+			Assert.NotNull(DataManager.GetUserStatus().GetHimeStatus(kept));
+			Assert.Null(DataManager.GetUserStatus().GetHimeStatus(sold));
+
+			// the sold list opens again over the cells it already has
+			Do("tap ConfirmWindowButton(Clone)");
+			UntilDisplay(State.PARTY_SELL_BASE);
+			Assert.Equal(cells, list.GetComponentsInChildren<PartyPrincessRealCell>(true).Length);
+		}
+
+		[Fact]
 		public void A_level_up_adds_the_materials_exp_to_the_base_and_uses_them_up()
 		{
 			StartAtMyPage();

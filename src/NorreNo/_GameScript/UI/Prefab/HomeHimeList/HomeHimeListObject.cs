@@ -338,7 +338,11 @@ public class HomeHimeListObject : MonoBehaviour
 					GameObject gameObject2 = (GameObject)UnityEngine.Object.Instantiate(cellPrefab);
 					gameObject2.name = string.Empty + k;
 
+					BoxCollider boxCollider2 = gameObject2.GetComponent<BoxCollider>();
+					boxCollider2.size = new Vector3(this._listDragArea.CellWidth, this._listDragArea.CellHeight, 1f);
+
 					partyPrincessRealCell2 = gameObject2.GetComponent<PartyPrincessRealCell>();
+					this._realCells.Add(partyPrincessRealCell2);
 				}
 				else
 				{
