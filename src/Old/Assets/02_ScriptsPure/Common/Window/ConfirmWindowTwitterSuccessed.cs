@@ -28,7 +28,7 @@ public class ConfirmWindowTwitterSuccessed : ConfirmWindow
 		itemIcon = window.transform.Find("Icon").GetComponent<UISprite>();
 		itemReceiveLabel = window.transform.Find("ItemReceiveLabel").GetComponent<UILabel>();
 
-		if (receiveDto.shareItem != null || receiveDto.cost != null)
+		if (receiveDto.shareItem != null && receiveDto.shareItem.Count > 0)
 		{
 			UpdateIncentiveReceive();
 		}
