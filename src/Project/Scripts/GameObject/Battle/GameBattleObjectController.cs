@@ -57,13 +57,12 @@ public class GameBattleObjectController : MonoBehaviour
                 time += 1.4f;
             }
 
-            if (isEnhanced)
+            if (!isEnhanced)
             {
-                continue;
+                float wait;
+                isEnhanced = IsBossEnhancedCheck(obj, out wait);
+                time += wait;
             }
-            float wait;
-            isEnhanced = IsBossEnhancedCheck(obj, out wait);
-            time += wait;
 
             if ((obj is GameBattleObjectEnemyStrCopy) && 0 < obj.GetTempBattlePlaceStatus().hp)
             {
