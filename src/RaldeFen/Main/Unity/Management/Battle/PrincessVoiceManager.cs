@@ -633,7 +633,7 @@ public class PrincessVoiceManager : MonoBehaviourSingleton<PrincessVoiceManager>
 		List<int> indexes = new List<int>();
 		for(int i = 0; i < hime.Count; i++)
 		{
-			string assetName = GetAssetName(hime[i].himeStatus.id, GameDefine.HimeVoiceType.BATTLE_LOSE);
+			string assetName = GetAssetName(hime[i].himeStatus.id, type);
 			if(MonoBehaviourSingleton<AssetDataBaseManager>.Instance.IsAssetExist(assetName))
 			{
 				indexes.Add(i);
