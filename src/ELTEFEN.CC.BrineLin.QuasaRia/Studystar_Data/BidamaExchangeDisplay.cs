@@ -214,7 +214,7 @@ public class BidamaExchangeDisplay : DisplayBase
         data = new List<ExchangeInfoDto>();
         exchangeInfos = DataManager.GetExchangeInfo(qInfo.tower.towerId, GameDefine.EventType.TOWER);
 
-        if(exchangeInfos == null)//교환대상리스트 없음
+        if(exchangeInfos == null || exchangeInfos.Count == 0)//교환대상리스트 없음
         {
             OpenExchangeInfoEmptyWindow();
         }

@@ -117,7 +117,7 @@ public class LeagueExchangeDisplay : DisplayBase
         backObject.GetComponent<UISprite>().height += 56 * printCount;
         statusObject.transform.localPosition += new Vector3(0f, (float)(56 * printCount), 0f);
         List<ExchangeInfoDto> exchangeInfos = DataManager.GetDailyData().itemExchange.FindAll((ExchangeInfoDto obj) => GameDefine.EventTypeWithString(obj.eventType) == GameDefine.EventType.LEAGUE || GameDefine.EventTypeWithString(obj.eventType) == GameDefine.EventType.LEAGUE_EVENT);
-        if (exchangeInfos == null)
+        if (exchangeInfos == null || exchangeInfos.Count == 0)
         {
             OpenExchangeInfoEmptyWindow();
         }
