@@ -146,7 +146,7 @@ public class ConfirmWindowMissionDetail : ConfirmWindow
 			label_CurretnStep.enabled = true;
 			label_MaxStep.enabled = true;
 			label_slash.enabled = true;
-			UserMissionHistory result = DataManager.GetMissionHistory ().Find (obj => obj.id == _missionData.id);
+			UserMissionHistory result = DataManager.GetMissionHistory ().Find (history => history.id == _missionData.id);
 			label_CurretnStep.text = result != null ? "" + result.stateValue : "0";
 			label_MaxStep.text = "" + _missionData.value;
 		} else {
