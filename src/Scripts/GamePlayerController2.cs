@@ -696,6 +696,7 @@ public class GamePlayerController : MonoBehaviourExtendSingleton<GamePlayerContr
 					CountStart ();
 				} else if(GameCommonStatus.SlashMode != GameCommonStatus.GameSlashMode.NORMAL){
                     GameObject fxGameObject = null;
+                    playerRot = GetPlayerRotation();
                     
                     switch (GameCommonStatus.SlashMode)
                     {
