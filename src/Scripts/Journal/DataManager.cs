@@ -5049,7 +5049,7 @@ public class DataManager : MonoBehaviour
 	public void LoadMasterHimeInfoData()
 	{
 		UH.HimeInfoList data = SaveDataManager.Instance.MasterHimeInfoLoad();
-		if (data != null)
+		if (data != null && this._masterDto != null)
 		{
 			this._masterDto.hime = data.himeInfo;
 			SetGameMasterData();
@@ -5707,7 +5707,7 @@ public class DataManager : MonoBehaviour
 		if (_dailyDto.questArea != null)
 		{
 			_dailyDto.questArea.Sort((area1, area2) => area1.order - area2.order);
-			_dailyDto.questStage.Sort((stage1, stage2) => stage1.order - stage2.order);
+			if (_dailyDto.questStage != null) _dailyDto.questStage.Sort((stage1, stage2) => stage1.order - stage2.order);
 
 			//リストを展開してエリアを作る
 			foreach (QuestAreaInfoDto one in _dailyDto.questArea)
@@ -5741,7 +5741,7 @@ public class DataManager : MonoBehaviour
 
 			//ランキングの初期化
 			_dailyDto.questAreaRanking.Sort((area1, area2) => area1.order - area2.order);
-			_dailyDto.questStageRanking.Sort((stage1, stage2) => stage1.order - stage2.order);
+			if (_dailyDto.questStageRanking != null) _dailyDto.questStageRanking.Sort((stage1, stage2) => stage1.order - stage2.order);
 
 			//リストを展開してエリアを作る
 			foreach (QuestRankingAreaInfoDto one in _dailyDto.questAreaRanking)
@@ -5782,7 +5782,7 @@ public class DataManager : MonoBehaviour
 
 			//タワーの初期化
 			_dailyDto.questAreaTower.Sort((area1, area2) => area1.order - area2.order);
-			_dailyDto.questStageTower.Sort((stage1, stage2) => stage1.order - stage2.order);
+			if (_dailyDto.questStageTower != null) _dailyDto.questStageTower.Sort((stage1, stage2) => stage1.order - stage2.order);
 
 			//リストを展開してエリアを作る
 			foreach (QuestTowerAreaInfoDto one in _dailyDto.questAreaTower)
