@@ -23,6 +23,7 @@ public class GameEnemySkillDefence : GameEnemySkillBase
 		if(_target.isFascinate||GameCommonStatus.StageClearState==GameCommonStatus.GameStageClearState.GAME_OVER)
 		{
 			_target.ResetEnemyAttackTurnAndNORMAL();
+			EnemySkillData.SetRunFlag(false);
 			return;
 		}
 
