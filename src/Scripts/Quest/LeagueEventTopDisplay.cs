@@ -157,7 +157,7 @@ public class LeagueEventTopDisplay : QuestDisplayBase
       // 次に獲得できる報酬を探す
       if (currentPoint <= 0)
       {
-        nextIncentiveInfo = pointIncentiveInfos[0];
+        nextIncentiveInfo = pointIncentiveInfos.Find((info) => info.item != null && info.item.Count > 0);
       }
       else
       {

@@ -480,7 +480,7 @@ public class QuestRankingTopDisplay : QuestDisplayBase {
 			});
 
 			if (now == null) {
-				bonusData = pointIncentive[0];
+				bonusData = pointIncentive.Find((PointIncentiveInfo info) => info.item != null && info.item.Count > 0);
 			} else {
 				foreach (var info in pointIncentive) {
 					if (info.point > now.point) {
