@@ -116,7 +116,7 @@ public class PartyEditDisplay : PartyDisplayBase
 					_toDecks[_activeId][_selectIndex] = himeList[0];
 				}
 				else{
-					_toDecks[_activeId][_selectIndex] = null;
+					_toDecks[_activeId][_selectIndex] = new HimeWork();
 				}
 			}
 		}
