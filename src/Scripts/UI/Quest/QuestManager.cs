@@ -167,7 +167,7 @@ public class QuestManager : MonoBehaviour
         else if (targetDisplay == HomeSceneManager.DisplayState.QUEST_AREA_EVENT)
         {
             //クエスト一覧からのイベント表示切り替え
-            var targetArea = ((System.Collections.Generic.List<QuestManagerData.AreaData>)GetNormalAreaList()).Find(c =>
+            var targetArea = ((System.Collections.Generic.List<QuestManagerData.AreaData>)GetEventAreaList()).Find(c =>
             {
                 return isAreaOpen(areaID) && c.AreaId == areaID;
             });
