@@ -147,6 +147,7 @@ public class PartySellDisplay : PartyDisplayBase
 	private IEnumerator RequestSell()
 	{
 		bool isConnecting = true;
+		bool isFailed = false;
 		List<int> orgs = new List<int>();
 		foreach (HimeWork w in this._selectedList)
 		{
@@ -161,10 +162,16 @@ public class PartySellDisplay : PartyDisplayBase
 			isConnecting = false;
 		}, delegate(SgApiErrorInfo errorInfo)
 		{
+			isFailed = true;
+			isConnecting = false;
 		});
 		while (isConnecting)
 		{
 			yield return 0;
+		}
+		if (isFailed)
+		{
+			yield break;
 		}
 		ConfirmWindow completeWindow = base.CreateSimpleConfirmWindowAndOpen(Localize.Get("party_window_sell_ok"));
 		completeWindow.endAction = delegate
