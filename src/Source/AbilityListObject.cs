@@ -244,7 +244,10 @@ public class AbilityListObject : MonoBehaviour
                 {
                     GameObject obj = (GameObject) Instantiate(this.cellPrefab);
                     obj.name = string.Empty + i.ToString();
+                    BoxCollider col = obj.GetComponent<BoxCollider>();
+                    col.size = new Vector3(this._listDragArea.CellWidth, this._listDragArea.CellHeight, 1);
                     cell = obj.GetComponent<AbilityCell>();
+                    this._realCells.Add(cell);
                 }
                 else
                 {
