@@ -45,6 +45,7 @@ public class AbilityOverCell : MonoBehaviour
         if (this.AbilityInfo != null)
         {
             this._deleteSwitch.gameObject.SetActive(true);
+            this.DeleteFlag = false;
             this.UpdateDeleteSwitch(false);
 
             var type = GameDefine.AbilityTypeWithString(this.AbilityInfo.type);
