@@ -208,8 +208,8 @@ namespace NovelSystem
 						if (_onEnd != null)
 						{
 							_onEnd();
-							isError = false;
 						}
+						isError = false;
 						ChangeNextScene();
 					};
 					cw.Close();
@@ -289,7 +289,7 @@ namespace NovelSystem
 			SoundManager.PlaySE("Common", "back", false);
 			HOTween.Kill();
 			GetNovelExecuter().ClearAll();
-			StopCoroutine("Execute");
+			StopAllCoroutines();
 			NextScene();
 		}
 
