@@ -533,6 +533,7 @@ public class GameSequenceTutorial : GameSequenceNormal
 
                     ScreenManager.HideLoading();
                     _isRequesting = false;
+                    _isResultRequest = false;
                 });
     }
 
