@@ -95,6 +95,8 @@ public class GachaSheetItem : MonoBehaviour
 
 	bool _init;
 
+	float? starGachaLabelBaseX;
+
 	void Awake()
 	{
 	}
@@ -155,7 +157,11 @@ public class GachaSheetItem : MonoBehaviour
 
 		int totalWidth = 32 + lbl_price.width + 2 + 20 + 3 + lbl_gachaCount.width + 116 + 6;
 
-		float x = _starGachaBTNLabel.transform.localPosition.x + (351 - totalWidth) / 2;
+		if (starGachaLabelBaseX == null)
+		{
+			starGachaLabelBaseX = _starGachaBTNLabel.transform.localPosition.x;
+		}
+		float x = starGachaLabelBaseX.Value + (351 - totalWidth) / 2;
 		_starGachaBTNLabel.transform.localPosition = new Vector3(x, 0);
 
 		UpdateLeftTime();
