@@ -114,6 +114,11 @@ namespace TalsaRa
 				catch (Exception e)
 				{
 					Debug.LogWarning("NetworkConnection: " + e.Message);
+					if (www.error == null)
+					{
+						response.data = null;
+						response.error = new ErrorDto() { code = "deserialize", message = e.Message };
+					}
 				}
 				if (www.error != null && (response.error == null || string.IsNullOrEmpty(response.error.code)))
 				{
