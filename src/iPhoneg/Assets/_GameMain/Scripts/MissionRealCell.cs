@@ -231,6 +231,12 @@ using Holoville.HOTween;
 					itemCountContainer.gameObject.SetActive(false);
 				}
 			}
+			else
+			{
+				itemIconSprite.enabled = false;
+				this.princessIconParent.SetActive(false);
+				itemCountContainer.gameObject.SetActive(false);
+			}
             this.rewardedMaskSprite.gameObject.SetActive(IsGotReward() && IsCleared() ? true : false);
         }
 
