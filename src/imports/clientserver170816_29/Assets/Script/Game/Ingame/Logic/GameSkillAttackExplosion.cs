@@ -38,12 +38,13 @@ namespace GameAttack {
 				return;
 			}
 			
+			int damage = _damage;
 			if(obj is GameBattleObjectEnemyBomb){
-				_damage = Mathf.Max(1,obj.GetTempBattlePlaceStatus ().maxHp * 2);
+				damage = Mathf.Max(1,obj.GetTempBattlePlaceStatus ().maxHp * 2);
 			}else{
 			}
 			
-			obj.Hit(_damage,obj.EnemyAttribute, GameDefine.RarelityType.N1,false);
+			obj.Hit(damage,obj.EnemyAttribute, GameDefine.RarelityType.N1,false);
 		}
 
 		//爆発範囲
