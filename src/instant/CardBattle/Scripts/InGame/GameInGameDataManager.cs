@@ -345,7 +345,7 @@ public class GameInGameDataManager : TalsaRa.MonoBehaviourExtendSingleton<GameIn
 			return 0;
 		}
 		GameCommonAnimation.PlayerDamageMotion(false);
-		GetTempBattleStatus().AddMinusMoney(point);
+		GetTempBattleStatus().AddMinusMoney(rPoint);
 
         Vector3 plPos = GameCommonReference.PlayerTransform.position;
         // 小分かれエフェクト
@@ -367,10 +367,10 @@ public class GameInGameDataManager : TalsaRa.MonoBehaviourExtendSingleton<GameIn
             SoundManager.PlaySE("Game", "reward_coin", false);
         }, 0.3f);
         
-        if (GameNGUIManager.GetMoneyCount() + point < 0) {
+        if (GameNGUIManager.GetMoneyCount() + rPoint < 0) {
             GameNGUIManager.SetMoneyCounter(0);
         } else {
-            GameNGUIManager.AddMoneyCounter(point);
+            GameNGUIManager.AddMoneyCounter(rPoint);
         }
 		return rPoint;
 	}
