@@ -30,7 +30,7 @@ public class ShopListWindowCellSpecial : ShopListWindowCell
 		ulong start = _shopItem.start;
 		ulong end = (_shopItem.end == 0) ? ulong.MaxValue : _shopItem.end;
 		ulong now = DataManager.GetNowUnixTime();
-		bool isValid = (end != 0) && (now >= start && now <= end) ? true : false;
+		bool isValid = (_shopItem.end != 0) && (now >= start && now <= end) ? true : false;
 		if(isValid)
 		{
 			leftValidGroup.SetActive(true);
