@@ -278,6 +278,9 @@ public class FriendFollowerDisplay : DisplayBase
             }
             _dragArea.SetDefaultDragPanel();
             _dragArea.SetInitialize();
+
+            // ページヘッダー
+            SetPageHeaderInfo();
             isGet = true;
         },
         (SgApiErrorInfo errorInfo) =>

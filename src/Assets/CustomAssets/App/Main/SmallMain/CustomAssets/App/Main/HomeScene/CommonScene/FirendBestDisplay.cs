@@ -186,6 +186,7 @@ public class FriendBestDisplay : DisplayBase
 			}
 			_dragArea.SetDefaultDragPanel();
 			_dragArea.SetInitialize();
+			SetPageHeaderInfo();
 			isGet = true;
 		}, delegate(SgApiErrorInfo errorInfo)
 		{
