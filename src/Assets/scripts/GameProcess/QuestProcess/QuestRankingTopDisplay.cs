@@ -187,8 +187,10 @@ public class QuestRankingTopDisplay : QuestDisplayBase {
 		
 		QuestAreaInfo area;
 		UserQuestAreaStatus status;
-		DataManager.GetQuestInformation(_area.id, out area, out status);
-		Status = new QuestManagerData.AreaData(status, _area, null);
+		if (_area != null) {
+			DataManager.GetQuestInformation(_area.id, out area, out status);
+			Status = new QuestManagerData.AreaData(status, _area, null);
+		}
 		
 		var sceneManager = questManager.GetHomeSceneManager();
 		if (sceneManager != null) {
@@ -202,7 +204,9 @@ public class QuestRankingTopDisplay : QuestDisplayBase {
 		isFirstUnlock = false;
 		SelfRankUpdate( selfInfo );
 
-		openStatus = _area.GetRankingState ();
+		if (_area != null) {
+			openStatus = _area.GetRankingState ();
+		}
 
 		if ((_area != null) && (_area.ranking != null)) {
 			IncentiveUpdate( selfInfo );
@@ -476,7 +480,7 @@ public class QuestRankingTopDisplay : QuestDisplayBase {
 			});
 
 			if (now == null) {
-				bonusData = pointIncentive[0];
+				bonusData = pointIncentive.Find((PointIncentiveInfo info) => info.item != null && info.item.Count > 0);
 			} else {
 				foreach (var info in pointIncentive) {
 					if (info.point > now.point) {
@@ -505,6 +509,7 @@ public class QuestRankingTopDisplay : QuestDisplayBase {
 			if (_bonusPrincessIcon != null) {
 				_bonusPrincessIcon.gameObject.SetActive (false);
 			}
+			_nextBonusSprite.enabled = true;
 			
 			switch (bonusData.item [0].type) {
 				case GameDefine.ItemType.GAME_MONEY:
