@@ -85,7 +85,7 @@ public class PartySellBaseDisplay : PartyDisplayBase
 			{
 				this._himeObject.SetSort(this.GetLastSortData());
 			}
-			this._himeObject.CheckUpdateSelectMax(false, 8);
+			this._himeObject.CheckUpdateSelectMax(false, PartySellDisplay.MAX_MATERIAL_SIZE);
 		}
 		homeSceneManager.GetHeaderComponent().SetTitleBar(Localize.Get("party_sell_title"), HomeHeaderButton.LeftType.BACK, delegate
 		{
@@ -137,7 +137,7 @@ public class PartySellBaseDisplay : PartyDisplayBase
 			flag = true;
 			removed = true;
 		}
-		else if (this._himeObject.Selected.Count < 8)
+		else if (this._himeObject.Selected.Count < PartySellDisplay.MAX_MATERIAL_SIZE)
 		{
 			this._himeObject.AddSelect(cell);
 			base.partyManager.TmpHimeList.Add(cell.GetHimeWork());
@@ -148,7 +148,7 @@ public class PartySellBaseDisplay : PartyDisplayBase
 			cellType ^= PartyPrincessCell.CellType.SELECT;
 			cell.SetCellType(cellType);
 			cell.UpdateCellType();
-			this._himeObject.CheckUpdateSelectMax(removed, 8);
+			this._himeObject.CheckUpdateSelectMax(removed, PartySellDisplay.MAX_MATERIAL_SIZE);
 		}
 		this.UpdateStatus();
 	}

@@ -33,7 +33,7 @@ public class PartySellDisplay : PartyDisplayBase
 		base.SetActive(true);
 		List<HimeWork> tmpHimeList = base.partyManager.TmpHimeList;
 		this._selectedList = new List<HimeWork>();
-		for (int i = 0; i < 8; i++)
+		for (int i = 0; i < MAX_MATERIAL_SIZE; i++)
 		{
 			if (tmpHimeList.Count > i)
 			{
@@ -86,7 +86,7 @@ public class PartySellDisplay : PartyDisplayBase
 		{
 			this._iconList = new List<PrincessIconController>();
 			Transform transform = base.transform.Find("Selected");
-			for (int i = 0; i < 8; i++)
+			for (int i = 0; i < MAX_MATERIAL_SIZE; i++)
 			{
 				PrincessIconController princessIconController = PrincessIconController.CreateFull(transform.gameObject, this._selectedList[i], PrincessIconController.IconMode.LV, true);
 				Vector3 localPosition = transform.Find("Empty" + i).localPosition;
@@ -100,7 +100,7 @@ public class PartySellDisplay : PartyDisplayBase
 		}
 		else
 		{
-			for (int j = 0; j < 8; j++)
+			for (int j = 0; j < MAX_MATERIAL_SIZE; j++)
 			{
 				this._iconList[j].UpdateIcon(this._selectedList[j], PrincessIconController.IconMode.NONE);
 			}
