@@ -217,7 +217,7 @@ public class AndJsonDeserializer
 
         public SByte ToSByte()
         {
-            return (SByte)(int)ToInt();
+            return (SByte)ToInt();
         }
 
         public bool IsNullOrEmpty()

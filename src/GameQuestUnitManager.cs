@@ -95,7 +95,7 @@ public class GameQuestUnitManager : MonoBehaviour
 
     private IEnumerator iconInitialize()
     {
-        yield return (object) 0;
+        yield return 0;
         if (DataManager.GetQuestStatus() != null && DataManager.GetQuestStatus().hime != null)
         {
             var hime = DataManager.GetQuestStatus().hime;

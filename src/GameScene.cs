@@ -95,7 +95,7 @@ public class GameScene : MonoBehaviourSingleton<GameScene>
             while (!isLoad)
             {
                 isLoad = ResourceManager.IsAssetBundleLoaded(map_id);
-                yield return (object) 0;
+                yield return 0;
             }
             AssetBundle asset = ResourceManager.GetAssetBundle(map_id);
             TextAsset textAsset = (asset == null) ? null : ((TextAsset) asset.Load(map_id + "_define", typeof(TextAsset)));
@@ -121,7 +121,7 @@ public class GameScene : MonoBehaviourSingleton<GameScene>
                     while (!isLoad)
                     {
                         isLoad = ResourceManager.IsAssetBundleLoaded(effect.name);
-                        yield return (object) 0;
+                        yield return 0;
                     }
                 }
             }
@@ -138,7 +138,7 @@ public class GameScene : MonoBehaviourSingleton<GameScene>
                     while (!isLoad)
                     {
                         isLoad = ResourceManager.IsAssetBundleLoaded(effect.name);
-                        yield return (object) 0;
+                        yield return 0;
                     }
                 }
             }
@@ -155,7 +155,7 @@ public class GameScene : MonoBehaviourSingleton<GameScene>
                     while (!isLoad)
                     {
                         isLoad = ResourceManager.IsAssetBundleLoaded(effect.name);
-                        yield return (object) 0;
+                        yield return 0;
                     }
                 }
             }
@@ -166,7 +166,7 @@ public class GameScene : MonoBehaviourSingleton<GameScene>
                 while (!isLoad)
                 {
                     isLoad = ResourceManager.IsAssetBundleLoaded(define.extra_object);
-                    yield return (object) 0;
+                    yield return 0;
                 }
             }
             Debug.LogWarning("============== Effect Load Comp ==============");
@@ -184,7 +184,7 @@ public class GameScene : MonoBehaviourSingleton<GameScene>
             while (!isLoad)
             {
                 isLoad = ResourceManager.IsAssetBundleLoaded(bgm_id);
-                yield return (object) 0;
+                yield return 0;
             }
             if (ResourceManager.GetAssetBundle(bgm_id) == null)
             {
@@ -236,7 +236,7 @@ public class GameScene : MonoBehaviourSingleton<GameScene>
             while (!isLoad)
             {
                 isLoad = ResourceManager.IsAssetBundleLoaded(bgm_boss_id);
-                yield return (object) 0;
+                yield return 0;
             }
             if (ResourceManager.GetAssetBundle(bgm_boss_id) == null)
             {
@@ -288,7 +288,7 @@ public class GameScene : MonoBehaviourSingleton<GameScene>
             while (!isLoad)
             {
                 isLoad = ResourceManager.IsAssetBundleLoaded(bgm_rare_boss_id);
-                yield return (object) 0;
+                yield return 0;
             }
             if (ResourceManager.GetAssetBundle(bgm_rare_boss_id) == null)
             {
@@ -341,7 +341,7 @@ public class GameScene : MonoBehaviourSingleton<GameScene>
                     while (!isLoad)
                     {
                         isLoad = ResourceManager.IsAssetBundleLoaded(priName);
-                        yield return (object) 0;
+                        yield return 0;
                     }
                 }
             }

@@ -407,7 +407,7 @@ public class HomeSceneManager : MonoBehaviour
 		string errorCode = dic["errorCode"];
 		string recoveryTypeStr = dic["recoveryType"];
 
-		AGP.RecoveryType recoveryType = (AGP.RecoveryType)AGP.RecoveryType.Network;
+		AGP.RecoveryType recoveryType = AGP.RecoveryType.Network;
 		try {
 			recoveryType = (AGP.RecoveryType)Enum.Parse( typeof( AGP.RecoveryType ), recoveryTypeStr );
 		}
