@@ -81,6 +81,12 @@ namespace Game.Tests
 			EngineHost.Reset();
 			TutorialManager.SetTutorialState(GameDefine.TutorialState.TUTORIAL_COMP);
 			TutorialManager.AddTutorialFlag(GameDefine.TutorialStateFlag.TUTORIAL_COMP);
+			StartToHome();
+		}
+
+		/// <summary>A player past the tutorial started from the boot scene, through the title, to the home screen.</summary>
+		protected static void StartToHome()
+		{
 			Start();
 			UntilScene("Title");
 			Do("wait 2", "send TitleScene OnTouchStart");

@@ -41,10 +41,7 @@ namespace Game.Tests
 			File.WriteAllBytes(GameDefine.ASSET_DATA_PATH, new byte[0]);
 
 			EngineHost.Reset();
-			Start();
-			UntilScene("Title");
-			Do("wait 2", "send TitleScene OnTouchStart");
-			UntilScene("MainMenu", 120f);
+			StartToHome();
 			Assert.NotNull(MonoBehaviourSingleton<AssetDataBaseManager>.Instance.GetInfo());
 		}
 	}
