@@ -258,7 +258,7 @@ public class ConfirmWindowMissionDetail : ConfirmWindow
         HomeSceneManager topScene = NGUITools.FindInParents<HomeSceneManager>(this.gameObject);
 		if (_isCleared == false && displayType == DisplayType.NORMAL) {
 			if (_missionData.missionDisplayState.Equals (HomeSceneManager.DisplayState.NONE.ToString ())
-					|| (_missionData.missionDisplayState.Equals (HomeSceneManager.DisplayState.QUEST_TOWER_TOP.ToString ()) 
+					|| (_missionData.missionDisplayState.Equals (HomeSceneManager.DisplayState.QUEST_RANKING_TOP.ToString ()) 
 						&& topScene.GetQuestManager().IsRankingAreaView () == false)
 					|| (_missionData.missionDisplayState.Equals (HomeSceneManager.DisplayState.QUEST_TOWER_TOP.ToString ()) 
 						&& topScene.GetQuestManager().IsTowerAreaView () == false)) {

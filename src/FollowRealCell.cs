@@ -80,7 +80,7 @@ public class FollowRealCell : TalsaRa.ListRealCellBase
 		UnloadIcon();
 		_icon = PrincessIconController.CreateFull(gameObject, _cell.Work, PrincessIconController.IconMode.LV);
 		_icon.transform.localPosition = ICON_POSITION;
-        _icon.ClickAction = IconLongPressAction;
+        _icon.ClickAction = (icon) => ClickAction(this);
 		_icon.LongPressAction = IconLongPressAction;
 	}
 

@@ -14,6 +14,7 @@ public class GameEnemySkillCharge : GameEnemySkillBase {
 		EnemySkillData.SetRunFlag( true );
 		if( _target.isFascinate || GameCommonStatus.StageClearState == GameCommonStatus.GameStageClearState.GAME_OVER ) {
 			_target.ResetEnemyAttackTurnAndNORMAL();
+			EnemySkillData.SetRunFlag( false );
 			return;
 		}
 		int sttr = Mathf.RoundToInt( (EnemySkillData.SkillValue / 100f) * _target.GetTempBattlePlaceStatus().str );

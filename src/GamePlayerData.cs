@@ -555,9 +555,8 @@ public class GamePlayerData
 		if( this.GetPlayerHp() + damage < 1)
 		{
 			hold = true;
+			this.GetTmpQuestStatus().SetHoldOnStartFlag();
 		}
-		
-		this.GetTmpQuestStatus().SetHoldOnStartFlag();
 		
 		return hold;
 	}

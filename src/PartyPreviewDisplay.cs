@@ -331,16 +331,16 @@ public class PartyPreviewDisplay : PartyDisplayBase
 			if (this.IsFavResetValid())
 			{
 				SoundManager.PlaySE("Common", "tap", false);
-				this.ResetFavoriteChangeIDs();
-				for (int i = 0; i < this._himeList.Count; i++)
-				{
-					if (this._himeList[i].IsFavorite)
-					{
-						this.outOrgIds.Add(this._himeList[i].OriginalId);
-					}
-				}
 				base.CreateConfirmWindowWithCancelAndOpen(Localize.Get("party_preview_reset_favorite"), delegate
 				{
+					this.ResetFavoriteChangeIDs();
+					for (int i = 0; i < this._himeList.Count; i++)
+					{
+						if (this._himeList[i].IsFavorite)
+						{
+							this.outOrgIds.Add(this._himeList[i].OriginalId);
+						}
+					}
 					UchihimeGameService.Instance.HimeFav(this.inOrgIds, this.outOrgIds, delegate
 					{
 						this.UpdateHimeListData();

@@ -100,6 +100,9 @@ namespace Game.Tests
 			UntilDisplay(HomeSceneManager.DisplayState.MENU_FRIEND_FOLLOW);
 			Until(() => Player.Program.Find("FriendDisplay/CommonListDragArea(Clone)/_dragObject/cellPrefab(Clone)") != null, 5f, "the follow list");
 			Assert.Equal(name, Label("FriendDisplay/CommonListDragArea(Clone)/_dragObject/cellPrefab(Clone)/_userNameLabel"));
+			// a tap on the cell's princess icon opens the player's detail, as a tap on the cell does
+			Do("tap FriendDisplay/CommonListDragArea(Clone)/_dragObject/cellPrefab(Clone)/PrincessIcon(Clone)", "wait 1");
+			Assert.NotNull(UnityEngine.Object.FindObjectOfType<ConfirmWindowFriendDetail>());
 		}
 
 		[Fact]
